@@ -1,0 +1,15 @@
+using DORREVEX.DF.Domain;
+
+namespace DORREVEX.DF.Presentation.Flow
+{
+    /// <summary>
+    /// Adds nothing to the shared tree and multi-view base; every behaviour, including activation,
+    /// comes from the base class.
+    /// </summary>
+    public class TimeLineManagerViewModel : ViewControl.TreeMulitiViewViewModelBase
+    {
+        #region Override
+
+        #endregion
+    }
+}
