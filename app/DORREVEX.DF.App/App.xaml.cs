@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DORREVEX.DF.App
+{
+    public partial class App : Application
+    {
+    }
+}
