@@ -5,7 +5,7 @@ namespace DORREVEX.DF.Presentation.Flow
     using System.Windows.Controls;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Grid.TreeList;
-    using XLY.XDD.Control;
+    using DORREVEX.XDD.Control;
     using DevExpress.Utils;
     using DORREVEX.DF.Domain;
     using DORREVEX.DF.Presentation.ViewControl;

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using XLY.Presentation.Core.Control;
 using DORREVEX.DF.FoundationService.Localization;
 

@@ -4,7 +4,7 @@ using XLY.Presentation.Core;
 using DORREVEX.DF.Domain;
 using System.Windows;
 using System.Wpf.Control;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF.Presentation.Flow
@@ -70,11 +70,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 // nothing.
                 if (e.Error != null)
                 {
-                    XlyMessageBox.ShowInfo(e.Error.Message, true, true);
+                    DorrevexMessageBox.ShowInfo(e.Error.Message, true, true);
                 }
                 else if (!e.ErrorMessage.IsNullOrEmptyOrWhiteSpace())
                 {
-                    XlyMessageBox.ShowInfo(e.ErrorMessage, true, true);
+                    DorrevexMessageBox.ShowInfo(e.ErrorMessage, true, true);
                 }
             });
         

@@ -5,7 +5,7 @@ namespace DORREVEX.DF.Presentation.Flow
     using DORREVEX.DF.FoundationService;
     using DORREVEX.DF.FoundationService.Localization;
     using DORREVEX.DF.Presentation.ViewControl;
-    using XLY.XDD.Control;
+    using DORREVEX.XDD.Control;
     using XLY.XDD.ForensicService;
 
     /// <summary>

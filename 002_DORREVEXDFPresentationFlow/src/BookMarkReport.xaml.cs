@@ -12,7 +12,7 @@ namespace DORREVEX.DF.Presentation.Flow
     using DORREVEX.DF.FoundationService;
     using DORREVEX.DF.FoundationService.Localization;
     using DORREVEX.DF.Presentation.ViewControl;
-    using XLY.XDD.Control;
+    using DORREVEX.XDD.Control;
     using XLY.XDD.ForensicService;
 
     public partial class BookMarkReport : UserControl, IView
@@ -57,7 +57,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (ResourceBrowser.SaveFileDialog(ref path, Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925"), "*.html"))
             {
                 // The loading window stays open until _ReportCompleted closes it.
-                this.loadingWindow = XlyMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_02926"), true, null);
+                this.loadingWindow = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_02926"), true, null);
                 this.dsr = new DefaultAsynNotify();
                 IAsynNotify dsr = this.dsr;
                 // Combines with any existing OnCompleted handler instead of replacing it.
@@ -84,7 +84,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     this.loadingWindow.Close();
                 }
-                if (XlyMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_02927"), Language.Get("LANGKEY_ChaKan_02928"), Language.Get("LANGKEY_GuanBi_02929"), true))
+                if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_02927"), Language.Get("LANGKEY_ChaKan_02928"), Language.Get("LANGKEY_GuanBi_02929"), true))
                 {
                     // The opened file lies in a subfolder named by LANGKEY_ShuQianBaoGao_00203
                     // beside the chosen path, with the localized report file name, not at the

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using DORREVEX.DF.FoundationService.Localization;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.DeviceService;
 using DORREVEX.DF.Domain.Localization;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

@@ -9,7 +9,7 @@ using System.Wpf.Control.XlyControls;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.ViewControl;
 using XLY.Presentation.Core.Control;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 #endregion
 
 namespace DORREVEX.DF.Presentation.Flow

@@ -13,7 +13,7 @@ using DORREVEX.DF.Domain.Graph.Surface.Table;
 using DORREVEX.DF.Domain.Platform;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using XLY.XDD.DataFile.Maker;
 using XLY.XDD.TaskFlow;
 using DORREVEX.DF.Core.Service;

@@ -9,7 +9,7 @@ using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService;
 using DORREVEX.DF.FoundationService.Localization;
 using XLY.Presentation.Core;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -81,7 +81,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             if (IsOperating)
             {
-                XlyMessageBox.ShowInfo(Language.Get("LANGKEY_ZhengZaiJinXingWenJianFenLeiBu_03287"), false, true);
+                DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_ZhengZaiJinXingWenJianFenLeiBu_03287"), false, true);
                 return false;
             }
 
@@ -116,7 +116,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     if (Filter.FileSizeMax < Filter.FileSizeMin)
                     {
-                        XlyMessageBox.ShowError("文件大小范围的最大值不能小于文件大小范围的最小值", true);
+                        DorrevexMessageBox.ShowError("文件大小范围的最大值不能小于文件大小范围的最小值", true);
                         IsEnterButtonEnabled = true;
                         IsOperating = false;
                         IsAlreadyOperating = false;
@@ -127,7 +127,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // only rejects negative sizes.
                     if (Filter.FileSizeMin < 0 || Filter.FileSizeMin > long.MaxValue || Filter.FileSizeMax < 0 || Filter.FileSizeMax > long.MaxValue)
                     {
-                        XlyMessageBox.ShowError("文件大小范围必须在0~1PB之间", true);
+                        DorrevexMessageBox.ShowError("文件大小范围必须在0~1PB之间", true);
                         IsEnterButtonEnabled = true;
                         IsOperating = false;
                         IsAlreadyOperating = false;

@@ -15,10 +15,9 @@ using DORREVEX.DF.Presentation.ViewControl.Views;
 using XLY.Presentation.Core;
 using XLY.Presentation.Core.Logic;
 using XLY.Presentation.Core.ViewModel;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using System.Linq;
-using XLY.XDD.Control.ArrayInterface;
-using GridView = XLY.XDD.Control.GridView;
+using GridView = DORREVEX.XDD.Control.GridView;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

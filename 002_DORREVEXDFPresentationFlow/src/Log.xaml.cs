@@ -7,7 +7,7 @@ using DORREVEX.DF.Domain;
 using System.Diagnostics;
 using DORREVEX.DF.ExternalCore;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF.Presentation.Flow
@@ -103,7 +103,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // to this handler.
                 dsr = new DefaultAsynNotify();
                 dsr.OnCompleted += _ReportCompleted;
-                loadingWindow = XlyMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_03439"), true, null);
+                loadingWindow = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_03439"), true, null);
 
                 //异步导出 日志
                 reportPath = path;
@@ -139,7 +139,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 loadingWindow.Close();
             }
 
-            if (XlyMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03440"),
+            if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03440"),
                 Language.Get("LANGKEY_ChaKan_03441"), Language.Get("LANGKEY_GuanBi_03442"), true))
             {
                 // Opening the path starts whatever program is registered for .html files.

@@ -8,7 +8,7 @@ using System.Wpf.Control;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -175,7 +175,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
             var viewmodel = this.GetViewModel<PolicyManagerViewModel>();
 
-            if (XlyMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChuCeLue_02874") + model.Name + " ?", DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_02875"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_02876"), true))
+            if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChuCeLue_02874") + model.Name + " ?", DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_02875"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_02876"), true))
             {
                 // The policy is removed from both the list source and Root, which hold the same
                 // node.

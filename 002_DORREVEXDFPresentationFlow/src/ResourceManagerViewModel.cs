@@ -1,7 +1,7 @@
 using DevExpress.Xpf.Grid;
 using System.Windows;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 namespace DORREVEX.DF.Presentation.Flow
 {
     /// <summary>

@@ -6,7 +6,7 @@ using System.IO;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
 using XLY.Presentation.Core;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -182,7 +182,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             if (IsOperating)
             {
-                var confirm = XlyMessageBox.ShowQuestion(Language.Get("LANGKEY_ZhengZaiJinXingWenJianDaoChuRu_03673"), Language.Get("LANGKEY_Shi_03674"), Language.Get("LANGKEY_Fou_03675"), true);
+                var confirm = DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_ZhengZaiJinXingWenJianDaoChuRu_03673"), Language.Get("LANGKEY_Shi_03674"), Language.Get("LANGKEY_Fou_03675"), true);
                 if (confirm)
                 {
                     Stop();
@@ -206,7 +206,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 if (SelectedPath.IsNullOrEmptyOrWhiteSpace())
                 {
-                    XlyMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeDaoChuLuJing_03676"), true, true);
+                    DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeDaoChuLuJing_03676"), true, true);
                     return false;
                 }
                 // The overwrite check covers only the single-item case. For checked items no
@@ -224,7 +224,7 @@ namespace DORREVEX.DF.Presentation.Flow
                             // own name, with no subfolder.
                             if (File.Exists(Path.Combine(SelectedPath, file.Name)))
                             {
-                                if (!XlyMessageBox.ShowQuestion(string.Format(Language.Get("LANGKEY_WenJianYiJingCunZaiYaoTiHuanTa_03677"), file.Name), Language.Get("LANGKEY_Shi_03678"), Language.Get("LANGKEY_Fou_03679"), true))
+                                if (!DorrevexMessageBox.ShowQuestion(string.Format(Language.Get("LANGKEY_WenJianYiJingCunZaiYaoTiHuanTa_03677"), file.Name), Language.Get("LANGKEY_Shi_03678"), Language.Get("LANGKEY_Fou_03679"), true))
                                 {
                                     return false;
                                 }
@@ -239,7 +239,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                         if (File.Exists(path))
                         {
-                            if (!XlyMessageBox.ShowQuestion(string.Format(Language.Get("LANGKEY_WenJianYiJingCunZaiYaoTiHuanTa_03680"), path), Language.Get("LANGKEY_Shi_03681"), Language.Get("LANGKEY_Fou_03682"), true))
+                            if (!DorrevexMessageBox.ShowQuestion(string.Format(Language.Get("LANGKEY_WenJianYiJingCunZaiYaoTiHuanTa_03680"), path), Language.Get("LANGKEY_Shi_03681"), Language.Get("LANGKEY_Fou_03682"), true))
                             {
                                 return false;
                             }
@@ -413,7 +413,7 @@ namespace DORREVEX.DF.Presentation.Flow
         private void _DoSelectedPathCommand()
         {
             string path = null;
-            if (XLY.XDD.Control.ResourceBrowser.OpenDirectoryDialog(ref path)) {
+            if (DORREVEX.XDD.Control.ResourceBrowser.OpenDirectoryDialog(ref path)) {
                 SelectedPath = path;  
             }
         }

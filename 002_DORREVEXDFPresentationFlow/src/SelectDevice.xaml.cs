@@ -7,7 +7,7 @@ using DevExpress.Xpf.Grid;
 using System.Wpf.Control;
 using DORREVEX.DF.Presentation.ViewControl;
 using DevExpress.Xpf.Grid.TreeList;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow {
     public partial class SelectDevice : UserControl {

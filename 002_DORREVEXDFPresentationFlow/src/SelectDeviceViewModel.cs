@@ -16,7 +16,7 @@ using XLY.XDD.DataFile.Model.Operation.File;
 using DORREVEX.DF.PythonInterface;
 using DORREVEX.DF.Core.Service;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.DF.Presentation.Flow

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.DF.Presentation.Flow

@@ -9,7 +9,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.Domain;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using XLY.Presentation.Core;
 
 

@@ -8,7 +8,7 @@ using DORREVEX.DF.Domain;
 using System.Utility;
 using XLY.XDD.ForensicService;
 using System.IO;
-using XLY.XDD.Control;
+using DORREVEX.XDD.Control;
 using XLY.Presentation.Core;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.FoundationService.Localization;
@@ -69,7 +69,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
             List<IGridViewColumn> columns = new List<IGridViewColumn>();
             // The check column comes first so it sits ahead of the FileX columns in the grid.
-            var columnsOfExpandColumn = new XLY.XDD.Control.GridViewColumn() { FieldName = "Checked", Header = "", Width = 94, IsDynamic = false, Type = GridViewColumnType.TemplateColumn, TemplateKey = "checked_data_template", IsDistinct = false };
+            var columnsOfExpandColumn = new DORREVEX.XDD.Control.GridViewColumn() { FieldName = "Checked", Header = "", Width = 94, IsDynamic = false, Type = GridViewColumnType.TemplateColumn, TemplateKey = "checked_data_template", IsDistinct = false };
             columns.Add(columnsOfExpandColumn);
             columns.AddRange(DFGridViewHelper.GetColumns(typeof(FileX)));
             this.gridView.ColumnsSource = columns;
