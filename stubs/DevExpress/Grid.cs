@@ -1,0 +1,101 @@
+// Stand-in for the DevExpress WPF suite: the grid and tree-list types (columns, cell data, event args) that its callers name.
+using System;
+using System.Collections;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Utils;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class DataControlBase : Control
+    {
+    }
+
+    public class CurrentItemChangedEventArgs : RoutedEventArgs
+    {
+        public CurrentItemChangedEventArgs(DataControlBase source, object oldItem, object newItem)
+            : base(null, source)
+        {
+            OldItem = oldItem;
+            NewItem = newItem;
+        }
+
+        public object OldItem { get; private set; }
+
+        public object NewItem { get; private set; }
+    }
+
+    public class SelectedItemChangedEventArgs : CurrentItemChangedEventArgs
+    {
+        public SelectedItemChangedEventArgs(DataControlBase source, object oldItem, object newItem)
+            : base(source, oldItem, newItem)
+        {
+        }
+    }
+
+    public class RowDoubleClickEventArgs : RoutedEventArgs
+    {
+    }
+
+    /// <summary>Gives a tree list the children of an item.</summary>
+    public interface IChildNodesSelector
+    {
+        IEnumerable SelectChildren(object item);
+    }
+
+    /// <summary>A column: the field of the row it shows, and the template of its cells.</summary>
+    public class GridColumn : FrameworkContentElement
+    {
+        public string FieldName { get; set; }
+
+        public DataTemplate CellTemplate { get; set; }
+    }
+
+    public class TreeListColumn : GridColumn
+    {
+    }
+
+    public class RowData
+    {
+        public object Row { get; set; }
+    }
+
+    /// <summary>The DataContext of a cell template.</summary>
+    public class GridCellData
+    {
+        public RowData RowData { get; set; }
+    }
+
+    public class EditGridCellData : GridCellData
+    {
+    }
+
+    public enum NodeChangeType
+    {
+        Add,
+        Expand
+    }
+
+    public class TreeListNode
+    {
+        public object Content { get; set; }
+
+        public DefaultBoolean IsExpandButtonVisible { get; set; } = DefaultBoolean.Default;
+    }
+}
+
+namespace DevExpress.Xpf.Grid.TreeList
+{
+    public class TreeListNodeChangedEventArgs : EventArgs
+    {
+        public TreeListNodeChangedEventArgs(TreeListNode node, NodeChangeType changeType)
+        {
+            Node = node;
+            ChangeType = changeType;
+        }
+
+        public TreeListNode Node { get; private set; }
+
+        public NodeChangeType ChangeType { get; private set; }
+    }
+}
