@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using DORREVEX.DF;
 using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF
@@ -64,18 +63,18 @@ namespace System
 {
     public static class SystemConfigHelper
     {
-        private static readonly XmlSerializer _Serializer = new XmlSerializer(typeof(SystemConfig));
+        private static readonly XmlSerializer _Serializer = new XmlSerializer(typeof(DORREVEX.DF.SystemConfig));
 
         /// <summary>The settings of system.config beside the program (empty if there is no such file).</summary>
-        public static SystemConfig Config { get; } =
-            File.Exists(LocResource.system) ? Load(LocResource.system) : new SystemConfig();
+        public static DORREVEX.DF.SystemConfig Config { get; } =
+            File.Exists(LocResource.system) ? Load(LocResource.system) : new DORREVEX.DF.SystemConfig();
 
         /// <summary>Reads a settings file; a relative path is taken from the program's folder.</summary>
-        public static SystemConfig Load(string path)
+        public static DORREVEX.DF.SystemConfig Load(string path)
         {
             using (var stream = File.OpenRead(FullPath(path)))
             {
-                return (SystemConfig)_Serializer.Deserialize(stream);
+                return (DORREVEX.DF.SystemConfig)_Serializer.Deserialize(stream);
             }
         }
 
@@ -84,7 +83,7 @@ namespace System
             Save(Config, LocResource.system);
         }
 
-        public static void Save(SystemConfig config, string path)
+        public static void Save(DORREVEX.DF.SystemConfig config, string path)
         {
             using (var stream = File.Create(FullPath(path)))
             {
