@@ -1,0 +1,91 @@
+using System;
+
+namespace DORREVEX.DF.Domain
+{
+    public enum BookmarkType
+    {
+        New,
+        Bookmark,
+        BookmarkContainer,
+        Folder,
+        File,
+        FileX,
+        Data,
+        Search,
+        FileFilter,
+        Hash,
+        Hex,
+        Media,
+        Audio,
+        Extended
+    }
+
+    public class Bookmark : DFTreeNode
+    {
+        public string Name { get; set; }
+
+        public string Comment { get; set; }
+
+        public string Summary { get; set; }
+
+        public BookmarkType Category { get; set; }
+
+        /// <summary>What the bookmark points at (a FileX, a result node...).</summary>
+        public object RelatedData { get; set; }
+
+        public override string NodeText
+        {
+            get { return base.NodeText ?? Name; }
+            set { base.NodeText = value; }
+        }
+    }
+
+    public class BookmarkDataInfo
+    {
+        public object DataBlock { get; set; }
+    }
+
+    public class BookMarkTable
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public class BookmarkNameAttribute : Attribute
+    {
+        public string Text { get; set; }
+    }
+}
+
+namespace DORREVEX.DF.FoundationService.Domain
+{
+    using System;
+    using DORREVEX.DF.Domain;
+
+    /// <summary>Adds bookmarks to the current case's bookmark tree.</summary>
+    public class BookmarkManager
+    {
+        /// <summary>Adds the bookmarks to the container (a bookmark folder); reports through asyn.</summary>
+        public void AddBookmark(Bookmark container, IAsynNotify asyn, params Bookmark[] bookmarks)
+        {
+            try
+            {
+                for (int i = 0; i < bookmarks.Length; i++)
+                {
+                    var bookmark = bookmarks[i];
+                    bookmark.ID = bookmark.ID ?? Guid.NewGuid().ToString();
+                    bookmark.NodeType = DFTreeNodeType.Leaf;
+                    bookmark.Name = bookmark.Name ?? (bookmark.RelatedData as FileX)?.Name ?? (bookmark.RelatedData as DFTreeNode)?.NodeText;
+                    bookmark.Checked = false;
+                    container.Nodes.Add(bookmark);
+                    asyn?.Advance((i + 1) * 100.0 / bookmarks.Length, bookmark.Name);
+                }
+                asyn?.Completed(true, null);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("BookmarkManager.AddBookmark", ex);
+                asyn?.Completed(false, ex.Message);
+            }
+        }
+    }
+}

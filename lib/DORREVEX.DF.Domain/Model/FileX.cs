@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Serialization;
+
+namespace DORREVEX.DF.Domain
+{
+    public enum FileItemType
+    {
+        Root,
+        Device,
+        Partition,
+        Layer,
+        Array,
+        FileSystem,
+        Logic,
+        Folder,
+        File,
+        Dir,
+        KeyWord,
+        SelfFile,
+        SpecialFile,
+        VIRTUAL,
+        FILE = File,
+        FOLDER = Folder,
+        Directory = Folder,
+        Disk = Device
+    }
+
+    public interface IFileX
+    {
+        string Name { get; set; }
+
+        string FullPath { get; set; }
+
+        FileItemType Type { get; set; }
+
+        long Size { get; set; }
+    }
+
+    /// <summary>A file or folder of the evidence, as a node of Case.FileSystemTree.</summary>
+    [JsonDerivedType(typeof(FileX), "FileX")]
+    public class FileX : DFTreeNode, IFileX
+    {
+        private string _Name;
+        private bool _IsFlat;
+
+        public string Name
+        {
+            get { return _Name; }
+            set
+            {
+                _Name = value;
+                OnPropertyChanged("Name");
+            }
+        }
+
+        public string Alias { get; set; }
+
+        /// <summary>The name that the tree shows; the Name when none is set.</summary>
+        public string DisplayName { get; set; }
+
+        public override string NodeText
+        {
+            get { return base.NodeText ?? DisplayName ?? Name; }
+            set { base.NodeText = value; }
+        }
+
+        /// <summary>Path of the file inside the evidence (from the device root).</summary>
+        public string Path { get; set; }
+
+        /// <summary>Path shown to the user.</summary>
+        public string DisplayPath
+        {
+            get { return Path ?? FullPath; }
+        }
+
+        /// <summary>Where the file is on this machine.</summary>
+        public string FullPath { get; set; }
+
+        public FileItemType Type { get; set; }
+
+        public long Size { get; set; }
+
+        public string SizeDesc
+        {
+            get { return FileX.GetSizeDesc(Size); }
+        }
+
+        public FileAttributes Attributes { get; set; }
+
+        public string AttrubuteDesc
+        {
+            get { return Attributes.ToString(); }
+        }
+
+        public DateTime? CreationDate { get; set; }
+
+        public DateTime? LastWriteDate { get; set; }
+
+        public DateTime? LastAccessDate { get; set; }
+
+        public string Extension
+        {
+            get { return Type == FileItemType.File && Name != null ? System.IO.Path.GetExtension(Name).TrimStart('.') : string.Empty; }
+        }
+
+        [JsonIgnore]
+        public Dictionary<string, string> ExifInfoDic { get; set; }
+
+        /// <summary>Shown flat (all nested files in one list).</summary>
+        [JsonIgnore]
+        public bool IsFlat
+        {
+            get { return _IsFlat; }
+            set
+            {
+                _IsFlat = value;
+                OnPropertyChanged("IsFlat");
+            }
+        }
+
+        /// <summary>The data is not on this machine's file system and has to be recovered first.</summary>
+        public bool IsNeedRecovery
+        {
+            get { return Type == FileItemType.File && !File.Exists(FullPath) && !File.Exists(RecoveryPath); }
+        }
+
+        /// <summary>Where a recovered copy of the file was written.</summary>
+        public string RecoveryPath { get; set; }
+
+        public static string GetSizeDesc(long size)
+        {
+            string[] units = { "B", "KB", "MB", "GB", "TB" };
+            double value = size;
+            int unit = 0;
+            while (value >= 1024 && unit < units.Length - 1)
+            {
+                value /= 1024;
+                unit++;
+            }
+            return unit == 0 ? size + " B" : value.ToString("0.##") + " " + units[unit];
+        }
+
+        /// <summary>Adds every node below (not this one) that matches to the list.</summary>
+        public void FindAll(Func<DFTreeNode, bool> predicate, List<DFTreeNode> result)
+        {
+            result.AddRange(GetSubNodes(predicate, true));
+        }
+
+        public IEnumerable<FileX> GetSubFiles(Func<FileX, bool> predicate)
+        {
+            return GetSubNodes(n => n is FileX f && predicate(f), true).Cast<FileX>().ToList();
+        }
+
+        public int GetSubFileCount(Func<FileX, bool> predicate)
+        {
+            return GetSubFiles(predicate).Count();
+        }
+
+        public void SetSubFilesProperty(Action<FileX> action)
+        {
+            foreach (var file in GetSubFiles(f => true))
+            {
+                action(file);
+            }
+        }
+
+        /// <summary>True when this FileX is an ancestor of the given one.</summary>
+        public bool IsParentFileX(FileX fileX)
+        {
+            for (var node = fileX?.Parent; node != null; node = node.Parent)
+            {
+                if (node == this)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>Reads the EXIF tags of a JPEG file on this machine.</summary>
+        public bool TryReadExifInfo(ref Dictionary<string, string> exifInfo)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>A result node that stands for a file of the evidence.</summary>
+    public class FileEntity : FileX
+    {
+        public FileX ProxyFileX { get; set; }
+    }
+
+    /// <summary>A file whose content does not match its extension.</summary>
+    public class FileExtensionModifiedInfo : FileX
+    {
+        public FileX ProxyFileX { get; set; }
+
+        public string RealExtensionName { get; set; }
+    }
+
+    public class SecretFile : FileX
+    {
+        public FileX ProxyFileX { get; set; }
+
+        public string TxtVol { get; set; }
+
+        public string ZipSourcePath { get; set; }
+    }
+
+    public class MftFile : FileX
+    {
+        public bool IsFile { get; set; }
+    }
+
+    public class FileRecoveryInfo : DFTreeNode
+    {
+        public string Name { get; set; }
+
+        public string Extension { get; set; }
+
+        public long Size { get; set; }
+
+        public string RecoveryPath { get; set; }
+    }
+}
