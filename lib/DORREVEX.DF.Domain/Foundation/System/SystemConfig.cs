@@ -66,8 +66,10 @@ namespace System
         private static readonly XmlSerializer _Serializer = new XmlSerializer(typeof(DORREVEX.DF.SystemConfig));
 
         /// <summary>The settings of system.config beside the program (empty if there is no such file).</summary>
-        public static DORREVEX.DF.SystemConfig Config { get; } =
-            File.Exists(LocResource.system) ? Load(LocResource.system) : new DORREVEX.DF.SystemConfig();
+        public static DORREVEX.DF.SystemConfig Config => _Config.Value;
+
+        private static readonly Lazy<DORREVEX.DF.SystemConfig> _Config = new Lazy<DORREVEX.DF.SystemConfig>(
+            () => File.Exists(LocResource.system) ? Load(LocResource.system) : new DORREVEX.DF.SystemConfig());
 
         /// <summary>Reads a settings file; a relative path is taken from the program's folder.</summary>
         public static DORREVEX.DF.SystemConfig Load(string path)
