@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
@@ -30,8 +31,18 @@ namespace DORREVEX.DF.Domain
 
         public BookmarkType Category { get; set; }
 
+        private string _RelatedPath;
+
         /// <summary>What the bookmark points at (a FileX, a result node...).</summary>
+        [JsonIgnore]
         public object RelatedData { get; set; }
+
+        /// <summary>The full path of the bookmarked file (saved with the case).</summary>
+        public string RelatedPath
+        {
+            get { return (RelatedData as FileX)?.FullPath ?? _RelatedPath; }
+            set { _RelatedPath = value; }
+        }
 
         public override string NodeText
         {

@@ -19,6 +19,10 @@ namespace DORREVEX.DF.Domain
     }
 
     /// <summary>A node of the case trees (files, results, bookmarks, search words...).</summary>
+    [JsonPolymorphic(UnknownDerivedTypeHandling = JsonUnknownDerivedTypeHandling.FallBackToNearestAncestor)]
+    [JsonDerivedType(typeof(Bookmark), "Bookmark")]
+    [JsonDerivedType(typeof(SearchWord), "SearchWord")]
+    [JsonDerivedType(typeof(FileX), "FileX")]
     public class DFTreeNode : ModelBase
     {
         private bool? _Checked = false;

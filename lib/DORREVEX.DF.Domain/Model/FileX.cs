@@ -40,7 +40,6 @@ namespace DORREVEX.DF.Domain
     }
 
     /// <summary>A file or folder of the evidence, as a node of Case.FileSystemTree.</summary>
-    [JsonDerivedType(typeof(FileX), "FileX")]
     public class FileX : DFTreeNode, IFileX
     {
         private string _Name;
@@ -129,6 +128,46 @@ namespace DORREVEX.DF.Domain
 
         /// <summary>Where a recovered copy of the file was written.</summary>
         public string RecoveryPath { get; set; }
+
+        /// <summary>Builds the node of a file, or of a folder with everything below it, from the disk.</summary>
+        public static FileX FromPath(string path, string name = null)
+        {
+            FileSystemInfo info = Directory.Exists(path) ? new DirectoryInfo(path) : new FileInfo(path);
+            var fileX = new FileX
+            {
+                ID = Guid.NewGuid().ToString(),
+                Name = name ?? info.Name,
+                FullPath = info.FullName,
+                Attributes = info.Exists ? info.Attributes : 0,
+                CreationDate = info.Exists ? info.CreationTime : (DateTime?)null,
+                LastWriteDate = info.Exists ? info.LastWriteTime : (DateTime?)null,
+                LastAccessDate = info.Exists ? info.LastAccessTime : (DateTime?)null
+            };
+            if (info is DirectoryInfo dir)
+            {
+                fileX.Type = FileItemType.Folder;
+                fileX.NodeType = DFTreeNodeType.Folder;
+                try
+                {
+                    foreach (var child in dir.EnumerateFileSystemInfos())
+                    {
+                        fileX.Nodes.Add(FromPath(child.FullName));
+                    }
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    LogHelper.Error("FileX.FromPath " + path, ex);
+                }
+                fileX.Size = fileX.Nodes.Cast<FileX>().Sum(n => n.Size);
+            }
+            else
+            {
+                fileX.Type = FileItemType.File;
+                fileX.NodeType = DFTreeNodeType.Leaf;
+                fileX.Size = info.Exists ? ((FileInfo)info).Length : 0;
+            }
+            return fileX;
+        }
 
         public static string GetSizeDesc(long size)
         {

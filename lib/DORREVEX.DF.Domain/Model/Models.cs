@@ -172,6 +172,6 @@ namespace DORREVEX.DF.Domain
 
         object SendState { get; }
 
-        System.Collections.IEnumerable MessageList { get; }
+        IEnumerable<object> MessageList { get; }
     }
 }

@@ -181,7 +181,7 @@ namespace DORREVEX.DF.Domain
         public ForensicsType forensicsType;
         public MirrorFlag mirrorFlag;
         public byte format;
-        public object compressType;
+        public int compressType;
         public PEWF_CASE_INFO caseInfo;
         public FileX e01FileRoot = new FileX { Type = FileItemType.Root };
     }

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using Serialize = System.Utility.Helper.Serialize;
+
+namespace DORREVEX.DF.Domain
+{
+    /// <summary>Case folder, project file (.xpj), case history and the operation log.</summary>
+    public partial class Case
+    {
+        private static readonly JsonSerializerOptions _JsonOptions = new JsonSerializerOptions
+        {
+            WriteIndented = true,
+            ReferenceHandler = ReferenceHandler.IgnoreCycles,
+            AllowOutOfOrderMetadataProperties = true
+        };
+
+        /// <summary>The evidence that was added from files and folders (walked again on Open).</summary>
+        public List<FileX> Evidences { get; set; } = new List<FileX>();
+
+        /// <summary>The operation log.</summary>
+        public List<string> Logs { get; set; } = new List<string>();
+
+        /// <summary>The case history that the case management list reads.</summary>
+        public static string HistoryPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "historyCaseMapping.json"); }
+        }
+
+        /// <summary>Makes the case folder WorkSpace\Name with its project file and enters it in the history.</summary>
+        public void Create()
+        {
+            CasePath = Path.Combine(WorkSpace, Name);
+            Directory.CreateDirectory(CasePath);
+            CreateTime = DateTime.Now;
+            WriteLog("Create case " + Name);
+            Save();
+            AddToHistory();
+        }
+
+        /// <summary>Writes the case data into its project file.</summary>
+        public void Save()
+        {
+            CaseTempPath = Path.Combine(CasePath, "Temp");
+            Directory.CreateDirectory(CaseTempPath);
+            string projectFile = Path.Combine(CasePath, Name + ".xpj");
+            foreach (var old in Directory.GetFiles(CasePath, "*.xpj").Where(f => !f.Equals(projectFile, StringComparison.OrdinalIgnoreCase)))
+            {
+                File.Delete(old);
+            }
+            File.WriteAllText(projectFile, JsonSerializer.Serialize(this, _JsonOptions), Encoding.UTF8);
+            FileRecovery.MappingPath = Path.Combine(CasePath, "recovery.json");
+            FileRecovery.SavaMappingPath();
+        }
+
+        /// <summary>Loads a case from its project file; the file and folder evidence is walked again.</summary>
+        public static Case Open(string xpjPath)
+        {
+            var @case = JsonSerializer.Deserialize<Case>(File.ReadAllText(xpjPath, Encoding.UTF8), _JsonOptions);
+            @case.CasePath = Path.GetDirectoryName(Path.GetFullPath(xpjPath));
+            @case.CaseTempPath = Path.Combine(@case.CasePath, "Temp");
+            Directory.CreateDirectory(@case.CaseTempPath);
+            FileRecovery.LoadMappingPath(Path.Combine(@case.CasePath, "recovery.json"));
+            foreach (var evidence in @case.Evidences)
+            {
+                @case.FileSystemTree.Nodes.Add(FileX.FromPath(evidence.FullPath, evidence.Name));
+            }
+            @case.ResolveBookmarks(@case.BookmarkTree);
+            @case.WriteLog("Open case " + @case.Name);
+            return @case;
+        }
+
+        private void ResolveBookmarks(DFTreeNode node)
+        {
+            foreach (var bookmark in node.Nodes.OfType<Bookmark>())
+            {
+                if (bookmark.RelatedData == null && bookmark.RelatedPath != null)
+                {
+                    bookmark.RelatedData = FindFiles(f => f.FullPath == bookmark.RelatedPath).FirstOrDefault();
+                }
+                ResolveBookmarks(bookmark);
+            }
+        }
+
+        /// <summary>Appends a line to the operation log.</summary>
+        public void WriteLog(string text)
+        {
+            lock (Logs)
+            {
+                Logs.Add(string.Format("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, text));
+            }
+        }
+
+        private void AddToHistory()
+        {
+            var history = new List<HistoryEntry>();
+            if (File.Exists(HistoryPath))
+            {
+                history = Serialize.DeSerializeFromJson<List<HistoryEntry>>(File.ReadAllText(HistoryPath, Encoding.UTF8)) ?? history;
+            }
+            if (!history.Any(h => h.CasePath == CasePath))
+            {
+                history.Add(new HistoryEntry { CasePath = CasePath, CaseName = Name, CreateTime = CreateTime, LastTime = CreateTime, Materials = new List<object>() });
+                File.WriteAllText(HistoryPath, Serialize.SerializeToJson(history), Encoding.UTF8);
+            }
+        }
+
+        /// <summary>An entry of historyCaseMapping.json, with the keys of the Flow's HistoryCaseModel.</summary>
+        [DataContract]
+        private class HistoryEntry
+        {
+            [DataMember(Name = "CasePath")]
+            public string CasePath { get; set; }
+
+            [DataMember(Name = "CaseName")]
+            public string CaseName { get; set; }
+
+            [DataMember(Name = "MaterialNumber")]
+            public int MaterialNumber { get; set; }
+
+            [DataMember(Name = "CreateTime")]
+            public DateTime CreateTime { get; set; }
+
+            [DataMember(Name = "LastTime")]
+            public DateTime LastTime { get; set; }
+
+            [DataMember(Name = "Materials")]
+            public List<object> Materials { get; set; }
+        }
+    }
+}
