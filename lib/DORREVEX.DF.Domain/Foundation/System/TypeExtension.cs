@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace System
@@ -53,6 +54,13 @@ namespace System
             var result = new byte[length];
             Array.Copy(bytes, result, Math.Min(bytes.Length, length));
             return result;
+        }
+
+        /// <summary>Copies the source, from its position on, to the end of the target.</summary>
+        public static void Append(this Stream target, Stream source)
+        {
+            target.Seek(0, SeekOrigin.End);
+            source.CopyTo(target);
         }
 
         /// <summary>Removes the given ending once, if the text ends with it.</summary>
