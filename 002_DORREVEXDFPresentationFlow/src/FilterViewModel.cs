@@ -95,7 +95,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // Built before the try block so the catch can attach the exception to the same page
             // event.
-            XlyPageEventArgs e = new XlyPageEventArgs { View = View };
+            DorrevexPageEventArgs e = new DorrevexPageEventArgs { View = View };
             try
             {
                 // Each run gets a fresh notifier, so a later Stop cancels this run and not an
@@ -193,7 +193,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // the page reports completion.
             Thread.Sleep(1000);
 
-            XlyPageEventArgs e = new XlyPageEventArgs { View = View };
+            DorrevexPageEventArgs e = new DorrevexPageEventArgs { View = View };
             e.BehaviorType = FileFilterBehavior.Enter;
             IsEnterButtonEnabled = true;
             IsOperating = false;
@@ -218,7 +218,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error("", ex);
-                XlyPageEventArgs e = new XlyPageEventArgs { View = View };
+                DorrevexPageEventArgs e = new DorrevexPageEventArgs { View = View };
                 e.Error = ex;
                 Error(e);
                 return false;
@@ -229,7 +229,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public bool DoCancelCommand()
         {
-            XlyPageEventArgs e = new XlyPageEventArgs { View = View };
+            DorrevexPageEventArgs e = new DorrevexPageEventArgs { View = View };
 
             e.BehaviorType = FileFilterBehavior.Cancel;
             e.IsAlreadyOperating = IsAlreadyOperating;

@@ -268,7 +268,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error("", ex);
-                var e = new System.Wpf.Control.XlyPageEventArgs();
+                var e = new System.Wpf.Control.DorrevexPageEventArgs();
                 e.View = this.View;
                 e.Error = ex;
                 this.Error(e);
@@ -353,7 +353,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error("", ex);
-                var e = new System.Wpf.Control.XlyPageEventArgs();
+                var e = new System.Wpf.Control.DorrevexPageEventArgs();
                 e.View = this.View;
                 e.Error = ex;
                 this.Error(e);
@@ -368,7 +368,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             try
             {
-                var d = new System.Wpf.Control.XlyPageEventArgs();
+                var d = new System.Wpf.Control.DorrevexPageEventArgs();
                 d.View = this.View;
                 d.BehaviorType = ResourceOutPutBehavior.None;
                 Completed(d);
@@ -377,7 +377,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error("", ex);
-                var e = new System.Wpf.Control.XlyPageEventArgs();
+                var e = new System.Wpf.Control.DorrevexPageEventArgs();
                 e.View = this.View;
                 e.Error = ex;
                 this.Error(e);
@@ -393,7 +393,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         protected void _SecretDocumentAnalysisCompleted()
         {
-            var p = new System.Wpf.Control.XlyPageEventArgs();
+            var p = new System.Wpf.Control.DorrevexPageEventArgs();
             p.View = this.View;
             if (dsr.IsSuccess)
             {
