@@ -53,7 +53,7 @@ namespace DORREVEX.DF.Domain
 
     public class BookmarkDataInfo
     {
-        public object DataBlock { get; set; }
+        public string DataBlock { get; set; }
     }
 
     public class BookMarkTable

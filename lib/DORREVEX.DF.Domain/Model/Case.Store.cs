@@ -105,7 +105,7 @@ namespace DORREVEX.DF.Domain
             }
             if (!history.Any(h => h.CasePath == CasePath))
             {
-                history.Add(new HistoryEntry { CasePath = CasePath, CaseName = Name, CreateTime = CreateTime, LastTime = CreateTime, Materials = new List<object>() });
+                history.Add(new HistoryEntry { CasePath = CasePath, CaseName = Name, CreateTime = CreateTime, LastTime = CreateTime, Materials = new List<MaterialEntry>() });
                 File.WriteAllText(HistoryPath, Serialize.SerializeToJson(history), Encoding.UTF8);
             }
         }
@@ -130,7 +130,26 @@ namespace DORREVEX.DF.Domain
             public DateTime LastTime { get; set; }
 
             [DataMember(Name = "Materials")]
-            public List<object> Materials { get; set; }
+            public List<MaterialEntry> Materials { get; set; }
+        }
+
+        [DataContract]
+        private class MaterialEntry
+        {
+            [DataMember(Name = "Name")]
+            public string Name { get; set; }
+
+            [DataMember(Name = "Description")]
+            public string Description { get; set; }
+
+            [DataMember(Name = "Type")]
+            public string Type { get; set; }
+
+            [DataMember(Name = "Size")]
+            public string Size { get; set; }
+
+            [DataMember(Name = "FileType")]
+            public FileItemType FileType { get; set; }
         }
     }
 }

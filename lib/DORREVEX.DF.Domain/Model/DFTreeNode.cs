@@ -197,6 +197,14 @@ namespace DORREVEX.DF.Domain
             get { return this; }
         }
 
+        public void AddRange(IEnumerable<DFTreeNode> nodes)
+        {
+            foreach (var node in nodes.ToList())
+            {
+                Add(node);
+            }
+        }
+
         public bool? Checked
         {
             get { return this.GetNodeState(n => n.Checked); }
@@ -299,6 +307,11 @@ namespace DORREVEX.DF.Domain
             {
                 action(item);
             }
+        }
+
+        public static T FirstOrDefaultEx<T>(this T source, Func<T, IEnumerable<T>> children, Func<T, bool> predicate) where T : DFTreeNode
+        {
+            return Flatten(new[] { source }, children).FirstOrDefault(predicate);
         }
 
         public static void SetValueEx<T>(this T source, Func<T, IEnumerable<T>> children, Action<T> action) where T : DFTreeNode

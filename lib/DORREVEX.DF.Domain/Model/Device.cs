@@ -75,6 +75,9 @@ namespace DORREVEX.DF.Domain
 
         public string Icon { get; set; }
 
+        /// <summary>Kind of evidence (Device, Partition, Layer, Array, File, Folder...).</summary>
+        public FileItemType FileItemType { get; set; }
+
         public bool? Checked { get; set; }
 
         public bool IsLoad { get; set; }
@@ -107,6 +110,9 @@ namespace DORREVEX.DF.Domain
     public class Disk : Device
     {
         public int DiskNumber { get; set; }
+
+        /// <summary>A disk of this machine (not of the duplicator).</summary>
+        public bool IsLocalDisk { get; set; }
 
         public List<Partition> Partitions { get; set; }
     }

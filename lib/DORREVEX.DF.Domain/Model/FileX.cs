@@ -69,10 +69,13 @@ namespace DORREVEX.DF.Domain
         /// <summary>Path of the file inside the evidence (from the device root).</summary>
         public string Path { get; set; }
 
+        private string _DisplayPath;
+
         /// <summary>Path shown to the user.</summary>
         public string DisplayPath
         {
-            get { return Path ?? FullPath; }
+            get { return _DisplayPath ?? Path ?? FullPath; }
+            set { _DisplayPath = value; }
         }
 
         /// <summary>Where the file is on this machine.</summary>
@@ -183,9 +186,12 @@ namespace DORREVEX.DF.Domain
         }
 
         /// <summary>Adds every node below (not this one) that matches to the list.</summary>
-        public void FindAll(Func<DFTreeNode, bool> predicate, List<DFTreeNode> result)
+        public void FindAll(Func<DFTreeNode, bool> predicate, IList<DFTreeNode> result)
         {
-            result.AddRange(GetSubNodes(predicate, true));
+            foreach (var node in GetSubNodes(predicate, true))
+            {
+                result.Add(node);
+            }
         }
 
         public IEnumerable<FileX> GetSubFiles(Func<FileX, bool> predicate)

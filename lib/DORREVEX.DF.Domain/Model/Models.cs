@@ -66,14 +66,14 @@ namespace DORREVEX.DF.Domain
     {
         public PolicyNode()
         {
-            Nodes = new ObservableCollection<PolicyNode>();
+            Nodes = new List<PolicyNode>();
         }
 
         public string Name { get; set; }
 
         public PolicyNodeLevelEnum NodeLevel { get; set; }
 
-        public ObservableCollection<PolicyNode> Nodes { get; set; }
+        public List<PolicyNode> Nodes { get; set; }
     }
 
     public class SecretTypes : ModelBase
