@@ -1,6 +1,7 @@
 // Stand-in for the DevExpress WPF suite: the grid and tree-list types (columns, cell data, event args) that its callers name.
 using System;
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Utils;
@@ -9,6 +10,12 @@ namespace DevExpress.Xpf.Grid
 {
     public class DataControlBase : Control
     {
+    }
+
+    /// <summary>Holds the columns of a grid.</summary>
+    public class GridControl : DataControlBase
+    {
+        public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
     }
 
     public class CurrentItemChangedEventArgs : RoutedEventArgs
@@ -43,10 +50,16 @@ namespace DevExpress.Xpf.Grid
         IEnumerable SelectChildren(object item);
     }
 
-    /// <summary>A column: the field of the row it shows, and the template of its cells.</summary>
+    /// <summary>A column: the field of the row it shows, its header, width (NaN: not set), place, and the template of its cells.</summary>
     public class GridColumn : FrameworkContentElement
     {
         public string FieldName { get; set; }
+
+        public object Header { get; set; }
+
+        public double Width { get; set; } = double.NaN;
+
+        public int VisibleIndex { get; set; }
 
         public DataTemplate CellTemplate { get; set; }
     }
