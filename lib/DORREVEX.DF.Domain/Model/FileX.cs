@@ -174,15 +174,7 @@ namespace DORREVEX.DF.Domain
 
         public static string GetSizeDesc(long size)
         {
-            string[] units = { "B", "KB", "MB", "GB", "TB" };
-            double value = size;
-            int unit = 0;
-            while (value >= 1024 && unit < units.Length - 1)
-            {
-                value /= 1024;
-                unit++;
-            }
-            return unit == 0 ? size + " B" : value.ToString("0.##") + " " + units[unit];
+            return System.Utility.Helper.File.GetFileSize(size, "0.##");
         }
 
         /// <summary>Adds every node below (not this one) that matches to the list.</summary>
