@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.Utility;
+using Serialize = System.Utility.Helper.Serialize;
 using DORREVEX.DF;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Utility;
@@ -48,6 +51,29 @@ namespace Security.Tests
             Assert.Null(loaded["missing"]);
             Assert.Equal("en.txt", Assert.Single(loaded.Languages).Value);
             File.Delete(path);
+        }
+
+        [DataContract]
+        public class Entry
+        {
+            public Entry(object source)
+            {
+            }
+
+            [DataMember(Name = "CaseName")]
+            public string Name { get; set; }
+
+            public string Icon { get; set; }
+        }
+
+        [Fact]
+        public void SerializeKeepsTheDataMembersOfADataContract()
+        {
+            string json = Serialize.SerializeToJson(new List<Entry> { new Entry(null) { Name = "A", Icon = "x" } });
+            var entry = Assert.Single(Serialize.DeSerializeFromJson<List<Entry>>(json));
+
+            Assert.Equal("[{\"CaseName\":\"A\"}]", json);
+            Assert.Equal("A", entry.Name);
         }
 
         [Theory]
