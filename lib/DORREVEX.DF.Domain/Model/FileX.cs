@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Serialization;
+using MetadataExtractor;
+using MetadataExtractor.Formats.Exif;
 
 namespace DORREVEX.DF.Domain
 {
@@ -135,7 +137,7 @@ namespace DORREVEX.DF.Domain
         /// <summary>Builds the node of a file, or of a folder with everything below it, from the disk.</summary>
         public static FileX FromPath(string path, string name = null)
         {
-            FileSystemInfo info = Directory.Exists(path) ? new DirectoryInfo(path) : new FileInfo(path);
+            FileSystemInfo info = System.IO.Directory.Exists(path) ? new DirectoryInfo(path) : new FileInfo(path);
             var fileX = new FileX
             {
                 ID = Guid.NewGuid().ToString(),
@@ -217,10 +219,23 @@ namespace DORREVEX.DF.Domain
             return false;
         }
 
-        /// <summary>Reads the EXIF tags of a JPEG file on this machine.</summary>
+        /// <summary>Reads the EXIF tags of an image file on this machine.</summary>
         public bool TryReadExifInfo(ref Dictionary<string, string> exifInfo)
         {
-            return false;
+            if (!Constants.ImageExtensions.Contains(Extension, StringComparer.OrdinalIgnoreCase) || !File.Exists(FullPath))
+            {
+                return false;
+            }
+            try
+            {
+                exifInfo = ImageMetadataReader.ReadMetadata(FullPath).OfType<ExifDirectoryBase>().SelectMany(d => d.Tags)
+                    .GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First().Description);
+                return exifInfo.Count > 0;
+            }
+            catch (ImageProcessingException)
+            {
+                return false;
+            }
         }
     }
 
