@@ -107,7 +107,7 @@ namespace DORREVEX.DF.Domain
 
         public string Extension
         {
-            get { return Type == FileItemType.File && Name != null ? System.IO.Path.GetExtension(Name).TrimStart('.') : string.Empty; }
+            get { return Type == FileItemType.Folder ? string.Empty : System.IO.Path.GetExtension(Name ?? FullPath ?? string.Empty).TrimStart('.'); }
         }
 
         [JsonIgnore]
@@ -126,9 +126,10 @@ namespace DORREVEX.DF.Domain
         }
 
         /// <summary>The data is not on this machine's file system and has to be recovered first.</summary>
+        [JsonIgnore]
         public bool IsNeedRecovery
         {
-            get { return Type == FileItemType.File && !File.Exists(FullPath) && !File.Exists(RecoveryPath); }
+            get { return Type == FileItemType.File && !File.Exists(FullPath); }
         }
 
         /// <summary>Where a recovered copy of the file was written.</summary>
