@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Wpf.Control;
 using DevExpress.Xpf.Grid;
 using System.Windows.Threading;
-using XLY.Presentation.Core.Control;
+using DORREVEX.Presentation.Core.Control;
 using DORREVEX.DF.Utility;
 
 namespace DORREVEX.DF.Presentation.Flow

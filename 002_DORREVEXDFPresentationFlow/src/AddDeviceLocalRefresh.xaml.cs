@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using DORREVEX.XDD.Control;
-using XLY.Presentation.Core.Control;
+using DORREVEX.Presentation.Core.Control;
 using DORREVEX.DF.FoundationService.Localization;
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Domain;
 using System.Windows;
 using System.Wpf.Control;

@@ -10,12 +10,12 @@ using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.PersistableService.Sqlite;
 using DORREVEX.DF.Plugin;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Utility;
 using DORREVEX.DF.Domain;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using XLY.Presentation.Core.Control;
+using DORREVEX.Presentation.Core.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

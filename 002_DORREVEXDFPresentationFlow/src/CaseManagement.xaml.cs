@@ -43,7 +43,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
             // Data columns come from the model type between the fixed columns, so adding a
             // property to HistoryCaseModel changes the table without touching this method.
-            List<IGridViewColumn> templates = XLY.Presentation.Core.DFGridViewHelper.GetColumns(typeof(HistoryCaseModel));
+            List<IGridViewColumn> templates = DORREVEX.Presentation.Core.DFGridViewHelper.GetColumns(typeof(HistoryCaseModel));
             tables.AddRange(templates);
 
             // Action column is added last so it stays at the right edge after the generated
@@ -79,7 +79,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 IsDistinct = false
             });
 
-            List<IGridViewColumn> templates = XLY.Presentation.Core.DFGridViewHelper.GetColumns(typeof(HistoryMaterialModel));
+            List<IGridViewColumn> templates = DORREVEX.Presentation.Core.DFGridViewHelper.GetColumns(typeof(HistoryMaterialModel));
             tables.AddRange(templates);
 
             this.gridViewM.ColumnsSource = tables;

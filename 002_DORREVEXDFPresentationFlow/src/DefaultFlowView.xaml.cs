@@ -1,7 +1,7 @@
 using System.Windows;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

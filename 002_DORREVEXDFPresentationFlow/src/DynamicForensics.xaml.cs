@@ -8,7 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Wpf.Control.XlyControls;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.ViewControl;
-using XLY.Presentation.Core.Control;
+using DORREVEX.Presentation.Core.Control;
 using DORREVEX.XDD.Control;
 #endregion
 

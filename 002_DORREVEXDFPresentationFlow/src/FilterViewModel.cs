@@ -8,7 +8,7 @@ using DORREVEX.DF.Core.Service;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService;
 using DORREVEX.DF.FoundationService.Localization;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow

@@ -24,7 +24,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 设备选择ViewModel
     /// </summary>
-    public class SelectDeviceViewModel : XLY.Presentation.Core.DFPageViewModelBase
+    public class SelectDeviceViewModel : DORREVEX.Presentation.Core.DFPageViewModelBase
     {
         /// <summary>
         /// 子节点选择委托

@@ -10,7 +10,7 @@ using DevExpress.Xpf.Grid;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.Domain;
 using DORREVEX.XDD.Control;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 
 
 

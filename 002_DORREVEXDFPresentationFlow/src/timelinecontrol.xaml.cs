@@ -9,7 +9,7 @@ using System.Utility;
 using XLY.XDD.ForensicService;
 using System.IO;
 using DORREVEX.XDD.Control;
-using XLY.Presentation.Core;
+using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.FoundationService.Localization;
 
