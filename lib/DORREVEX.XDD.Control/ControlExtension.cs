@@ -1,0 +1,34 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DORREVEX.XDD.Control
+{
+    public static class ControlExtension
+    {
+        public static T GetViewModel<T>(this UserControl control) where T : class
+        {
+            return WpfExtension.GetViewModel<T>(control);
+        }
+
+        /// <summary>Queues the action on the UI thread.</summary>
+        public static void BeginInvokeEx(Action action)
+        {
+            action.BeginInvokeEx();
+        }
+
+        /// <summary>Runs the action on the UI thread and waits for it.</summary>
+        public static void InvokeEx(Action action)
+        {
+            var dispatcher = Application.Current.Dispatcher;
+            if (dispatcher.CheckAccess())
+            {
+                action();
+            }
+            else
+            {
+                dispatcher.Invoke(action);
+            }
+        }
+    }
+}
