@@ -69,6 +69,7 @@ namespace DORREVEX.DF.Presentation.Flow
         Mirror = 2,
         File = 3,
         RAID = 4,
+        Action = 5,
     }
 
     public enum AutoForensicsBehavior
@@ -93,6 +94,8 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         password = 8192,
         recovery = 2048,
+        BITLOCKER_ENTER_PASSWORD_KEY = password,
+        BITLOCKER_ENTER_RECOVERY_KEY = recovery,
     }
 
     public enum CreateCaseBehavior
