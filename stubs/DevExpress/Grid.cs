@@ -77,6 +77,9 @@ namespace DevExpress.Xpf.Grid
     public class GridCellData
     {
         public RowData RowData { get; set; }
+
+        /// <summary>The value of the column's field in the row.</summary>
+        public object Value { get; set; }
     }
 
     public class EditGridCellData : GridCellData
