@@ -1,0 +1,65 @@
+using System.Windows;
+using DORREVEX.Presentation.Core;
+
+namespace DORREVEX.DF.Domain
+{
+    /// <summary>The main window, the open case, and the dialog windows that host the pages.</summary>
+    public static class GlobalView
+    {
+        private static Style _CloseWindowStyle;
+
+        public static Window MainWindow { get; set; }
+
+        public static Case CurrentCase { get; set; }
+
+        /// <summary>A window with only a close button.</summary>
+        public static Style CloseWindowStyle
+        {
+            get
+            {
+                if (_CloseWindowStyle == null)
+                {
+                    _CloseWindowStyle = new Style(typeof(Window));
+                    _CloseWindowStyle.Setters.Add(new Setter(Window.WindowStyleProperty, WindowStyle.ToolWindow));
+                    _CloseWindowStyle.Seal();
+                }
+                return _CloseWindowStyle;
+            }
+        }
+
+        /// <summary>
+        /// A window over the main window hosting the view; the caller shows it. Closing asks the
+        /// view's page view model (CloseingWindow, ViewModelClosing) and stays open on false.
+        /// </summary>
+        public static Window GetWindow(UIElement view, string title, string name, double width = double.NaN, double height = double.NaN)
+        {
+            var window = new Window
+            {
+                Title = title,
+                Uid = name,
+                Content = view,
+                Width = width,
+                Height = height,
+                WindowStartupLocation = WindowStartupLocation.CenterScreen
+            };
+            if (double.IsNaN(width) || double.IsNaN(height))
+            {
+                window.SizeToContent = double.IsNaN(width) ? (double.IsNaN(height) ? SizeToContent.WidthAndHeight : SizeToContent.Width) : SizeToContent.Height;
+            }
+            if (MainWindow != null && MainWindow.IsLoaded)
+            {
+                window.Owner = MainWindow;
+                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
+            window.Closing += (s, e) =>
+            {
+                var vm = (view as FrameworkElement)?.DataContext as DFPageViewModelBase ?? window.DataContext as DFPageViewModelBase;
+                if (vm != null && (!vm.CloseingWindow() || !vm.ViewModelClosing()))
+                {
+                    e.Cancel = true;
+                }
+            };
+            return window;
+        }
+    }
+}

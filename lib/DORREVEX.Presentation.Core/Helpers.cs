@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using DORREVEX.DF.Domain;
+
+namespace DORREVEX.Presentation.Core
+{
+    public static class ContextMenuHelper
+    {
+        /// <summary>The item of the element's context menu whose Tag is the given text.</summary>
+        public static MenuItem GetMenuItemByTag(FrameworkElement element, string tag)
+        {
+            return element.ContextMenu?.Items.OfType<MenuItem>().FirstOrDefault(m => Equals(m.Tag, tag));
+        }
+
+        /// <summary>Enables the menu items whose Tag or Name is in the list and disables the others.</summary>
+        public static void SetMenuItemEmabled(ItemCollection items, IEnumerable<string> enabledItems)
+        {
+            var names = enabledItems.ToList();
+            foreach (var item in items.OfType<MenuItem>())
+            {
+                item.IsEnabled = names.Contains(item.Tag as string) || names.Contains(item.Name);
+            }
+        }
+    }
+
+    public static class WindowShotHelper
+    {
+        /// <summary>
+        /// Writes a picture of the window to the folder (the current case's temp folder when none
+        /// is given) and notes it with the title in the case log.
+        /// </summary>
+        public static void RecordShotLog(Window window, string title, string path = "")
+        {
+            try
+            {
+                var folder = string.IsNullOrEmpty(path) ? GlobalView.CurrentCase?.CaseTempPath : path;
+                if (window == null || folder == null || window.ActualWidth < 1 || window.ActualHeight < 1)
+                {
+                    return;
+                }
+                var bitmap = new RenderTargetBitmap((int)window.ActualWidth, (int)window.ActualHeight, 96, 96, PixelFormats.Pbgra32);
+                bitmap.Render(window);
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                Directory.CreateDirectory(folder);
+                var file = Path.Combine(folder, "Shot_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png");
+                using (var stream = File.Create(file))
+                {
+                    encoder.Save(stream);
+                }
+                GlobalView.CurrentCase?.WriteLog(title + " " + file);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("RecordShotLog " + title, ex);
+            }
+        }
+    }
+}
