@@ -181,9 +181,7 @@ namespace DORREVEX.DF.Presentation.Flow
             set
             {
                 _Attribute = value;
-                // The notification name is "Attribute", not "Attributes", so bindings to
-                // Attributes are not refreshed by this raise.
-                OnPropertyChanged("Attribute");
+                OnPropertyChanged("Attributes");
             }
         }
 

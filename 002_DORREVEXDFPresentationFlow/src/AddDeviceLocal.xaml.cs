@@ -1,5 +1,6 @@
 namespace DORREVEX.DF.Presentation.Flow
 {
+    using System;
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;

@@ -44,9 +44,9 @@ namespace DORREVEX.DF.Presentation.Flow
             // own.
             vm.ItemsSource = vm.AddDeviceViewModel._TempItemsSource;//设置数据传递
 
-            vm.OnExecuteError += new EventHandler<XlyPageEventArgs>(vm_OnExecuteError);
+            vm.OnExecuteError += new EventHandler<DorrevexPageEventArgs>(vm_OnExecuteError);
 
-            vm.OnExecuteCompleted += new EventHandler<XlyPageEventArgs>(vm_OnExecuteCompleted);
+            vm.OnExecuteCompleted += new EventHandler<DorrevexPageEventArgs>(vm_OnExecuteCompleted);
 
             System.Windows.Window window = GlobalView.GetWindow(add,
                 Language.Get("LANGKEY_ShenDuChaZhaoFenQu_03044"), "Depth Lookup Partition", 1000, 700);
@@ -60,11 +60,11 @@ namespace DORREVEX.DF.Presentation.Flow
         }
 
 
-        void vm_OnExecuteError(object sender, XlyPageEventArgs e)
+        void vm_OnExecuteError(object sender, DorrevexPageEventArgs e)
         {
             // The handler can be raised off the UI thread, so the message box is marshalled back
             // to it.
-            System.Wpf.Control.ControlExtension.BeginInvokeEx(() => 
+            DORREVEX.XDD.Control.ControlExtension.BeginInvokeEx(() => 
             {
                 // An exception takes precedence over ErrorMessage, and a blank message shows
                 // nothing.
@@ -80,9 +80,9 @@ namespace DORREVEX.DF.Presentation.Flow
         
         }
 
-        void vm_OnExecuteCompleted(object sender, XlyPageEventArgs e)
+        void vm_OnExecuteCompleted(object sender, DorrevexPageEventArgs e)
         {
-            System.Wpf.Control.ControlExtension.BeginInvokeEx(() => 
+            DORREVEX.XDD.Control.ControlExtension.BeginInvokeEx(() => 
             {
 
                 // The window is closed on every completion, and the device list is refreshed only
@@ -92,7 +92,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 if ((AddDeviceLocalRefreshBehavior)e.BehaviorType == AddDeviceLocalRefreshBehavior.Success)
                 {
                     //刷新AddDeviceViewModel
-                    System.Wpf.Control.ControlExtension.GetViewModel<AddDeviceLocalRefreshViewModel>((AddDeviceLocalRefresh)e.View).AddDeviceViewModel.RefershLocalDeviceEx();
+                    DORREVEX.XDD.Control.ControlExtension.GetViewModel<AddDeviceLocalRefreshViewModel>((AddDeviceLocalRefresh)e.View).AddDeviceViewModel.RefershLocalDeviceEx();
                 }
         
             });

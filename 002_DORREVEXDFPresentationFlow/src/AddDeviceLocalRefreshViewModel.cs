@@ -15,7 +15,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// Page model that scans the checked disks for lost partitions in the background and lets the
     /// user stop the scan.
     /// </summary>
-    public class AddDeviceLocalRefreshViewModel : DFPageViewModelBase
+    public partial class AddDeviceLocalRefreshViewModel : DFPageViewModelBase
     {
         #region field
 
@@ -165,6 +165,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                 DorrevexPageEventArgs dorrevexPageEvent = new DorrevexPageEventArgs();
                 dorrevexPageEvent.View = base.View;
+                dorrevexPageEvent.BehaviorType = AddDeviceLocalRefreshBehavior.None;
 
                 base.Completed(dorrevexPageEvent);
                 return true;

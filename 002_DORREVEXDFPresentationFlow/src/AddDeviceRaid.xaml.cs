@@ -242,7 +242,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			{
 				for (int i = vm.MirrorRaidDeviceItemsSource.Count - 1; i >= 0; i--)
 				{
-					if (vm.MirrorRaidDeviceItemsSource[i].Path.Equals(Language.Get("LANGKEY_Kong_03093")))
+					if (vm.MirrorRaidDeviceItemsSource[i].Path.Equals(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Kong_03093")))
 					{
 						vm.MirrorRaidDeviceItemsSource.RemoveAt(i);
 						vm.DeviceCount--;
@@ -252,7 +252,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			}
 			for (int j = vm.RaidDeviceItemsSource.Count - 1; j >= 0; j--)
 			{
-				if (vm.RaidDeviceItemsSource[j].Name.Equals(Language.Get("LANGKEY_Kong_03094")))
+				if (vm.RaidDeviceItemsSource[j].Name.Equals(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Kong_03094")))
 				{
 					vm.RaidDeviceItemsSource.RemoveAt(j);
 					vm.DeviceCount--;
@@ -277,7 +277,7 @@ namespace DORREVEX.DF.Presentation.Flow
 				if (viewModel.VisibilityMirror == Visibility.Visible)
 				{
 					AddDeviceInfo addDeviceInfo = (checkBox.DataContext as EditGridCellData).RowData.Row as AddDeviceInfo;
-					if (addDeviceInfo != null && addDeviceInfo.Path.Equals(Language.Get("LANGKEY_Kong_03095")))
+					if (addDeviceInfo != null && addDeviceInfo.Path.Equals(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Kong_03095")))
 					{
 						addDeviceInfo.IsRaidMissing = true;
 						this.MirrorGrid.Refresh();
@@ -303,7 +303,7 @@ namespace DORREVEX.DF.Presentation.Flow
 				else
 				{
 					DeviceInfo deviceInfo = (checkBox.DataContext as EditGridCellData).RowData.Row as DeviceInfo;
-					if (deviceInfo != null && deviceInfo.Name.Equals(Language.Get("LANGKEY_Kong_03096")))
+					if (deviceInfo != null && deviceInfo.Name.Equals(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Kong_03096")))
 					{
 						deviceInfo.IsRaidMissing = true;
 						this.grid.Refresh();

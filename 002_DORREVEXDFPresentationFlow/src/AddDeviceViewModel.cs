@@ -18,6 +18,7 @@ using DORREVEX.DF.Domain.CommonEnum;
 using DORREVEX.Presentation.Core;
 using DORREVEX.XDD.Control;
 using DORREVEX.DF.Presentation.ViewControl;
+using Helper = System.Utility.Helper;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -420,7 +421,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                     #region 分支判断
 
-                    if (AddDeviceType == AddDeviceType.Disk)
+                    if (AddDeviceType == AddDeviceType.Local)
                     {
                         // AllEx tests the child items. The add goes ahead when at least one node
                         // is not explicitly unchecked.
@@ -920,7 +921,7 @@ namespace DORREVEX.DF.Presentation.Flow
             arg.View = View;
             try
             {
-                if (AddDeviceType == AddDeviceType.Disk)
+                if (AddDeviceType == AddDeviceType.Local)
                 {
                     behavior = AddDeviceBehavior.Next;
                     _DoAddDevice();

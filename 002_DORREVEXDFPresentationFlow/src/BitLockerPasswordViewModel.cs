@@ -17,7 +17,7 @@ namespace DORREVEX.DF.Presentation.Flow
 	/// Asks for a password or recovery key, checks it against one encrypted partition, and stores
 	/// the unlocked handle on that partition.
 	/// </summary>
-	public class BitLockerPasswordViewModel : DFPageViewModelBase
+	public partial class BitLockerPasswordViewModel : DFPageViewModelBase
 	{
 		private DeviceInfo _deviceInfo;
 		private BitLockerKeyType _bitLockerKeyType;
@@ -51,7 +51,7 @@ namespace DORREVEX.DF.Presentation.Flow
 		public string DeviceName
 		{
 			get { return this._deviceName; }
-			set { this._deviceName = value; this.OnPropertyChanged("BitLockerText"); }
+			set { this._deviceName = value; this.OnPropertyChanged("DeviceName"); }
 		}
 
 		public string BitLockerText

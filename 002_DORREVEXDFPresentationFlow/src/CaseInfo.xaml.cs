@@ -117,12 +117,12 @@ namespace DORREVEX.DF.Presentation.Flow
                 // case shows its own message.
                 if (viewModel.Name.IsNullOrEmptyOrWhiteSpace())
                 {
-                    DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_AnLiMingBuNengWeiKong_02966"), true, true);
+                    DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_AnLiMingBuNengWeiKong_02966"), true, true);
                     return;
                 }
                 if (!IsValidFileName(viewModel.Name))
                 {
-                    DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_AnJianMingBuHeFaBuNengBaoHanZi_02967"), true, true);
+                    DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_AnJianMingBuHeFaBuNengBaoHanZi_02967"), true, true);
                     return;
                 }
                 // Fields are copied to the entity only after both checks pass; a rejected name

@@ -15,7 +15,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 案件信息视图模型
     /// </summary>
-    public class CaseInfoViewModel : ViewModelBase
+    public partial class CaseInfoViewModel : ViewModelBase
     {
         private Case _Case;
         private bool _IsReadOnly;

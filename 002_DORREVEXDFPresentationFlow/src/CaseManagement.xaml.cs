@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.XDD.Control;
+using GridViewColumn = DORREVEX.XDD.Control.GridViewColumn;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -50,7 +51,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // columns.
             tables.Add(new GridViewColumn()
             {                    
-                Header = Language.Get("LANGKEY_CaoZuo_1"),
+                Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_CaoZuo_1"),
                 Width = 94,
                 IsDynamic = false,
                 Type = GridViewColumnType.TemplateColumn,
@@ -71,7 +72,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // follows row position.
             tables.Add(new GridViewColumn()
             {
-                Header = Language.Get("LANGKEY_XuHao_1"),
+                Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuHao_1"),
                 Width = 50,
                 IsDynamic=false,
                 Type = GridViewColumnType.TemplateColumn,

@@ -19,6 +19,7 @@ using System.Text;
 using System.Wpf.Control;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
+using ViewModelBase = GalaSoft.MvvmLight.ViewModelBase;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -234,7 +235,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     });
                     if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03655"), Language.Get("LANGKEY_ChaKan_03656"), Language.Get("LANGKEY_GuanBi_03657"), true))
                     {
-                       Process.Start(targetFolder);
+                       Process.Start(new ProcessStartInfo(targetFolder) { UseShellExecute = true });
                     }
                 }
                 

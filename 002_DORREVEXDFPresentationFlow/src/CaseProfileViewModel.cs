@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -66,7 +67,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 // Throws if no node is a CaseBaseInformation, because the null from Find is
                 // dereferenced before Devices is read.
-                List<DeviceInfo> devices =
+                List<Device> devices =
                     (_case.ForensicsResultTree.Nodes.ToList()
                         .Find(p => p is CaseBaseInformation) as CaseBaseInformation)
                         .Devices;
@@ -79,7 +80,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     _isUpdateCaseProfile = false;
                     Materials.Clear();
-                    foreach (DeviceInfo device in devices)
+                    foreach (Device device in devices)
                     {
                         // Node may be null when no tree node has the device's ID; it is still
                         // passed to MaterialInfos.

@@ -15,7 +15,7 @@ using DORREVEX.DF.Core.Service.BcpReport;
 using DORREVEX.XDD.Control;
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public class CreateCaseViewModel : DFPageViewModelBase
+    public partial class CreateCaseViewModel : DFPageViewModelBase
     {
         /// <summary>
         /// 窗口1

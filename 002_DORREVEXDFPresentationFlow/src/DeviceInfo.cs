@@ -624,8 +624,8 @@ namespace DORREVEX.DF.Presentation.Flow
                 this._FindType = value;
                 OnPropertyChanged("FindType");
                 // Changing the search type also swaps the localized hint in Remark. The
-                // full-sector algorithm gets one hint and every other type gets the other.
-                if (value.Value == (int)AddDeviceLocalRefreshFindType.DefaultXinChenAlgorithm)
+                // sector-by-sector search gets one hint and every other type gets the other.
+                if (value.Value == (int)AddDeviceLocalRefreshFindType.Section)
                 {
                     Remark = Language.Get("LANGKEY_ZhuGeShanQuChaZhaoSuDuHenManSh_03161");
                 }

@@ -19,7 +19,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// Dialog view model; IsOk tells the caller whether the selection was confirmed.
     /// </summary>
-    public class DeviceSelecterViewModel : DFPageViewModelBase
+    public partial class DeviceSelecterViewModel : DFPageViewModelBase
     {
         IEnumerable<DeviceInfo> _DevieInfoSource;
         public IEnumerable<DeviceInfo> DevieInfoSource

@@ -115,7 +115,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // Stays null when the case, its result tree or a CaseBaseInformation node is missing;
             // then the existing materials and count are left untouched.
-            List<DeviceInfo> devices = null;
+            List<Device> devices = null;
 
             if (@case != null)
             {
@@ -130,7 +130,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // null.
                 Materials.Clear();
 
-                foreach (DeviceInfo device in devices)
+                foreach (Device device in devices)
                 {
                     var model = new HistoryMaterialModel(device);
                     this.Materials.Add(model);
@@ -145,7 +145,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <summary>
         /// 获取案件检材信息列表
         /// </summary>
-        private List<DeviceInfo> GetDeviceInfos(DFTreeNode resultTree)
+        private List<Device> GetDeviceInfos(DFTreeNode resultTree)
         {
             // Only the top-level children are searched and the first CaseBaseInformation wins;
             // deeper nodes and later matches are ignored.

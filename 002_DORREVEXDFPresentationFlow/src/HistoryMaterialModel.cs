@@ -19,7 +19,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public HistoryMaterialModel() { }
 
-        public HistoryMaterialModel(DeviceInfo device)
+        public HistoryMaterialModel(Device device)
         {
             this.Name = device.Name;
             this.Description = device.Discription;

@@ -97,13 +97,13 @@ namespace DORREVEX.DF.Presentation.Flow
 
             //保存文件对话框
             if (ResourceBrowser.SaveFileDialog(ref path,
-                Language.Get("LANGKEY_CaoZuoRiZhiBaoGaohtml_03438"), "*.html"))
+                DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_CaoZuoRiZhiBaoGaohtml_03438"), "*.html"))
             {
                 // A new notifier is made per export, so completion of this export is reported only
                 // to this handler.
                 dsr = new DefaultAsynNotify();
                 dsr.OnCompleted += _ReportCompleted;
-                loadingWindow = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_03439"), true, null);
+                loadingWindow = DorrevexMessageBox.ShowLoading(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiDaoChu_03439"), true, null);
 
                 //异步导出 日志
                 reportPath = path;
@@ -139,11 +139,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 loadingWindow.Close();
             }
 
-            if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03440"),
-                Language.Get("LANGKEY_ChaKan_03441"), Language.Get("LANGKEY_GuanBi_03442"), true))
+            if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_03440"),
+                DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03441"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03442"), true))
             {
                 // Opening the path starts whatever program is registered for .html files.
-                Process.Start(reportPath);
+                Process.Start(new ProcessStartInfo(reportPath) { UseShellExecute = true });
             }
         }
         #endregion

@@ -4,15 +4,15 @@ using System.ComponentModel.Composition;
 using System.Text;
 using System.Windows;
 using DORREVEX.DF.Domain.Surface;
-using DORREVEX.DF.Domain.Disk;
+using DORREVEX.DF.Domain;
 using DORREVEX.DF.Domain.Graph;
 using DORREVEX.DF.Domain.Graph.Surface;
 using DORREVEX.DF.Domain.Graph.Surface.Table;
 using DORREVEX.DF.Plugin.WindowsDataParse.Page;
 using DORREVEX.DF.Plugin.WindowsDataParse.TaskGroup;
-using XLY.XDD.DataFile.Model.Operation;
-using XLY.XDD.DataFile.Model.Operation.Disk;
-using XLY.XDD.DataFile.Model.Operation.File;
+using DORREVEX.XDD.DataFile.Model.Operation;
+using DORREVEX.XDD.DataFile.Model.Operation.Disk;
+using DORREVEX.XDD.DataFile.Model.Operation.File;
 using DORREVEX.DF.PythonInterface;
 using DORREVEX.DF.Core.Service;
 using DORREVEX.DF.Presentation.ViewControl;
@@ -24,17 +24,17 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 设备选择ViewModel
     /// </summary>
-    public class SelectDeviceViewModel : DORREVEX.Presentation.Core.DFPageViewModelBase
+    public partial class SelectDeviceViewModel : DORREVEX.Presentation.Core.DFPageViewModelBase
     {
         /// <summary>
         /// 子节点选择委托
         /// </summary>
         /// <returns></returns>
-        protected virtual DORREVEX.DF.Domain.Disk.DeviceInfoChildNodesSelector GetDeviceInfoChildNodesSelector()
+        protected virtual DeviceInfoChildNodesSelector GetDeviceInfoChildNodesSelector()
         {
             // The selector is built fresh on each call, so overrides can change settings without
             // affecting other pages.
-            DORREVEX.DF.Domain.Disk.DeviceInfoChildNodesSelector selector = new DORREVEX.DF.Domain.Disk.DeviceInfoChildNodesSelector();
+            DeviceInfoChildNodesSelector selector = new DeviceInfoChildNodesSelector();
             // Partitions are shown as child nodes under each device; without this the tree lists
             // only devices.
             selector.IsShowPartition = true;
@@ -45,10 +45,10 @@ namespace DORREVEX.DF.Presentation.Flow
         /// 获取设备列表
         /// </summary>
         /// <returns></returns>
-        protected virtual List<DORREVEX.DF.Domain.Disk.DeviceInfo> GetDevice()
+        protected virtual List<DeviceInfo> GetDevice()
         {
             // Devices come from the current case, so Case must be set before this runs.
-            var list = DORREVEX.DF.Domain.Disk.DeviceInfo.Convert(Case.GetAllDevice());
+            var list = DeviceInfo.Convert(Case.GetAllDevice());
             return list;
         }
 
@@ -153,7 +153,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         protected virtual void _DoEnterCommand()
         {
-            System.Wpf.Control.XlyPageEventArgs args = new System.Wpf.Control.XlyPageEventArgs();
+            System.Wpf.Control.DorrevexPageEventArgs args = new System.Wpf.Control.DorrevexPageEventArgs();
             args.View = View;
             try
             {
@@ -183,7 +183,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         private void _DoCancelCommand()
         {
-            System.Wpf.Control.XlyPageEventArgs args = new System.Wpf.Control.XlyPageEventArgs();
+            System.Wpf.Control.DorrevexPageEventArgs args = new System.Wpf.Control.DorrevexPageEventArgs();
             args.View = View;
             // Cancel has no try/catch, so an exception from Completed propagates to the caller
             // rather than going to Error.

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using DORREVEX.XDD.Control;
+
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class AddDeviceFile : UserControl
+    {
+        public AddDeviceFile()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>Hands the grid's selection to the view model.</summary>
+        private void grid_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.GetViewModel<AddDeviceViewModel>()?.GridViewFileLoadCommand.Execute(grid.SelectedItems);
+        }
+    }
+}

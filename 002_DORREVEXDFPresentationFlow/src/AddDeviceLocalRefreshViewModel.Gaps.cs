@@ -1,0 +1,11 @@
+using DORREVEX.DF.Domain;
+
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class AddDeviceLocalRefreshViewModel
+    {
+        public AddDeviceLocalRefreshViewModel(Case @case) : base(@case)
+        {
+        }
+    }
+}
