@@ -19,7 +19,9 @@ namespace DORREVEX.Presentation.Core
         private bool _IsShowLoading;
         private string _LoadingContent;
 
+        /// <summary>A page of the current case.</summary>
         public DFPageViewModelBase()
+            : this(GlobalView.CurrentCase)
         {
         }
 

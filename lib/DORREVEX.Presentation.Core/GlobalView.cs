@@ -28,32 +28,20 @@ namespace DORREVEX.DF.Domain
         }
 
         /// <summary>
-        /// A window over the main window hosting the view; the caller shows it. Closing asks the
-        /// view's page view model (CloseingWindow, ViewModelClosing) and stays open on false.
+        /// A window hosting the view (WpfExtension.GetWindow), sized to its content where no size is
+        /// given; the caller shows it. Closing asks the view's page view model (CloseingWindow,
+        /// ViewModelClosing) and stays open on false.
         /// </summary>
-        public static Window GetWindow(UIElement view, string title, string name, double width = double.NaN, double height = double.NaN)
+        public static Window GetWindow(FrameworkElement view, string title, string name, double width = double.NaN, double height = double.NaN)
         {
-            var window = new Window
-            {
-                Title = title,
-                Uid = name,
-                Content = view,
-                Width = width,
-                Height = height,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen
-            };
+            var window = view.GetWindow(title, name, width, height);
             if (double.IsNaN(width) || double.IsNaN(height))
             {
                 window.SizeToContent = double.IsNaN(width) ? (double.IsNaN(height) ? SizeToContent.WidthAndHeight : SizeToContent.Width) : SizeToContent.Height;
             }
-            if (MainWindow != null && MainWindow.IsLoaded)
-            {
-                window.Owner = MainWindow;
-                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            }
             window.Closing += (s, e) =>
             {
-                var vm = (view as FrameworkElement)?.DataContext as DFPageViewModelBase ?? window.DataContext as DFPageViewModelBase;
+                var vm = view.DataContext as DFPageViewModelBase;
                 if (vm != null && (!vm.CloseingWindow() || !vm.ViewModelClosing()))
                 {
                     e.Cancel = true;
