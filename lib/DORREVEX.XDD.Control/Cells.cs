@@ -23,7 +23,7 @@ namespace DORREVEX.XDD.Control
             {
                 return new TextBlock { Text = Convert.ToString(value), VerticalAlignment = VerticalAlignment.Center };
             }
-            return new ContentPresenter { Content = new EditGridCellData { RowData = new RowData { Row = row } }, ContentTemplate = template };
+            return new ContentPresenter { Content = new EditGridCellData { RowData = new RowData { Row = row }, Value = value }, ContentTemplate = template };
         }
 
         public static object GetValue(object row, string field)

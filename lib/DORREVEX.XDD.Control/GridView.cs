@@ -177,7 +177,7 @@ namespace DORREVEX.XDD.Control
             }
             foreach (var source in ColumnsSource ?? Enumerable.Empty<IGridViewColumn>())
             {
-                Columns.Add(new GridColumn { FieldName = source.FieldName, Header = source.Header, Width = source.Width, Tag = source });
+                Columns.Add(new GridColumn { FieldName = source.FieldName, Header = source.Header, Width = source.Width, CellTemplate = source.Template, Tag = source });
             }
         }
 

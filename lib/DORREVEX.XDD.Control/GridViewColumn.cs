@@ -1,3 +1,5 @@
+using System.Windows;
+
 namespace DORREVEX.XDD.Control
 {
     /// <summary>A column a GridView is given through ColumnsSource.</summary>
@@ -11,7 +13,9 @@ namespace DORREVEX.XDD.Control
 
         GridViewColumnType Type { get; set; }
 
-        /// <summary>Resource key of the cell DataTemplate.</summary>
+        /// <summary>The cell DataTemplate, else the resource of TemplateKey.</summary>
+        DataTemplate Template { get; set; }
+
         string TemplateKey { get; set; }
 
         bool IsDynamic { get; set; }
@@ -28,6 +32,8 @@ namespace DORREVEX.XDD.Control
         public double Width { get; set; } = double.NaN;
 
         public GridViewColumnType Type { get; set; }
+
+        public DataTemplate Template { get; set; }
 
         public string TemplateKey { get; set; }
 
