@@ -12,11 +12,12 @@ namespace DORREVEX.XDD.Control
         /// <summary>The name of the enum member.</summary>
         public string Name { get; set; }
 
-        public object Value { get; set; }
+        /// <summary>The member's value as int.</summary>
+        public int Value { get; set; }
 
         public static List<EnumInfo> GetEnumInfos(Type enumType)
         {
-            return Enum.GetValues(enumType).Cast<object>().Select(v => new EnumInfo { Name = Enum.GetName(enumType, v), Value = v }).ToList();
+            return Enum.GetValues(enumType).Cast<object>().Select(v => new EnumInfo { Name = Enum.GetName(enumType, v), Value = Convert.ToInt32(v) }).ToList();
         }
 
         public override string ToString()
