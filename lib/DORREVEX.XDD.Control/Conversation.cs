@@ -171,10 +171,13 @@ namespace DORREVEX.XDD.Control
         private void Start()
         {
             var bitmap = new BitmapImage(new Uri(ImageFullPath));
-            double size = double.IsNaN(Width) ? bitmap.PixelWidth : Width;
+            if (double.IsNaN(Width))
+            {
+                Width = bitmap.PixelWidth;
+            }
             _Image.Source = bitmap;
-            _Image.Width = size;
-            Height = size;
+            _Image.Width = Width;
+            Height = Width;
             _FrameCount = Math.Max(1, bitmap.PixelHeight / Math.Max(1, bitmap.PixelWidth));
             _Timer.Interval = TimeSpan.FromMilliseconds(1000.0 / Math.Max(1, FrameSec));
             _Timer.Start();

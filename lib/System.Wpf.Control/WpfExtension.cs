@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Media.Media3D;
 using System.Windows.Threading;
 
 namespace System.Windows
@@ -16,7 +17,7 @@ namespace System.Windows
         /// <summary>The first element of type T below the given one (visual tree, else logical tree).</summary>
         public static T FindChildren<T>(this DependencyObject parent) where T : DependencyObject
         {
-            var children = VisualTreeHelper.GetChildrenCount(parent) > 0
+            var children = (parent is Visual || parent is Visual3D) && VisualTreeHelper.GetChildrenCount(parent) > 0
                 ? Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(parent)).Select(i => VisualTreeHelper.GetChild(parent, i))
                 : LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>();
             foreach (var child in children.ToList())
