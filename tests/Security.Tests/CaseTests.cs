@@ -89,6 +89,8 @@ namespace Security.Tests
             @case.Save();
             var opened = Case.Open(Path.Combine(@case.CasePath, "Case1.xpj"));
             Assert.Equal(2, opened.FindFiles(f => f.Type == FileItemType.File).Count);
+            opened.RemoveDevices((FileX)opened.FileSystemTree.Nodes[0]);
+            Assert.Empty(opened.Evidences);
 
             @case.RemoveDevices(root);
             Assert.Empty(@case.FileSystemTree.Nodes);

@@ -68,7 +68,13 @@ namespace DORREVEX.DF.Domain
             FileRecovery.LoadMappingPath(Path.Combine(@case.CasePath, "recovery.json"));
             foreach (var evidence in @case.Evidences)
             {
-                @case.FileSystemTree.Nodes.Add(FileX.FromPath(evidence.FullPath, evidence.Name));
+                var node = FileX.FromPath(evidence.FullPath, evidence.Name);
+                node.ID = evidence.ID;
+                @case.FileSystemTree.Nodes.Add(node);
+            }
+            foreach (var mirror in @case.Devices.OfType<Mirror>())
+            {
+                @case.FileSystemTree.Nodes.Add(MirrorNode(mirror));
             }
             @case.ResolveBookmarks(@case.BookmarkTree);
             @case.WriteLog("Open case " + @case.Name);
@@ -96,7 +102,17 @@ namespace DORREVEX.DF.Domain
             }
         }
 
+        private static readonly object _HistoryLock = new object();
+
         private void AddToHistory()
+        {
+            lock (_HistoryLock)
+            {
+                WriteHistory();
+            }
+        }
+
+        private void WriteHistory()
         {
             var history = new List<HistoryEntry>();
             if (File.Exists(HistoryPath))
