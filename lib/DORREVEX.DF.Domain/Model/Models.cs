@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
@@ -40,6 +41,7 @@ namespace DORREVEX.DF.Domain
     public class ExtractItem : ModelBase
     {
         private bool? _Checked = false;
+        private ObservableCollection<ExtractItem> _Items;
 
         public ExtractItem()
         {
@@ -58,7 +60,31 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        public ObservableCollection<ExtractItem> Items { get; set; }
+        /// <summary>The items below; each gets this item as Parent when added.</summary>
+        public ObservableCollection<ExtractItem> Items
+        {
+            get { return _Items; }
+            set
+            {
+                _Items = value;
+                if (value != null)
+                {
+                    value.CollectionChanged += (s, e) => SetParent(e.NewItems);
+                    SetParent(value);
+                }
+            }
+        }
+
+        [JsonIgnore]
+        public ExtractItem Parent { get; set; }
+
+        private void SetParent(System.Collections.IList items)
+        {
+            foreach (ExtractItem item in items ?? Array.Empty<ExtractItem>())
+            {
+                item.Parent = this;
+            }
+        }
     }
 
     /// <summary>A node of an extraction policy.</summary>
