@@ -266,7 +266,10 @@ namespace Security.Tests
             var copy = (FileX)@case.ExportFileToCasePath(new FileX { FullPath = "*" + File1(@case, "notes.txt").FullPath, Type = FileItemType.SelfFile }, false);
             Assert.StartsWith(@case.CaseTempPath, copy.RecoveryPath);
             Assert.Equal("Hello Secret World 42", File.ReadAllText(copy.RecoveryPath));
-            Assert.True(@case.RecoveryFile(copy));
+            var onDisk = File1(@case, "gb.txt");
+            Assert.True(@case.RecoveryFile(onDisk));
+            Assert.Equal(onDisk.FullPath, onDisk.RecoveryPath);
+            Assert.False(@case.RecoveryFile(new FileRecoveryInfo { Name = "carved.jpg" }));
         }
 
         [Fact]

@@ -76,10 +76,15 @@ namespace DORREVEX.DF.Domain
             return found;
         }
 
-        /// <summary>True when the file's data is at hand: on this machine, or recovered before.</summary>
-        public bool RecoveryFile(FileX file)
+        /// <summary>True when the data of the file (a FileX or a FileRecoveryInfo) is at hand on this machine; RecoveryPath then names it.</summary>
+        public bool RecoveryFile(DFTreeNode file)
         {
-            return FileRecovery.RecoveryFile(file) != null;
+            if (file is FileX fileX)
+            {
+                fileX.RecoveryPath = FileRecovery.RecoveryFile(fileX) ?? fileX.RecoveryPath;
+                return File.Exists(fileX.RecoveryPath);
+            }
+            return File.Exists((file as FileRecoveryInfo)?.RecoveryPath);
         }
 
         /// <summary>The names from the outermost chosen item down to the file.</summary>
