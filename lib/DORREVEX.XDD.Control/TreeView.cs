@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -21,7 +22,19 @@ namespace DORREVEX.XDD.Control
     public class TreeView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(TreeView),
-            new PropertyMetadata(null, (d, e) => ((TreeView)d).Refresh()));
+            new PropertyMetadata(null, (d, e) =>
+            {
+                var tree = (TreeView)d;
+                if (e.OldValue is INotifyCollectionChanged oldItems)
+                {
+                    oldItems.CollectionChanged -= tree.Roots_CollectionChanged;
+                }
+                if (e.NewValue is INotifyCollectionChanged newItems)
+                {
+                    newItems.CollectionChanged += tree.Roots_CollectionChanged;
+                }
+                tree.Refresh();
+            }));
 
         public static readonly DependencyProperty ItemTemplateProperty = DependencyProperty.Register("ItemTemplate", typeof(DataTemplate), typeof(TreeView),
             new PropertyMetadata(null, (d, e) => ((TreeView)d).Refresh()));
@@ -168,6 +181,11 @@ namespace DORREVEX.XDD.Control
             {
                 ChangeSelection(null);
             }
+        }
+
+        private void Roots_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(Refresh));
         }
 
         private void ChangeSelection(object value)
