@@ -52,10 +52,11 @@ namespace DORREVEX.DF.Domain
                 {
                     string path = FileRecovery.RecoveryFile(file);
                     byte[] data = path == null ? null : File.ReadAllBytes(path);
+                    var texts = new Dictionary<string, string>();
                     for (int i = 0; i < words.Count && data != null; i++)
                     {
                         var match = (words[i].Encodings == null || words[i].Encodings.Length == 0 ? new[] { "gb2312" } : words[i].Encodings)
-                            .Select(name => Find(words[i], Decode(name, data))).FirstOrDefault(m => m != null && m.Success);
+                            .Select(name => Find(words[i], texts.TryGetValue(name, out string text) ? text : texts[name] = Decode(name, data))).FirstOrDefault(m => m != null && m.Success);
                         if (match != null)
                         {
                             hits[i].Hits.Add(Hit(file, match.Value, match.Index));
