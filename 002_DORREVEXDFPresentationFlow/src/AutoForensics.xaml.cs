@@ -24,6 +24,11 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class AutoForensics
     {
+        public AutoForensics()
+        {
+            InitializeComponent();
+        }
+
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
             var itemCheck = sender as CheckBox;
@@ -121,7 +126,7 @@ namespace DORREVEX.DF.Presentation.Flow
             policyMager.DataContext = ViewModel;
             ViewModel.View = policyMager;
 
-            GlobalView.GetWindow(policyMager, Language.Get("LANGKEY_CeLueGuanLi_02828"), "Policy Manager", 1200, 700).Show();
+            GlobalView.GetWindow(policyMager, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_CeLueGuanLi_02828"), "Policy Manager", 1200, 700).Show();
         }
 
         private void ProgressControl_OnStar(object sender, ProgressControlEventArgs e)

@@ -6,6 +6,7 @@ using DORREVEX.DF.Domain.DomainController.XDD;
 using DORREVEX.DF.Presentation.Core;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.FoundationService.Utils;
+using GalaSoft.MvvmLight.Messaging;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -15,7 +16,12 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class AutoForensicsManager
     {
-        
+        public AutoForensicsManager()
+        {
+            InitializeComponent();
+            Messenger.Default.Register<AutoForensicsManagerRefreshTreeMessage>(this, _DoResourceManagerRefreshTreeMessage);
+            Messenger.Default.Register<AutoForensicsManagerSetSelectMessage>(this, _DoAutoForensicsManagerSetSelectMessage);
+        }
     }
     //----------------------------------------------------------------------------------------------------
 }

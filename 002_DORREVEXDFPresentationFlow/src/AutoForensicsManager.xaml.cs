@@ -109,7 +109,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     FieldName = "NodeText",
                     IsDynamic = false,
-                    Header = Language.Get("LANGKEY_MingCheng_02830"),
+                    Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MingCheng_02830"),
                     Type = GridViewColumnType.Undefined
                 });
             }
@@ -259,23 +259,4 @@ namespace DORREVEX.DF.Presentation.Flow
         }
 
     }
-
-    #region xaml.cs Get/Send Message
-
-    public sealed class AutoForensicsManagerRefreshTreeMessage
-    {
-    }
-
-    public sealed class AutoForensicsManagerRefreshGridViewMessage
-    {
-    }
-
-    public sealed class AutoForensicsManagerSetSelectMessage
-    {
-        public DFTreeNode DFTreeNode { get; set; }
-    }
-
-    #endregion
-
-
 }

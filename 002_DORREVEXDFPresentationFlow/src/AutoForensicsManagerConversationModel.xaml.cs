@@ -25,6 +25,8 @@ namespace DORREVEX.DF.Presentation.Flow
 
     using System.Wpf.Control;
     using DORREVEX.DF.FoundationService.Localization;
+    using Image = System.Windows.Controls.Image;
+    using MediaPlayer = DORREVEX.XDD.Control.MultiMedia.MediaPlayer;
 
     /// <summary>
     /// AutoForensicsManagerConversationModel.xaml 的交互逻辑
@@ -56,6 +58,13 @@ namespace DORREVEX.DF.Presentation.Flow
         private Case _Case;
 
         #endregion
+
+        public AutoForensicsManagerConversationModel()
+        {
+            InitializeComponent();
+            container.CreatUIFromData += Container_CreatUIFromData;
+            container.GetNextPageData += Container_GetNextPageData;
+        }
 
         #region 属性 接口实现
 
@@ -620,7 +629,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                 if (string.IsNullOrWhiteSpace(filepath) || !File.Exists(filepath))
                 {
-                    DorrevexMessageBox.ShowError(Language.Get("LANGKEY_MeiYouZhaoDaoShiPinWenJian_00200"), true);
+                    DorrevexMessageBox.ShowError(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MeiYouZhaoDaoShiPinWenJian_00200"), true);
                     return;
                 }
 
@@ -636,7 +645,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error(ex.Message, ex);
-                DorrevexMessageBox.ShowError(Language.Get("LANGKEY_ShiPinBoFangShiBai_00201"), true);
+                DorrevexMessageBox.ShowError(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShiPinBoFangShiBai_00201"), true);
             }
 
 
@@ -706,7 +715,7 @@ namespace DORREVEX.DF.Presentation.Flow
             catch (Exception ex)
             {
                 LogHelper.Error(ex.Message, ex);
-                DorrevexMessageBox.ShowError(Language.Get("LANGKEY_YinPinBoFangShiBai_00202"), true);
+                DorrevexMessageBox.ShowError(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_YinPinBoFangShiBai_00202"), true);
 
             }
         }

@@ -298,7 +298,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // finished. The node type name selects the handler.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    this.m_MessageExecutor.SendMessage(node.GetType().Name, node,
+                    this.m_MessageExecutor.SendMessage<DFTreeNode>(node.GetType().Name, node,
                                                    sender as GridView);
                 }));
 

@@ -12,7 +12,6 @@ using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.GraphicsUtility;
 using DevExpress.Xpf.Core;
 using DORREVEX.DF.Utility.Core;
-using DORREVEX.DF.Presentation.Flow.Utility;
 using DORREVEX.DF.FoundationService.Utils;
 
 namespace DORREVEX.DF.Presentation.Flow
@@ -23,6 +22,21 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public class AutoForensicsManagerViewModel : TreeMulitiViewViewModelBase
     {
+        public AutoForensicsManagerViewModel(Case @case)
+            : base(@case)
+        {
+        }
+
+        protected override void InitTreeViewItems()
+        {
+            TreeViewItemsSource = Case.ForensicsResultTree.Nodes;
+        }
+
+        protected override void InitializeMultiViews()
+        {
+            MultiViews.AddRange(CreateViews());
+        }
+
         //----------------------------------------------------------------------------------------------------
         /// <summary>
         /// 创建子视图

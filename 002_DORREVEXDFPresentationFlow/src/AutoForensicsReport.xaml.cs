@@ -12,6 +12,11 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class AutoForensicsReport : UserControl, IView
     {
+        public AutoForensicsReport()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// 当前操作的Case对象
         /// </summary>

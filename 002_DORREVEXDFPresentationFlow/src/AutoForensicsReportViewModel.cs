@@ -20,6 +20,15 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public class AutoForensicsReportViewModel : DFPageViewModelBase
     {
+        public AutoForensicsReportViewModel(Case @case)
+            : base(@case)
+        {
+            IsStarButtonEnabled = true;
+            SelectReoprtPathCommand = new RelayCommand(_DoSelectReoprtPathCommand);
+            StarCommand = new RelayCommand(_DoStarCommand);
+            CancelCommand = new RelayCommand(_DoCancelCommand);
+        }
+
         #region Properties
 
         private bool _IsAllReportChecked;

@@ -30,6 +30,33 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         private bool IsAutoForensice{get;set;}
 
+        /// <summary>
+        /// Automatic (isAutoForensice true) or live forensics of the case: the extract items of its
+        /// OS and the saved policies.
+        /// </summary>
+        public AutoForensicsViewModel(Case @case, bool isAutoForensice)
+            : base(@case)
+        {
+            IsAutoForensice = isAutoForensice;
+            ItemsSource = new ObservableCollection<ExtractItem>();
+            GroupsSource = new ObservableCollection<ExtractItem>();
+            GroupsSource.CollectionChanged += GroupsSource_CollectionChanged;
+            collection = @case.GetAutoExtractItems();
+            foreach (ExtractItem item in collection)
+            {
+                GroupsSource.Add(item);
+            }
+            root = @case.ReadDefaultPolicyConfigFile();
+            PolicysSource = new ObservableCollection<PolicyNode>(root.Nodes);
+            ObSystemItems = new ObservableCollection<EnumOSType> { EnumOSType.Windows, EnumOSType.Mac, EnumOSType.Linux };
+            OSTypeSelectedItem = @case.OSType;
+            IsSysSelectedEnable = true;
+            OnSelectedSysCommand = new RelayCommand<EnumOSType>(ExecuteSelectedSysCommand);
+            OnGroupSelectionChangedCommand = new RelayCommand<ExtractItem>(_DoOnGroupSelectionChangedCommand);
+            OnPolicAddCommand = new RelayCommand<string>(_DoOnPolicAddCommand);
+            OnPolicSelectionChangedCommand = new RelayCommand<PolicyNode>(_DoOnPolicSelectionChangedCommand);
+        }
+
         #region "属性"
 
         #region CheckBox
@@ -48,7 +75,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // The parse is (!HasValue) || (!Checked ?? false), so a partly checked (null)
                     // or unchecked group both count as "not all checked". isAllChecked only ever
                     // ends up true or false here, never null.
-                    if (!item.Checked.HasValue || !item.Checked ?? false)
+                    if (!item.Checked.HasValue || (!item.Checked ?? false))
                     {
                         isAllChecked = false;
                         break;

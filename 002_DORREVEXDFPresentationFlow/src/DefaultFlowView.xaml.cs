@@ -8,7 +8,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// DefaultFlowView.xaml 的交互逻辑
     /// </summary>
-    public partial class DefaultFlowView
+    public partial class DefaultFlowView : DFTreeView
     {
         #region 构造函数
         public DefaultFlowView() 

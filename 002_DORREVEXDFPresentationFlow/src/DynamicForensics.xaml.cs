@@ -19,6 +19,11 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class DynamicForensics : UserControl
     {
+        public DynamicForensics()
+        {
+            InitializeComponent();
+        }
+
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
             CheckBox cb = sender as CheckBox;

@@ -17,6 +17,12 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class FileXGridView : UserControl, IViewControl
     {
+        public FileXGridView()
+        {
+            InitializeComponent();
+            Messenger.Default.Register<ResourceManagerRefreshGridViewMessage>(this, _DoResourceManagerRefreshGridViewMessage);
+        }
+
         #region XGrid
         public Case Case { get; set; }
 

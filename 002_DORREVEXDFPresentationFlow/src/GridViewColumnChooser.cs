@@ -10,6 +10,10 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class GridViewColumnChooser : UserControl
     {
+        public GridViewColumnChooser()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// 绑定到DataGrid的Columns属性

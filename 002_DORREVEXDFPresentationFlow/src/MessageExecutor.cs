@@ -14,6 +14,12 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         Dictionary<string, MethodInfo> m_messageExecutor;
 
+        public MessageExecutor()
+        {
+            m_messageExecutor = new Dictionary<string, MethodInfo>();
+            LoadMessageCommand();
+        }
+
         private void LoadMessageCommand()
         {
             MethodInfo[] arrExMethong = typeof(ModelInfoCommand).GetMethods(BindingFlags.Static | BindingFlags.Public);

@@ -15,6 +15,7 @@ using DORREVEX.DF.PythonInterface;
 using DORREVEX.DF.Utility;
 using DORREVEX.XDD.Control;
 using System.Utility.Helper;
+using File = System.IO.File;
 
 namespace DORREVEX.DF.Presentation.Flow
 {

@@ -4,7 +4,6 @@ using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.XDD.Control;
-using DORREVEX.DF.Presentation.Flow.Domain;
 using DORREVEX.DF.Presentation.ViewControl;
 using GalaSoft.MvvmLight.Messaging;
 using DORREVEX.DF.Presentation.DomainRelay;
@@ -17,7 +16,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// PolicyManager.xaml 的交互逻辑
     /// </summary>
-    public partial class PolicyManager : DorrevexPageBase
+    public partial class PolicyManager
     {
        
     }

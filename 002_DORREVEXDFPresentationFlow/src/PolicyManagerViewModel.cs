@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.XDD.Control;
-using DORREVEX.DF.Presentation.Flow.Domain;
 using DORREVEX.DF.Presentation.ViewControl;
 using GalaSoft.MvvmLight.Messaging;
 using DORREVEX.DF.Presentation.DomainRelay;

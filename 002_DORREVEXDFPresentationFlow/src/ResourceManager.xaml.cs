@@ -285,7 +285,7 @@ namespace DORREVEX.DF.Presentation.Flow
 		/// <param name="e"></param>
 		private void cbSelect_Click(object sender, RoutedEventArgs e)
 		{
-			var loading = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiJiaZai_QingShaoHou"), true, null);
+			var loading = DorrevexMessageBox.ShowLoading(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiJiaZai_QingShaoHou"), true, null);
 			CheckBox cbox = e.Source as CheckBox;
 
 			EditGridCellData data = cbox.DataContext as EditGridCellData;
@@ -327,7 +327,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			bool isChecked = cbox.IsChecked.Value;
 			
 			ResourceManagerViewModel vm = this.GetViewModel<ResourceManagerViewModel>();
-			var loading = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiJiaZai_QingShaoHou"), true, null);
+			var loading = DorrevexMessageBox.ShowLoading(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiJiaZai_QingShaoHou"), true, null);
 			Task.Factory.StartNew(() =>
 			{
 				// The previous flat folder is always unflattened first, so at most one folder is
@@ -421,7 +421,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			// nothing.
 			if (ResourceManagerLogic.Single.IsLogicDisk(fileX))
 			{
-				var loading = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiYiChuSheBei_QingShaoHou"), true, null);
+				var loading = DorrevexMessageBox.ShowLoading(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiYiChuSheBei_QingShaoHou"), true, null);
 				Task.Factory.StartNew(() =>
 				{
 					// Only the tree nodes are removed; the source files are left where they are.

@@ -79,6 +79,17 @@ namespace DORREVEX.DF.Presentation.Flow
                   typeof(ResourceManagerGridView),
                   new UIPropertyMetadata(null));
         #endregion
+
+        public ResourceManagerGridView()
+        {
+            InitializeComponent();
+            _listSelectedHandler = new ListControlAysnHelper();
+            Messenger.Default.Register<ResourceManagerRefreshGridViewMessage>(this, _DoResourceManagerRefreshGridViewMessage);
+            Messenger.Default.Register<RemoveDeviceMessage>(this, RemoveDevice);
+            Messenger.Default.Register<ThirdMenuToShowAssociatedFileMessage>(this, HandlerThirdMenuToShowAssociatedFileMessage);
+            Messenger.Default.Register<FileXCheckedChangedMessage>(this, FileXCheckedChangedFunc);
+        }
+
         #region public Method
         /// <summary>
         /// 删除数据
