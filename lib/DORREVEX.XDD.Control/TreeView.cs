@@ -154,6 +154,14 @@ namespace DORREVEX.XDD.Control
             ExpandLevels(_Tree.Items, int.MaxValue);
         }
 
+        public void CollapseAll()
+        {
+            foreach (var item in _Items.Values)
+            {
+                item.IsExpanded = false;
+            }
+        }
+
         /// <summary>Empties the tree.</summary>
         public void ClearTreeView()
         {
