@@ -265,3 +265,13 @@ namespace System.ViewState
 {
     public static class SystemViewStatePlaceholder { }
 }
+
+namespace DORREVEX.XDD.DataFile.Model.Operation.Disk
+{
+    public static class XddOperationDiskPlaceholder { }
+}
+
+namespace DORREVEX.XDD.DataFile.Model.Operation.File
+{
+    public static class XddOperationFilePlaceholder { }
+}
