@@ -92,7 +92,7 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             catch(Exception ex)
             {
-                LogHelper.Error(Localization.Language.Get("LANGKEY_ShanChuRiZhiXinXiChuCuo_03175"), ex);
+                LogHelper.Error(FoundationService.Localization.Language.Get("LANGKEY_ShanChuRiZhiXinXiChuCuo_03175"), ex);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 镜像ViewModel
     /// </summary>
-    public class DeviceManagerViewModel : DFPageViewModelBase
+    public partial class DeviceManagerViewModel : DFPageViewModelBase
     {
         private string log_path;
         /// <summary>
@@ -240,7 +240,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
             // Values other than the ones listed leave every verify flag unchanged.
             type = info.VerifyType;
-            if (type == "Md5")
+            if (type == "MD5")
             {
                 IsMD5Verify = true;
             }
@@ -675,7 +675,7 @@ namespace DORREVEX.DF.Presentation.Flow
             }
 
             //检查镜像保存的目标盘的容量是否大于镜像源盘
-            if (dInfo.TotalFreeSpace < (p == null ? disk.Size : p.Size))
+            if ((ulong)dInfo.TotalFreeSpace < (p == null ? disk.Size : p.Size))
             {
                 DorrevexMessageBox.ShowInfo(Language.Get(p == null ? "LANGKEY_CiPanKongJianBuZu_03185" : "LANGKEY_CiPanKongJianBuZu_03186"), true, true);
                 return false;
@@ -901,7 +901,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // Reads the property rather than the parameter, so the control gets the value current
             // when the queued call runs on the UI thread.
-            System.Wpf.Control.ControlExtension.BeginInvokeEx(new Action(() =>
+            DORREVEX.XDD.Control.ControlExtension.BeginInvokeEx(new Action(() =>
             {
                 (this.View as DeviceManager).progress.SetStartBtnEnabled(IsMirrorButtonEnabled);
             }));

@@ -7,7 +7,7 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public abstract class DriveCheckViewModel : DriveViewModelBase
+    public abstract partial class DriveCheckViewModel : DriveViewModelBase
     {
         public bool IsMD5Verify
         {

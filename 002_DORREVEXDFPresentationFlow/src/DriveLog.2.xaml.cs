@@ -198,7 +198,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03481"), Language.Get("LANGKEY_ChaKan_03482"), Language.Get("LANGKEY_GuanBi_03483"), true))
                 {
                     // Opens the file with the shell's default handler for .txt.
-                    Process.Start(fname);
+                    Process.Start(new ProcessStartInfo(fname) { UseShellExecute = true });
                     return;
                 }
             }
@@ -238,13 +238,11 @@ namespace DORREVEX.DF.Presentation.Flow
             // Fractional line count; the loop compares an int against it, so a page of 10.6 lines
             // prints 11, and the last one can run past the bottom margin.
             float iLinesPerPage = iMargin.Height / printFont.GetHeight(e.Graphics);
-            // Stops at Length - 1 because _CurrentIndex is pre-incremented before use; the first
-            // line read is index 1, so _PrintAllContent[0] is never printed when the job starts at
-            // _CurrentIndex 0.
-            while (iCurrentLineNumber < iLinesPerPage && _CurrentIndex < _PrintAllContent.Length - 1)
+            // _CurrentIndex is the next line to print, starting at 0.
+            while (iCurrentLineNumber < iLinesPerPage && _CurrentIndex < _PrintAllContent.Length)
             {
-                _CurrentIndex++;
                 lineToPrint = _PrintAllContent[_CurrentIndex];
+                _CurrentIndex++;
                 float yPos;
                 yPos = fTopMargin + iCurrentLineNumber * printFont.GetHeight(e.Graphics);
                 e.Graphics.DrawString(lineToPrint, printFont,
@@ -253,8 +251,8 @@ namespace DORREVEX.DF.Presentation.Flow
                 iCurrentLineNumber++;
             }
             // Another page is requested only if this page printed something and lines remain; an
-            // empty or single-entry split ends the job after one blank page.
-            if (lineToPrint != null && _CurrentIndex < _PrintAllContent.Length - 1)
+            // empty split ends the job after one blank page.
+            if (lineToPrint != null && _CurrentIndex < _PrintAllContent.Length)
             {
                 e.HasMorePages = true;
                 return;

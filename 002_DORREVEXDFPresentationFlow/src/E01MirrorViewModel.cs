@@ -19,7 +19,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// 说明：E01镜像制作
     /// 时间：2014/12/18
     /// </summary>
-    public class E01MirrorViewModel : DFPageViewModelBase
+    public partial class E01MirrorViewModel : DFPageViewModelBase
     {
         #region 初始化数据
 

@@ -257,6 +257,7 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         Left = 0,
         Right = 1,
+        One = 2,
     }
 
     public enum RawScanBehavior

@@ -19,7 +19,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// Page model for a live memory capture: picks the image path, starts and stops the capture
     /// through Case, and mirrors its progress into bindable properties.
     /// </summary>
-    public class MemoryMirrorViewModel : DFPageViewModelBase
+    public partial class MemoryMirrorViewModel : DFPageViewModelBase
     {
         #region properties
         /// <summary>

@@ -1,0 +1,14 @@
+using GalaSoft.MvvmLight.Command;
+using DORREVEX.DF.Domain;
+
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class MemoryMirrorViewModel
+    {
+        public MemoryMirrorViewModel(Case @case)
+            : base(@case)
+        {
+            SelectMirrorPathCommand = new RelayCommand(_DoSelectMirrorPathCommand);
+        }
+    }
+}
