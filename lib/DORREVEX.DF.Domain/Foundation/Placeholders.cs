@@ -266,6 +266,27 @@ namespace System.ViewState
     public static class SystemViewStatePlaceholder { }
 }
 
+namespace DORREVEX.XDD.DataFile.Maker
+{
+    public static class XddDataFileMakerPlaceholder { }
+}
+
+namespace DORREVEX.XDD.TaskFlow
+{
+    public static class XddTaskFlowPlaceholder { }
+}
+
+namespace DORREVEX.XDD.Analysis.Model.Table
+{
+    /// <summary>Field names of the file statistics table.</summary>
+    public static class FSS_FileStatistics
+    {
+        public const string PROP_extension = "extension";
+        public const string PROP_fileTypeIcon = "fileTypeIcon";
+        public const string PROP_fullPath = "fullPath";
+    }
+}
+
 namespace DORREVEX.XDD.DataFile.Model.Operation.Disk
 {
     public static class XddOperationDiskPlaceholder { }
