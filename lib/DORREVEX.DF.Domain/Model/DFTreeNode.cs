@@ -330,5 +330,10 @@ namespace DORREVEX.DF.Domain
         {
             return source.ToList().SelectMany(n => n.GetNodes(predicate, deep));
         }
+
+        public static int GetNodeCount(this IEnumerable<DFTreeNode> source, Func<DFTreeNode, bool> predicate)
+        {
+            return source.GetNodes(predicate, true).Count();
+        }
     }
 }

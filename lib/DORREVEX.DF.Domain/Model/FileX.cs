@@ -47,6 +47,7 @@ namespace DORREVEX.DF.Domain
         private string _Name;
         private bool _IsFlat;
 
+        [Display(ColumnIndex = 1, Width = 200)]
         public string Name
         {
             get { return _Name; }
@@ -74,6 +75,7 @@ namespace DORREVEX.DF.Domain
         private string _DisplayPath;
 
         /// <summary>Path shown to the user.</summary>
+        [Display(ColumnIndex = 8, Width = 300)]
         public string DisplayPath
         {
             get { return _DisplayPath ?? Path ?? FullPath; }
@@ -83,10 +85,12 @@ namespace DORREVEX.DF.Domain
         /// <summary>Where the file is on this machine.</summary>
         public string FullPath { get; set; }
 
+        [Display(ColumnIndex = 3, Width = 80)]
         public FileItemType Type { get; set; }
 
         public long Size { get; set; }
 
+        [Display(ColumnIndex = 2, Width = 100)]
         public string SizeDesc
         {
             get { return FileX.GetSizeDesc(Size); }
@@ -94,15 +98,19 @@ namespace DORREVEX.DF.Domain
 
         public FileAttributes Attributes { get; set; }
 
+        [Display(ColumnIndex = 7, Width = 120)]
         public string AttrubuteDesc
         {
             get { return Attributes.ToString(); }
         }
 
+        [Display(ColumnIndex = 4, Width = 140)]
         public DateTime? CreationDate { get; set; }
 
+        [Display(ColumnIndex = 5, Width = 140)]
         public DateTime? LastWriteDate { get; set; }
 
+        [Display(ColumnIndex = 6, Width = 140)]
         public DateTime? LastAccessDate { get; set; }
 
         public string Extension
