@@ -67,6 +67,12 @@ namespace DORREVEX.DF.Domain
                 && head.AsSpan(s.Offset, s.Magic.Length).SequenceEqual(s.Magic)).Extensions;
         }
 
+        /// <summary>The extensions of each known signature.</summary>
+        public static IEnumerable<string[]> Kinds
+        {
+            get { return _Signatures.Select(s => s.Extensions); }
+        }
+
         /// <summary>The class of an extension; "Other" when it is not known.</summary>
         public static string Category(string extension)
         {
