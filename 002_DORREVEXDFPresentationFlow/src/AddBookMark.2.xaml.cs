@@ -28,20 +28,6 @@ namespace DORREVEX.DF.Presentation.Flow
     public partial class AddBookMark
     {
 
-        public AddBookMark()
-        {
-            // Folder generation waits for Loaded so the tree control exists, and runs only when
-            // ResourceHelper.CheckVersion passes.
-            InitializeComponent();
-            this.Loaded += (s, e) =>
-                {
-                    if (ResourceHelper.CheckVersion())
-                    {
-                        this.tree.GenerateFinalFolder();
-                    }
-                };
-        }
-
         /// <summary>
         /// Enter in the comment box submits the dialog through the same command as the button, so
         /// CanExecute is respected. DataContext must already be an AddBookMarkViewModel or vm is

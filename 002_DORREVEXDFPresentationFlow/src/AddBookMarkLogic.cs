@@ -142,7 +142,7 @@ namespace DORREVEX.DF.Presentation.Flow
                // after an Add.
                window1.Close();
                var type = (AddBookMarkBehavior)e.BehaviorType;
-               if (type != AddBookMarkBehavior.Add)
+               if (type != AddBookMarkBehavior.Enter)
                {
                    return;
                }

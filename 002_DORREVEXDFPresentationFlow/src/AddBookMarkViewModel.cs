@@ -33,7 +33,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// item, checked file or search-hit nodes, checked extended result nodes, or a hex block.
     /// Bookmarks are stored on a background thread.
     /// </summary>
-    public class AddBookMarkViewModel:DFPageViewModelBase
+    public partial class AddBookMarkViewModel:DFPageViewModelBase
     {
         private BookmarkManager bookMark = new BookmarkManager();
         private DefaultAsynNotify _Dsr;
@@ -267,8 +267,9 @@ namespace DORREVEX.DF.Presentation.Flow
                 this.IsStartEnabled = false;
                 this.IsCanceEnabled = false;
                 // Each submission gets a fresh notifier, so a result from an earlier run is not
-                // reused.
-                this.Dsr = new DefaultAsynNotify();
+                // reused; its completion finishes the dialog (the store has already filed the
+                // bookmarks into the container).
+                this.Dsr = new DefaultAsynNotify { OnCompleted = () => this._AddBookMark() };
 
                 if (this.IsHighLightChecked)
                 {
@@ -309,7 +310,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                     // Any other source type with the File category builds no bookmarks and starts
                     // no thread, so the buttons stay disabled.
-                    if (this.AddSourceType == AddBookMarkSourceType.ResultTree)
+                    if (this.AddSourceType == AddBookMarkSourceType.FileSystemTree)
                     {
                         foreach (var fileNode in this.FileXItems)
                         {

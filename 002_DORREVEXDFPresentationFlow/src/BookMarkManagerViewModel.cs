@@ -6,13 +6,13 @@ namespace DORREVEX.DF.Presentation.Flow
     using DORREVEX.DF.FoundationService.Localization;
     using DORREVEX.DF.Presentation.ViewControl;
     using DORREVEX.XDD.Control;
-    using XLY.XDD.ForensicService;
+    using DORREVEX.XDD.ForensicService;
 
     /// <summary>
     /// Offers two views of the same bookmarks, a report and a table, both linked by
     /// ModuleLinkedToken.BookMark.
     /// </summary>
-    public class BookMarkManagerViewModel : TreeMulitiViewViewModelBase
+    public partial class BookMarkManagerViewModel : TreeMulitiViewViewModelBase
     {
         protected override void InitializeMultiViews()
         {

@@ -13,7 +13,7 @@ namespace DORREVEX.DF.Presentation.Flow
     using DORREVEX.DF.FoundationService.Localization;
     using DORREVEX.DF.Presentation.ViewControl;
     using DORREVEX.XDD.Control;
-    using XLY.XDD.ForensicService;
+    using DORREVEX.XDD.ForensicService;
 
     public partial class BookMarkReport : UserControl, IView
     {
@@ -54,10 +54,10 @@ namespace DORREVEX.DF.Presentation.Flow
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             string path = null;
-            if (ResourceBrowser.SaveFileDialog(ref path, Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925"), "*.html"))
+            if (ResourceBrowser.SaveFileDialog(ref path, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925"), "*.html"))
             {
                 // The loading window stays open until _ReportCompleted closes it.
-                this.loadingWindow = DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_ZhengZaiDaoChu_02926"), true, null);
+                this.loadingWindow = DorrevexMessageBox.ShowLoading(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiDaoChu_02926"), true, null);
                 this.dsr = new DefaultAsynNotify();
                 IAsynNotify dsr = this.dsr;
                 // Combines with any existing OnCompleted handler instead of replacing it.
@@ -84,13 +84,13 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     this.loadingWindow.Close();
                 }
-                if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_02927"), Language.Get("LANGKEY_ChaKan_02928"), Language.Get("LANGKEY_GuanBi_02929"), true))
+                if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_02927"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_02928"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_02929"), true))
                 {
                     // The opened file lies in a subfolder named by LANGKEY_ShuQianBaoGao_00203
                     // beside the chosen path, with the localized report file name, not at the
                     // chosen path itself. For C:\out\a.html this opens C:\out\<folder>\<name>.
                     string filePath = System.Utility.Helper.File.GetFilePath(this.reportPath, '\\');
-                    Process.Start(System.Utility.Helper.File.ConnectPath(new string[] { filePath, Language.Get("LANGKEY_ShuQianBaoGao_00203"), Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925") }));
+                    Process.Start(System.Utility.Helper.File.ConnectPath(new string[] { filePath, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianBaoGao_00203"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925") }));
                 }
             });
         }

@@ -51,7 +51,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 vm.Comment = vm.Bookmark.Comment;
                 win = GlobalView.GetWindow(view, Language.Get("LANGKEY_BianJi_02934"), "Edit Bookmark");
             }
-            else if (vm.EditType == EditBookMarkType.AddBookmark)
+            else if (vm.EditType == EditBookMarkType.CreateBookMarkContainer)
             {
                 vm.IsNameEnabled = true;
                 win = GlobalView.GetWindow(view, Language.Get("LANGKEY_XinJianShuQianJia_02935"), "Create Bookmark Container");
@@ -96,9 +96,9 @@ namespace DORREVEX.DF.Presentation.Flow
                 win = Window.GetWindow(e.View);
                 win.Close();
 
-                // Only an AddFolder result refreshes the list and tree here; other behaviors close
-                // the dialog without sending refresh messages from this handler.
-                if (((EditBookMarkBehavior)e.BehaviorType) == EditBookMarkBehavior.AddFolder)
+                // Only an Enter result (a folder added or a bookmark changed) refreshes the list
+                // and tree here; Cancel closes the dialog without sending refresh messages.
+                if (((EditBookMarkBehavior)e.BehaviorType) == EditBookMarkBehavior.Enter)
                 {
                     BookMarkManagerRefreshGridViewMessage grid = new BookMarkManagerRefreshGridViewMessage();
                     Messenger.Default.Send<BookMarkManagerRefreshGridViewMessage>(grid);

@@ -13,7 +13,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// Page model for creating a bookmark folder or editing a bookmark or folder; EditType picks
     /// the branch and must be set before EnterCommand runs.
     /// </summary>
-    public class EditBookMarkViewModel : DFPageViewModelBase
+    public partial class EditBookMarkViewModel : DFPageViewModelBase
     {
         #region field
 
@@ -88,7 +88,7 @@ namespace DORREVEX.DF.Presentation.Flow
             try
             {
                 string LogTitle = string.Empty;
-                if (this.EditType == EditBookMarkType.AddBookMark)
+                if (this.EditType == EditBookMarkType.CreateBookMarkContainer)
                 {
                     LogTitle = Language.Get("LANGKEY_ChuangJianShuQianJiaJieMianShe_02946");
                     // Bookmark is the parent node the new folder is added under, so it must be a
@@ -111,7 +111,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 }
                 // Only the add branch refreshes the checked state of the tree, since only it adds
                 // a node.
-                if (this.EditType == EditBookMarkType.AddBookMark)
+                if (this.EditType == EditBookMarkType.CreateBookMarkContainer)
                 {
                     DFTreeNodeLogic.Single.UpdateCheckedWithAdd((DFTreeNode)this.Bookmark);
                 }

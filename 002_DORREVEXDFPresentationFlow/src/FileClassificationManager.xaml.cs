@@ -130,7 +130,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // Exports every classified file of the case, using a localized title and a fixed
             // report name.
-            ReportExportUtils.ExportReport(this.Case, this.Case.ClassificationFiles, Language.Get("LANGKEY_WenJianFenLei_02350"), "File Classification Report");
+            ReportExportUtils.ExportReport(this.Case, this.Case.ClassificationFiles, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_WenJianFenLei_02350"), "File Classification Report");
         }
 
         private void StackPanel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

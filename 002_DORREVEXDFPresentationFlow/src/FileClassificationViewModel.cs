@@ -52,6 +52,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 var e = new DORREVEX.DF.Domain.FileClassification();
                 e.OnlyTheSelected = this.OnlyTheSelected;
                 e.FastModeEnable = this.FastModeEnable;
+                this.Dsr = new DefaultAsynNotify { OnCompleted = this.OnASyncCompleted };
                 e.Asyn = this.Dsr;
                 this.IsEnterButtonEnabled = false;
                 this.IsOperating = true;

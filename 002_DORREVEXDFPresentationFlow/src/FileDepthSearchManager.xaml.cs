@@ -94,7 +94,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void FileSearchReport_Click(object sender, RoutedEventArgs e)
         {
-            ReportExportUtils.ExportReport(this.Case, Case.SearchResultTree, Language.Get("LANGKEY_WenJianSouSuo_02805"), "File Search Report");
+            ReportExportUtils.ExportReport(this.Case, Case.SearchResultTree, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_WenJianSouSuo_02805"), "File Search Report");
         }
 
         private void StackPanel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -6,7 +6,7 @@ using System.Windows;
 using DORREVEX.DF.DeviceService;
 using DORREVEX.DF.Domain.Maker;
 using DORREVEX.DF.Domain.Surface;
-using DORREVEX.DF.Domain.Disk;
+using DORREVEX.DF.Domain;
 using DORREVEX.DF.Domain.Graph;
 using DORREVEX.DF.Domain.Graph.Surface;
 using DORREVEX.DF.Domain.Graph.Surface.Table;
@@ -14,8 +14,8 @@ using DORREVEX.DF.Domain.Platform;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.XDD.Control;
-using XLY.XDD.DataFile.Maker;
-using XLY.XDD.TaskFlow;
+using DORREVEX.XDD.DataFile.Maker;
+using DORREVEX.XDD.TaskFlow;
 using DORREVEX.DF.Core.Service;
 using DORREVEX.DF.Utility;
 namespace DORREVEX.DF.Presentation.Flow
@@ -23,7 +23,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 文件分析管理器ViewModel
     /// </summary>
-    public class FileDepthSearchManagerViewModel : DORREVEX.DF.Presentation.ViewControl.TreeMulitiViewViewModelBase
+    public partial class FileDepthSearchManagerViewModel : DORREVEX.DF.Presentation.ViewControl.TreeMulitiViewViewModelBase
     {
         protected override List<MultiViewInfo> GetMultiViewInfo()
         {
@@ -31,7 +31,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // ArgumentOutOfRangeException.
             List<MultiViewInfo> list = base.GetMultiViewInfo();
             // Links the second view to the file-type icon field of the file statistics table.
-            list[1].LinkedKey = XLY.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_fileTypeIcon;
+            list[1].LinkedKey = DORREVEX.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_fileTypeIcon;
             return list;
         }
         /// <summary>
@@ -60,7 +60,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 List<string> list = new List<string>();
                 // Rows are grouped by file extension only; adding names here adds nested group
                 // levels.
-                list.Add(XLY.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_extension);
+                list.Add(DORREVEX.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_extension);
                 return list;
             }
         }
@@ -73,7 +73,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 List<string> list = new List<string>();
                 // Within each group, rows are sorted by full path by default.
-                list.Add(XLY.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_fullPath);
+                list.Add(DORREVEX.XDD.Analysis.Model.Table.FSS_FileStatistics.PROP_fullPath);
                 return list;
             }
         }

@@ -17,7 +17,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// devices (IsDeviceSearchChecked) or a file search with keyword, extension, time and
     /// deleted-space filters; both report back through _DepthSearchCompleted.
     /// </summary>
-    public class FileDepthSearchViewModel : DFPageViewModelBase
+    public partial class FileDepthSearchViewModel : DFPageViewModelBase
     {
         private int _KeyCount;
         private List<SearchWord> _ItemsSource;

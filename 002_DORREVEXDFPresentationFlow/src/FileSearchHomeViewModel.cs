@@ -6,7 +6,7 @@ using System.Wpf.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public class FileSearchHomeViewModel : DFPageViewModelBase
+    public partial class FileSearchHomeViewModel : DFPageViewModelBase
     {
         public RelayCommand QuickSearchCommand { get; set; }
         private void _DoQuickSearchCommand()

@@ -92,7 +92,8 @@ namespace DORREVEX.DF.Presentation.Flow
 				fileQuery.SynonymEnable = IsSynonymEnable;
 				fileQuery.Keywords = keywords;
 				// Dsr is the notifier the search reports through and the handle Stop later passes
-				// to the case.
+				// to the case; each run gets a fresh one.
+				Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
 				fileQuery.Asyn = Dsr;
 				FileQuery query = fileQuery;
 				// The Enter button stays disabled until the search completes or is stopped.

@@ -16,7 +16,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 过滤页面模型
     /// </summary>
-    public class FilterViewModel : DFPageViewModelBase
+    public partial class FilterViewModel : DFPageViewModelBase
     {
         #region 属性
         private FileFilterParameter _Filter;

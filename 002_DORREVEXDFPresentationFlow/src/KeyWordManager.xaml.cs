@@ -117,11 +117,11 @@ namespace DORREVEX.DF.Presentation.Flow
 			if (pSearchWord != null)
 			{
 				string sName = null;
-				if (DorrevexMessageBox.ShowInput(Language.Get("LANGKEY_QingShuRuXinJianWenJianJiaMing_03413"), pSearchWord.Key, ref sName, s =>
+				if (DorrevexMessageBox.ShowInput(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingShuRuXinJianWenJianJiaMing_03413"), pSearchWord.Key, ref sName, s =>
 				{
 					if (s.IsNullOrEmptyOrWhiteSpace())
 					{
-						DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_MingChengBuNengWeiKong_03414"));
+						DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MingChengBuNengWeiKong_03414"));
 						return false;
 					}
 
@@ -172,11 +172,11 @@ namespace DORREVEX.DF.Presentation.Flow
 				return;
 			}
 
-			if (DorrevexMessageBox.ShowInput(Language.Get("LANGKEY_QingShuRuWenJianJiaXinMingChen_03415"), pSearchWord.Key, ref sName, s =>
+			if (DorrevexMessageBox.ShowInput(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingShuRuWenJianJiaXinMingChen_03415"), pSearchWord.Key, ref sName, s =>
 			{
 				if (s.IsNullOrEmptyOrWhiteSpace())
 				{
-					DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_MingChengBuNengWeiKong_03416"));
+					DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MingChengBuNengWeiKong_03416"));
 					return false;
 				}
 
@@ -193,7 +193,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void treeMIDelete_Click(object sender, RoutedEventArgs e)
 		{
-			if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingShanChu_03417"), Language.Get("LANGKEY_Shi_03418"), Language.Get("LANGKEY_Fou_03419")))
+			if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChu_03417"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03418"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03419")))
 			{
 				var pSearchWord = tree.GetSelectedValue() as SearchWord;
 
@@ -215,7 +215,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void treeMIDeleteChecked_Click(object sender, RoutedEventArgs e)
 		{
-			if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingShanChu_03420"), Language.Get("LANGKEY_Shi_03421"), Language.Get("LANGKEY_Fou_03422")))
+			if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChu_03420"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03421"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03422")))
 			{
 				IEnumerable<DFTreeNode> pSelectedNodes = Case.GetSearchWords().GetNodes(n => n.Checked == true, false);
 
@@ -267,11 +267,11 @@ namespace DORREVEX.DF.Presentation.Flow
 			//如果编辑的是文件夹，检查文件夹名是否合法
 			if (pSearchWord.IsContainer)
 			{
-				if (DorrevexMessageBox.ShowInput(Language.Get("LANGKEY_QingShuRuWenJianJiaXinMingChen_03423"), pSearchWord.Key, ref sName, s =>
+				if (DorrevexMessageBox.ShowInput(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingShuRuWenJianJiaXinMingChen_03423"), pSearchWord.Key, ref sName, s =>
 				{
 					if (s.IsNullOrEmptyOrWhiteSpace())
 					{
-						DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_MingChengBuNengWeiKong_03424"));
+						DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MingChengBuNengWeiKong_03424"));
 						return false;
 					}
 
@@ -317,7 +317,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void gridMIDelete_Click(object sender, RoutedEventArgs e)
 		{
-			if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingShanChu_03425"), Language.Get("LANGKEY_Shi_03426"), Language.Get("LANGKEY_Fou_03427")))
+			if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChu_03425"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03426"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03427")))
 			{
 				var pSearchWord = grid.GetSelectedValue() as SearchWord;
 
@@ -337,7 +337,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void gridMIDeleteChecked_Click(object sender, RoutedEventArgs e)
 		{
-			if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingShanChu_03428"), Language.Get("LANGKEY_Shi_03429"), Language.Get("LANGKEY_Fou_03430")))
+			if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QueDingShanChu_03428"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03429"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03430")))
 			{
 				SearchWord[] pSelectedNodes = null;
 

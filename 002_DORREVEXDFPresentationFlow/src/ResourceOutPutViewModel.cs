@@ -10,7 +10,7 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public class ResourceOutPutViewModel : DFPageViewModelBase
+    public partial class ResourceOutPutViewModel : DFPageViewModelBase
     {
         #region Fields
         private string _SelectedPath;
@@ -81,7 +81,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     return;
                 }
 
-                if (OutPutType == ResourceOutPutType.File)
+                if (OutPutType == ResourceOutPutType.FileX)
                 {
                     if (value)
                     {
@@ -213,7 +213,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // existing target is looked for here.
                 if (!IsCheckedSelected)
                 {
-                    if (OutPutType == ResourceOutPutType.File)
+                    if (OutPutType == ResourceOutPutType.FileX)
                     {
                         var file = Data as FileX;
                         // For a single FileX, only entries of type File are checked against the
@@ -300,7 +300,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void ExportFileInfo()
         {
-            if (OutPutType == ResourceOutPutType.File) 
+            if (OutPutType == ResourceOutPutType.FileX) 
             {
                 var files = new List<FileX>();
                 if (IsCheckedSelected)

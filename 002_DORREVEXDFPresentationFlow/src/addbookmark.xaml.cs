@@ -49,6 +49,15 @@ namespace DORREVEX.DF.Presentation.Flow
             // again for the same instance.
             Loaded -= Window_Loaded;
             Loaded += Window_Loaded;
+            // Folder generation waits for Loaded so the tree control exists, and runs only when
+            // ResourceHelper.CheckVersion passes.
+            this.Loaded += (s, e) =>
+                {
+                    if (ResourceHelper.CheckVersion())
+                    {
+                        this.tree.GenerateFinalFolder();
+                    }
+                };
 
 #endregion
 
@@ -128,9 +137,11 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             try
             {
-                // A false result or an exception sets IsContinue to false, so the progress control
-                // does not go on with the mirror.
-                if (!this.GetViewModel<DeviceManagerViewModel>()._DoMirrorCommand())
+                // A refused start (Start still enabled) or an exception sets IsContinue to false,
+                // so the progress control does not go on.
+                var vm = this.GetViewModel<AddBookMarkViewModel>();
+                vm.EnterCommand.Execute(null);
+                if (vm.IsStartEnabled)
                 {
                     e.IsContinue = false;
                 }
@@ -146,7 +157,7 @@ namespace DORREVEX.DF.Presentation.Flow
             try
             {
                 // Only a failure sets IsContinue to false; a normal stop leaves it as it was.
-                this.GetViewModel<DeviceManagerViewModel>()._DoStopCommand();
+                Case.Stop(this.GetViewModel<AddBookMarkViewModel>().Dsr);
             }
             catch
             {
@@ -158,7 +169,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             try
             {
-                this.GetViewModel<DeviceManagerViewModel>()._DoCancelCommand();
+                this.GetViewModel<AddBookMarkViewModel>().CancelCommand.Execute(null);
             }
             catch
             {

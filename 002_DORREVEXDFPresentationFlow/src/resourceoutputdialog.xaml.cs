@@ -24,6 +24,7 @@ using DORREVEX.Presentation.Core;
 using DORREVEX.DF.FoundationService;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.DF.Core.Service;
+using System.Utility;
 using DORREVEX.Presentation.Core.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
@@ -102,7 +103,7 @@ namespace DORREVEX.DF.Presentation.Flow
 		/// </summary>
 		void window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if (_Continue && !DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuGu_03622"), Language.Get("LANGKEY_Shi_03623"), Language.Get("LANGKEY_Fou_03624"), true))
+			if (_Continue && !DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuGu_03622"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03623"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03624"), true))
 			{
 				e.Cancel = true;
 			}
@@ -129,7 +130,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			// control not to proceed.
 			if (string.IsNullOrEmpty(this.txtPath.Text.Trim()))
 			{
-				DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeDaoChuWeiZhi_03625"), true, true);
+				DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingXuanZeDaoChuWeiZhi_03625"), true, true);
 				_SavePath = this.txtPath.Text.Trim();
 				e.IsContinue = false;
 				return;
@@ -155,7 +156,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 			if (FileInfo == null)
 			{
-				DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeYaoDaoChuDeWenJian_03626"), true, true);
+				DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingXuanZeYaoDaoChuDeWenJian_03626"), true, true);
 				e.IsContinue = false;
 				return;
 			}
@@ -194,9 +195,9 @@ namespace DORREVEX.DF.Presentation.Flow
 					{
 						this.fileSaveProcess.ProgressValue = this.fileSaveProcess.ProgressMaxValue;
 						this.fileSaveProcess.Stop();
-						if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03627"),
-								   Language.Get("LANGKEY_ChaKan_03628"),
-								   Language.Get("LANGKEY_GuanBi_03629"),
+						if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_03627"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03628"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03629"),
 								   true))
 						{
 							//打开文件导出的文件夹
@@ -249,7 +250,7 @@ namespace DORREVEX.DF.Presentation.Flow
 				// Keep-original-path mode replaces ':' in the source path with a localized word,
 				// because Path.Combine would ignore _SavePath if handed a rooted path such as
 				// "C:\a.txt".
-				finalpath = Path.Combine(_SavePath, file.FullPath.Replace(":", Language.Get("LANGKEY_Pan_03630")));
+				finalpath = Path.Combine(_SavePath, file.FullPath.Replace(":", DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Pan_03630")));
 				_CopyFile(file, finalpath);
 			}
 		}
@@ -324,9 +325,9 @@ namespace DORREVEX.DF.Presentation.Flow
 					{
 						this.fileSaveProcess.ProgressValue = this.fileSaveProcess.ProgressMaxValue;
 						this.fileSaveProcess.Stop();
-						if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03631"),
-								   Language.Get("LANGKEY_ChaKan_03632"),
-								   Language.Get("LANGKEY_GuanBi_03633"),
+						if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_03631"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03632"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03633"),
 								   true))
 						{
 							//打开文件导出的文件夹
@@ -429,9 +430,9 @@ namespace DORREVEX.DF.Presentation.Flow
 					{
 						this.fileSaveProcess.ProgressValue = this.fileSaveProcess.ProgressMaxValue;
 						this.fileSaveProcess.Stop();
-						if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03634"),
-								   Language.Get("LANGKEY_ChaKan_03635"),
-								   Language.Get("LANGKEY_GuanBi_03636"),
+						if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_03634"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03635"),
+								   DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03636"),
 								   true))
 						{
 							//打开文件导出的文件夹
@@ -546,18 +547,18 @@ namespace DORREVEX.DF.Presentation.Flow
 				_FileCount = 0;
 				_FileTotalSize = 0;
 				GetOutFileInfo(FileInfo, ref _FileDirCount, ref _FileTotalSize, false);
-				sb.Append(Language.Get("LANGKEY_DaoChuGaoLiangXuanZhongWenJian_03637") + "\r\n");
+				sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuGaoLiangXuanZhongWenJian_03637") + "\r\n");
 				sb.Append(FileInfo.Name + "\r\n");
 				if (FileInfo.Type == FileItemType.Folder)
 				{
-					sb.Append(Language.Get("LANGKEY_XuanZhongMuLuGeShu_03638") + _FileDirCount + "\r\n");
-					sb.Append(Language.Get("LANGKEY_XuanZhongWenJianGeShu_03639") + _FileCount + "\r\n");
-					sb.Append(Language.Get("LANGKEY_XuanZhongWenJianDaXiao_03640") + FileTotalDesc + "\r\n");
+					sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongMuLuGeShu_03638") + _FileDirCount + "\r\n");
+					sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianGeShu_03639") + _FileCount + "\r\n");
+					sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianDaXiao_03640") + FileTotalDesc + "\r\n");
 				}
 				else
 				{
-					sb.Append(Language.Get("LANGKEY_XuanZhongWenJianGeShu_03641") + "\r\n");
-					sb.Append(Language.Get("LANGKEY_XuanZhongWenJianDaXiao_03642") + (FileInfo).SizeDesc + "\r\n");
+					sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianGeShu_03641") + "\r\n");
+					sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianDaXiao_03642") + (FileInfo).SizeDesc + "\r\n");
 				}
 
 				txtInfo.Text = sb.ToString();
@@ -586,10 +587,10 @@ namespace DORREVEX.DF.Presentation.Flow
 				_FileTotalSize += file.Size;
 			}
 
-			sb.Append(Language.Get("LANGKEY_DaoChuDaGouXuanZhongWenJian_03643") + "\r\n");
-			sb.Append(Language.Get("LANGKEY_XuanZhongMuLuGeShu_03644") + _FileDirCount + "\r\n");
-			sb.Append(Language.Get("LANGKEY_XuanZhongWenJianGeShu_03645") + _FileCount + "\r\n");
-			sb.Append(Language.Get("LANGKEY_XuanZhongWenJianZongDaXiao_03646") + FileTotalDesc + "\r\n");
+			sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuDaGouXuanZhongWenJian_03643") + "\r\n");
+			sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongMuLuGeShu_03644") + _FileDirCount + "\r\n");
+			sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianGeShu_03645") + _FileCount + "\r\n");
+			sb.Append(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_XuanZhongWenJianZongDaXiao_03646") + FileTotalDesc + "\r\n");
 
 			txtInfo.Text = sb.ToString();
 		}
@@ -671,14 +672,14 @@ namespace DORREVEX.DF.Presentation.Flow
 			_fileInfolog.AppendLine("<div>");
 			_fileInfolog.AppendLine("<table width=\"100%\" class=\"gridtable\">");
 			_fileInfolog.AppendLine("<tr>");
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thXuHaoth_03647"));
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thWenJianMingth_03648"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thXuHaoth_03647"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thWenJianMingth_03648"));
 			_fileInfolog.AppendLine("<th>MD5</th>");
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thQuanLuJingth_03649"));
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thWenJianShuXingth_03650"));
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thChuangJianRiQith_03651"));
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thZuiHouFangWenRiQith_03652"));
-			_fileInfolog.AppendLine(Language.Get("LANGKEY_thZuiHouBianJiRiQith_03653"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thQuanLuJingth_03649"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thWenJianShuXingth_03650"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thChuangJianRiQith_03651"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thZuiHouFangWenRiQith_03652"));
+			_fileInfolog.AppendLine(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_thZuiHouBianJiRiQith_03653"));
 			_fileInfolog.AppendLine("</tr>");
 		}
 
