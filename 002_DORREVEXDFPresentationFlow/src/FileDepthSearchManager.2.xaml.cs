@@ -9,23 +9,6 @@ using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public partial class FileDepthSearchManager
-    {
-        public FileDepthSearchManager()
-        {
-            InitializeComponent();
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<FileDepthSearchManagerRefreshTreeMessage>(this, _DoFileDepthSearchManagerRefreshTreeMessage);
-        }
-    }
-
-    public partial class FileDepthSearchManagerViewModel
-    {
-        protected override void InitTreeViewItems()
-        {
-            TreeViewItemsSource = Case.SearchResultTree.Nodes;
-        }
-    }
-
     /// <summary>
     /// Empty marker types: the type alone carries the meaning, so a receiver asks the grid view to
     /// refresh.
