@@ -27,7 +27,7 @@ namespace DORREVEX.DF.Presentation.Flow
         private bool _isShowStopLoading;
         private Object _loadingContent;
         private Case _currentCase;
-        private ObservableCollection<FileX> _itemsSource;
+        private ObservableCollection<FileX> _itemsSource = new ObservableCollection<FileX>();
         private FileX _chooseFolders;
 
         public ResourceFolderChooser()
@@ -104,8 +104,7 @@ namespace DORREVEX.DF.Presentation.Flow
                             }
 
                         }
-                        // Items are collected first and added in one call; ItemsSource must
-                        // already be assigned or this throws.
+                        // Items are collected first and added in one call.
                         ItemsSource.AddRange(tac);
                         treeView.Refresh();
                         treeView.ExpandAll();
@@ -184,9 +183,7 @@ namespace DORREVEX.DF.Presentation.Flow
             set
             {
                 _chooseFolders = value;
-                // The notified name differs from the property name, so bindings to ChooseFolders
-                // are not told of changes.
-                NotifyPropertyChange("ChooseFolder");
+                NotifyPropertyChange("ChooseFolders");
             }
         }
 
@@ -235,7 +232,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 nodes.ForEach(c => c.Checked=false);
             }
-            // Throws if ChooseFolders has not been set when the selection changes.
+            this.ChooseFolders = treeView.GetSelectedValue() as FileX;
             this.ChooseFolders.Checked = true;
         }
 

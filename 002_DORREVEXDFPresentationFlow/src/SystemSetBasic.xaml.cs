@@ -7,6 +7,11 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public partial class SystemSetBasic : UserControl, ISystemSetView
     {
+        public SystemSetBasic()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Tells the settings host which item this page supplies, so it must match the view model
         /// registered for the basic page.

@@ -9,6 +9,11 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public class SystemSetBasicViewModel : ViewModelBase, ISystemSet
     {
+        public SystemSetBasicViewModel()
+        {
+            SelectPathCommand = new RelayCommand(_DoSelectPathCommand);
+        }
+
         private ObservableCollection<string> _Languages;
         public ObservableCollection<string> Languages
         {

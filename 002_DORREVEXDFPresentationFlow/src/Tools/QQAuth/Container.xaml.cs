@@ -24,6 +24,12 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
         public Container()
         {
             InitializeComponent();
+            Loaded += (s, e) =>
+            {
+                var vm = (ContainerViewModel)DataContext;
+                vm.UIFrame = frame;
+                vm.Loaded.Execute(null);
+            };
         }
     }
 }

@@ -16,6 +16,11 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
         public static readonly RoutedEvent ReTryEvent =
             EventManager.RegisterRoutedEvent("ReTry", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DeviceLock));
 
+        public DeviceLock()
+        {
+            InitializeComponent();
+        }
+
         public event RoutedEventHandler ReTry
         {
             add { this.AddHandler(ReTryEvent, value); }

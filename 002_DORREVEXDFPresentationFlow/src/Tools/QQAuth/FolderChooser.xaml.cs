@@ -68,7 +68,7 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
             set
             {
                 _chooseFolders = value;
-                NotifyPropertyChange("ChooseFolder");
+                NotifyPropertyChange("ChooseFolders");
             }
         }
 
@@ -295,8 +295,7 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
                   );
                 }
             }
-            // ChooseFolders is not assigned anywhere in this page, so it must be set from the
-            // selection before this runs.
+            ChooseFolders = treeView.GetSelectedValue() as FileX;
             ChooseFolders.Checked = true;
         }
 

@@ -8,6 +8,11 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
     /// </summary>
     public class VerifiCodeInputStatu:MessageBase
     {
+        public VerifiCodeInputStatu(VCStatu statu)
+        {
+            Statu = statu;
+        }
+
         public VCStatu Statu { get; set; }
 
         public String VerifiCode { get; set; }

@@ -49,6 +49,11 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth.LoginTypePage
             InitializeComponent();
         }
 
+        public QRCodeLogin(Case caseInfo, object viewModel) : this(viewModel)
+        {
+            CaseInfo = caseInfo;
+        }
+
         #endregion
 
         #region 属性
