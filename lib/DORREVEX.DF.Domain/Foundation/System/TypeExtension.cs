@@ -48,6 +48,14 @@ namespace System
             return source?.Cast<T>().ToList();
         }
 
+        public static void AddRange<T>(this ICollection<T> target, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                target.Add(item);
+            }
+        }
+
         /// <summary>Copies the bytes into an array of the given length, cut or padded with zeros.</summary>
         public static byte[] LenthTo(this byte[] bytes, int length)
         {
