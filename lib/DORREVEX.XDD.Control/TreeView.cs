@@ -16,7 +16,8 @@ namespace DORREVEX.XDD.Control
     /// <summary>
     /// A tree over a WPF TreeView whose nodes are made when their parent is first expanded. A node's
     /// children come from ChildNodesSelector, else the resource "ChildNodesSelector", else its Nodes
-    /// property. A node shows ItemTemplate (node as DataContext), else the cells of Columns followed
+    /// property. A node shows ItemTemplate (node as DataContext), else the DataTemplate of its type in the
+    /// resources, else the cells of Columns followed
     /// by the node's text when no column shows text.
     /// </summary>
     public class TreeView : UserControl
@@ -278,9 +279,10 @@ namespace DORREVEX.XDD.Control
 
         private object CreateHeader(object data)
         {
-            if (ItemTemplate != null)
+            var template = ItemTemplate ?? (data == null ? null : TryFindResource(new DataTemplateKey(data.GetType())) as DataTemplate);
+            if (template != null)
             {
-                return new ContentPresenter { Content = data, ContentTemplate = ItemTemplate };
+                return new ContentPresenter { Content = data, ContentTemplate = template };
             }
             var panel = new StackPanel { Orientation = Orientation.Horizontal };
             foreach (var column in Columns)
