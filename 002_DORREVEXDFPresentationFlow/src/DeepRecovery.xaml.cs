@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.Domain;
-using DORREVEX.DF.Domain.Device;
+using Device = DORREVEX.DF.Domain.Device;
 using DevExpress.Xpf.Grid;
 using DORREVEX.XDD.Control;
 using DORREVEX.Presentation.Core.Control;
@@ -20,7 +20,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // The view model is set before InitializeComponent so bindings resolve against it from
             // the start; the progress handlers fetch it back through GetViewModel.
-            DataContext = new DeepRecoveryViewModel();
+            DataContext = new DeepRecoveryViewModel { View = this };
             InitializeComponent();
         }
 

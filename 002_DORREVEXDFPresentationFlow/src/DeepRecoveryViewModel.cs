@@ -20,7 +20,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 深度恢复
     /// </summary>
-    public class DeepRecoveryViewModel : DFPageViewModelBase
+    public partial class DeepRecoveryViewModel : DFPageViewModelBase
     {
         private IEnumerable<DeviceInfo> _DeviceItems;
         /// <summary>

@@ -127,7 +127,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     {
                         FieldName = "NodeText",
                         IsDynamic = false,
-                        Header = Language.Get("LANGKEY_MingCheng_03541"),
+                        Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_MingCheng_03541"),
                         Type = GridViewColumnType.Default
                     });
                 }

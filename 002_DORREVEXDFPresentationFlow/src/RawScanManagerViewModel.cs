@@ -6,7 +6,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// Holds the column and item sources of the grid.
     /// </summary>
-    public class RawScanManagerViewModel : TreeMulitiViewViewModelBase
+    public partial class RawScanManagerViewModel : TreeMulitiViewViewModelBase
     {
     }
 }

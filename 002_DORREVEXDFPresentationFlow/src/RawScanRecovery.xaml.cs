@@ -89,7 +89,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     // A yes answer opens the export folder in Explorer; either answer then closes
                     // the hosting window.
-                    if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03549"), Language.Get("LANGKEY_ChaKan_03550"), Language.Get("LANGKEY_GuanBi_03551"), true))
+                    if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuChengGong_03549"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03550"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03551"), true))
                     {
                         Process.Start("explorer.exe", this.txtPath.Text);
                     }
@@ -110,13 +110,13 @@ namespace DORREVEX.DF.Presentation.Flow
             // through e.IsContinue before any export state is created.
             if (string.IsNullOrWhiteSpace(txtPath.Text))
             {
-                DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeDaoChuLuJing_03552"), true, true);
+                DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingXuanZeDaoChuLuJing_03552"), true, true);
                 e.IsContinue = false;
                 return;
             }
             else if (!Directory.Exists(txtPath.Text))
             {
-                DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingXuanZeZhengQueDeDaoChuLuJi_03553"), true, true);
+                DorrevexMessageBox.ShowInfo(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_QingXuanZeZhengQueDeDaoChuLuJi_03553"), true, true);
                 e.IsContinue = false;
                 return;
             }
@@ -146,7 +146,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 ControlExtension.BeginInvokeEx(() =>
                 {
-                    if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuTu_03554"), Language.Get("LANGKEY_Shi_03555"), Language.Get("LANGKEY_Fou_03556"), true))
+                    if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuTu_03554"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03555"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03556"), true))
                     {
                         Window owner = Window.GetWindow(this);
                         if (owner != null)
@@ -169,7 +169,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (IsStar)
             {
                 Case.Stop(Dsr);
-                progress.ProgressMessage = Language.Get("LANGKEY_DaoChuYiTingZhi_03557");
+                progress.ProgressMessage = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_DaoChuYiTingZhi_03557");
                 return;
             }
             else
@@ -207,7 +207,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 ControlExtension.BeginInvokeEx(() =>
                 {
-                    if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuGu_03558"), Language.Get("LANGKEY_Shi_03559"), Language.Get("LANGKEY_Fou_03560"), true))
+                    if (DorrevexMessageBox.ShowQuestion(DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiZhiXingWenJianDaoChuGu_03558"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Shi_03559"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_Fou_03560"), true))
                     {
                         
                     }

@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Grid;
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -9,7 +9,7 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    public class RegistryManagerViewModel : TreeMulitiViewViewModelBase
+    public partial class RegistryManagerViewModel : TreeMulitiViewViewModelBase
     {
 
 

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using DevExpress.Xpf.Grid;
+using GalaSoft.MvvmLight.Messaging;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.DF.Domain;
 using DORREVEX.XDD.Control;
@@ -42,6 +43,7 @@ namespace DORREVEX.DF.Presentation.Flow
         public TimeLineManager()
         {
             InitializeComponent();
+            Messenger.Default.Register<TimeLineRefreshMessage>(this, _DoTimeLineRefreshMessage);
         }
 
         private void tree_OnSelectedChanged(object sender, SelectedItemChangedEventArgs e)

@@ -6,7 +6,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// Adds nothing to the shared tree and multi-view base; every behaviour, including activation,
     /// comes from the base class.
     /// </summary>
-    public class TimeLineManagerViewModel : ViewControl.TreeMulitiViewViewModelBase
+    public partial class TimeLineManagerViewModel : ViewControl.TreeMulitiViewViewModelBase
     {
         #region Override
 

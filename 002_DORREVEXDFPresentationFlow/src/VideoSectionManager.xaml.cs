@@ -87,12 +87,12 @@ namespace DORREVEX.DF.Presentation.Flow
             var msg = new ResourceManagerRefreshGridViewMessage();
             // The message carries the child nodes of the clicked row so the grid view reloads them
             // after the check state changes.
-            msg.SelectedValue = ((DFTreeNode)file).Nodes;
+            msg.SelectedValue = folder.Nodes;
             Messenger.Default.Send(msg);
         }
         private void VideoSectionReport_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            ReportExportUtils.ExportReport(this.Case, this.Case.VideoSectionTree, Language.Get("LANGKEY_ShiPinFenZheng_03965"), "Video Section Report"); 
+            ReportExportUtils.ExportReport(this.Case, this.Case.VideoSectionTree, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShiPinFenZheng_03965"), "Video Section Report"); 
         }
 
         private void StackPanel_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)

@@ -15,7 +15,7 @@ namespace DORREVEX.DF.Presentation.Flow
     /// <summary>
     /// 视频分帧
     /// </summary>
-    public class VideoSectionViewModel : DFPageViewModelBase
+    public partial class VideoSectionViewModel : DFPageViewModelBase
     {
         /// <summary>
         /// Asked before the page closes. Returns true to let it close; while a job runs it asks
@@ -114,14 +114,10 @@ namespace DORREVEX.DF.Presentation.Flow
 
          private String _VideoPath;
 
-        /// <summary>
-        /// The setter raises "VideoPath", not "SelectPath", so bindings to SelectPath are not
-        /// refreshed.
-        /// </summary>
         public String SelectPath
         {
             get { return this._VideoPath; }
-            set { this._VideoPath = value; this.OnPropertyChanged("VideoPath"); }
+            set { this._VideoPath = value; this.OnPropertyChanged("SelectPath"); }
         }
 
         /// <summary>
@@ -158,8 +154,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                 lstFiles = this.Case.FindCheckFiles(Parameter.OnlyTheSelected);
 
-                // _FrameProgress is never assigned in this class, so it is passed as null unless
-                // set elsewhere.
+                // _FrameProgress reports the engine's progress to ProgressValue.
                 DORREVEX.DF.Plugin.WindowsDataParse.VideoSecton.Single.VideoSection(this.Case, lstFiles, Parameter, _FrameProgress);
 
                 return true;

@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using DORREVEX.DF.Domain;
 using System.Utility;
-using XLY.XDD.ForensicService;
+using DORREVEX.XDD.ForensicService;
 using System.IO;
 using DORREVEX.XDD.Control;
 using DORREVEX.Presentation.Core;
@@ -89,7 +89,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void BindData()
         {
-            this.tbInfo.Text=Language.Get("LANGKEY_ZhengZaiFenXiWenDang_03390");
+            this.tbInfo.Text=DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ZhengZaiFenXiWenDang_03390");
             // Analysis runs on a pool thread so the view stays responsive; the status text set
             // just above stays visible until the result arrives.
             Executer.TryRunByThreadPool(() =>

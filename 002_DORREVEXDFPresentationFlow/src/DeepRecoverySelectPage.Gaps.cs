@@ -1,0 +1,10 @@
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class DeepRecoverySelectPage
+    {
+        public DeepRecoverySelectPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

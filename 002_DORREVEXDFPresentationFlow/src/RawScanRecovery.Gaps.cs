@@ -1,0 +1,10 @@
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class RawScanRecovery
+    {
+        public RawScanRecovery()
+        {
+            InitializeComponent();
+        }
+    }
+}

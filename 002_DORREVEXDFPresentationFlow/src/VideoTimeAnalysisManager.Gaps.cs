@@ -1,0 +1,10 @@
+namespace DORREVEX.DF.Presentation.Flow
+{
+    public partial class VideoTimeAnalysisManager
+    {
+        public VideoTimeAnalysisManager()
+        {
+            InitializeComponent();
+        }
+    }
+}
