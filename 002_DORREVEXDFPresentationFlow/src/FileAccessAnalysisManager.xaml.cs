@@ -28,6 +28,7 @@ namespace DORREVEX.DF.Presentation.Flow
         public FileAccessAnalysisManager()
         {
             InitializeComponent();
+            Messenger.Default.Register<FileAccessAnalysisRefreshTreeMessage>(this, _DoFileAccessAnalysisRefreshTreeMessage);
         }
 
         public override void DeleteDatas() { 
@@ -111,9 +112,9 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         public System.Collections.IEnumerable SelectChildren(object item)
         {
-            // Only non-file entries become tree children; files appear only in the grid. Any item
-            // that is not an MftFile throws here.
-            return (item as MftFile).Nodes.Where(f => !(f as MftFile).IsFile);
+            // Only non-file entries become tree children; files appear only in the grid. An item
+            // that is not an MftFile (the module node shown before a parse) has none.
+            return (item as MftFile)?.Nodes.Where(f => !(f as MftFile).IsFile);
         }
     }
 }

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using DORREVEX.DF.Domain;
+using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.XDD.Control;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.XDD.ForensicService;
+using GridViewColumn = DORREVEX.XDD.Control.GridViewColumn;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -35,6 +39,23 @@ namespace DORREVEX.DF.Presentation.Flow
             // The grid queries FileAccessRecord entities, so the column template keys must match
             // that type.
             Form.Condition.EntityType = typeof(FileAccessRecord);
+        }
+
+        protected override void InitializeMultiViews()
+        {
+            MultiViews.Add(new MultiViewInfo { LinkedKey = ModuleLinkedToken.FileAccessAnalysis, ModuleKey = ModuleContainerToken.GridView, ViewType = typeof(FileAccessAnalysisManagerGridView) });
+        }
+
+        /// <summary>Once the MFT is parsed the tree shows its folders and the grid the entries of the selected one.</summary>
+        public override void OnActivate()
+        {
+            if (Case.MftTree is MftFile)
+            {
+                TreeViewItemsSource = new List<MftFile> { (MftFile)Case.MftTree };
+                var columns = new List<IGridViewColumn> { new GridViewColumn { FieldName = "Checked", Header = "", Width = 40, TemplateKey = "CheckedCellTemplate" } };
+                columns.AddRange(DFGridViewHelper.GetColumns(typeof(MftFile)));
+                MultiViewColumnSource = columns;
+            }
         }
     }
 }

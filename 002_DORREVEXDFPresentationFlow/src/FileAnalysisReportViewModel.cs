@@ -14,6 +14,19 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public class FileAnalysisReportViewModel : DFPageViewModelBase
     {
+        /// <summary>Exports the report of the given node (its children are the module's result trees).</summary>
+        public FileAnalysisReportViewModel(Case @case, DFTreeNode exportTreeNode)
+            : base(@case)
+        {
+            _ExportTreeNode = exportTreeNode;
+            IsAllReportChecked = true;
+            IsCheckedReportEnabled = true;
+            IsStarButtonEnabled = true;
+            SelectReoprtPathCommand = new GalaSoft.MvvmLight.Command.RelayCommand(_DoSelectReoprtPathCommand);
+            StarCommand = new GalaSoft.MvvmLight.Command.RelayCommand(_DoStarCommand);
+            CancelCommand = new GalaSoft.MvvmLight.Command.RelayCommand(_DoCancelCommand);
+        }
+
         #region Fileds
 
         private bool _IsAllReportChecked;

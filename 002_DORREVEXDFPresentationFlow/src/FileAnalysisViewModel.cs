@@ -30,6 +30,19 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private bool _IsEnterButtonEnabled;
 
+		public FileAnalysisViewModel()
+			: this(GlobalView.CurrentCase)
+		{
+		}
+
+		/// <summary>The notifier that the analysis runs through; the file totals are counted at once.</summary>
+		public FileAnalysisViewModel(Case @case)
+			: base(@case)
+		{
+			Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
+			UpdateFileTotalInfo();
+		}
+
 		public IAsynNotify Dsr
 		{
 			get => _Dsr;

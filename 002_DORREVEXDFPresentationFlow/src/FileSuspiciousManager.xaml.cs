@@ -149,7 +149,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // Exports from the whole FileExtensionModifdTree of the case, not only the selected
             // node.
-            ReportExportUtils.ExportReport(this.Case, Case.FileExtensionModifdTree, Language.Get("LANGKEY_KeYiWenJianFenXi_03909"), "File Suspicious Report");
+            ReportExportUtils.ExportReport(this.Case, Case.FileExtensionModifdTree, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_KeYiWenJianFenXi_03909"), "File Suspicious Report");
         }
 
         private void StackPanel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -12,5 +12,15 @@ namespace DORREVEX.DF.Presentation.Flow
             this.Label = "疑似伪装文件";
             this.ViewType = typeof(FileSuspiciousManager);
         }
+
+        protected override void InitTreeViewItems()
+        {
+            TreeViewItemsSource = Case.FileExtensionModifdTree.Nodes;
+        }
+
+        protected override void InitializeMultiViews()
+        {
+            MultiViews.Add(new MultiViewInfo { Label = Label, LinkedKey = LinkedKey, ModuleKey = ModuleContainerToken.GridView, ViewType = typeof(FileSuspiciousManagerGridView) });
+        }
     }
 }

@@ -14,6 +14,10 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public class FileSuspiciousViewModel : DFPageViewModelBase
     {
+        private bool _IsAllChecked;
+
+        private DefaultAsynNotify _Dsr;
+
         /// <summary>
         /// 是否全选
         /// </summary>

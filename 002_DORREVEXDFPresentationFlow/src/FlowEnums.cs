@@ -203,6 +203,7 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         Success = 0,
         Filed = 1,
+        Export = 0,
     }
 
     public enum FileFilterBehavior

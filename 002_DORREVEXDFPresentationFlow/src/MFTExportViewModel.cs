@@ -22,6 +22,14 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         private DefaultSyncResult dsr;
 
+        public MFTExportViewModel(Case @case)
+            : base(@case)
+        {
+            SelectReoprtPathCommand = new RelayCommand(_DoSelectReoprtPathCommand);
+            StarCommand = new RelayCommand(_DoStarCommand);
+            CancelCommand = new RelayCommand(_DoCancelCommand);
+        }
+
         private string _ReportPath;
         public string ReportPath
         {

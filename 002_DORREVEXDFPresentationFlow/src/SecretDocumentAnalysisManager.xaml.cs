@@ -110,10 +110,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 gridViewColumns.Add(new GridViewColumn() { Header = "", Width = 94, IsDynamic = true, Type = GridViewColumnType.String, TemplateKey = "checked_data_template",IsDistinct=false });
                 gridViewColumns.Add(new GridViewColumn()
                 {
-                    Header = Language.Get("LANGKEY_WenJianMingCheng_03689"),
+                    Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_WenJianMingCheng_03689"),
                     Width = 200,
                     IsDynamic = true,
                     Type = GridViewColumnType.String,
+                    FieldName = "NodeText",
                     TemplateKey = "default_data_template",
                     IsDistinct = true
                 });
@@ -127,7 +128,7 @@ namespace DORREVEX.DF.Presentation.Flow
         private void secretDocumentAnalysisReport_click(object sender, RoutedEventArgs e)
         {
             // Throws if Case is null, since its result tree is read directly.
-            ReportExportUtils.ExportReport(Case, Case.SecretSearchResultTree, Language.Get("LAWOUNI_DafQlRtuObqgHevFlMauFiz_43234"), "Secret File Analysis Report");
+            ReportExportUtils.ExportReport(Case, Case.SecretSearchResultTree, DORREVEX.DF.FoundationService.Localization.Language.Get("LAWOUNI_DafQlRtuObqgHevFlMauFiz_43234"), "Secret File Analysis Report");
         }
 
         private void StackPanel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

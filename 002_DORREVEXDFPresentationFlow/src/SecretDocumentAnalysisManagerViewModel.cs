@@ -14,6 +14,16 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         #region override
 
+        protected override void InitTreeViewItems()
+        {
+            TreeViewItemsSource = Case.SecretSearchResultTree.Nodes;
+        }
+
+        protected override void InitializeMultiViews()
+        {
+            MultiViews.Add(new MultiViewInfo { LinkedKey = ModuleLinkedToken.SecretDocumentAnalysis, ModuleKey = ModuleContainerToken.GridView, ViewType = typeof(SecretDocumentAnalysisManagerGridView) });
+        }
+
         #endregion
 
         #region Static

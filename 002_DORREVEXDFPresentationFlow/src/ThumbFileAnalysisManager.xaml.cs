@@ -123,7 +123,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 columns = new List<IGridViewColumn>();
                 columns.Add(new GridViewColumn { Header = "", Width = 94, IsDynamic = true, Type = GridViewColumnType.TemplateColumn, TemplateKey = "checked_data_template", IsDistinct = false });
 
-                columns.Add(new GridViewColumn { Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_WenJianMingCheng_03735"), Width = 200, IsDynamic = true, Type = GridViewColumnType.TemplateColumn, TemplateKey = "default_data_template", IsDistinct = true });
+                columns.Add(new GridViewColumn { Header = DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_WenJianMingCheng_03735"), Width = 200, IsDynamic = true, Type = GridViewColumnType.TemplateColumn, FieldName = "NodeText", TemplateKey = "default_data_template", IsDistinct = true });
                 viewModel.MultiViewColumnSource = columns;
                 viewModel.MultiViewItemsSource = selectedNode.Nodes;
 

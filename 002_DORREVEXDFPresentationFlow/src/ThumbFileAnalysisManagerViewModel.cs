@@ -18,6 +18,16 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public class ThumbFileAnalysisManagerViewModel : TreeMulitiViewViewModelBase
     {
+        protected override void InitTreeViewItems()
+        {
+            TreeViewItemsSource = Case.ThumbsAnalyzeResultTree.Nodes;
+        }
+
+        protected override void InitializeMultiViews()
+        {
+            MultiViews.Add(new MultiViewInfo { LinkedKey = ModuleLinkedToken.ThumbFilesAnalysis, ModuleKey = ModuleContainerToken.GridView, ViewType = typeof(ThumbFileAnalysisManagerGridView) });
+        }
+
         /// <summary>
         /// 创建用于绑定的ThumbFileAnalysisManager数据源
         /// </summary>  
