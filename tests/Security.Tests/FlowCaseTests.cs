@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DORREVEX.DF.Domain;
+using DORREVEX.DF.Presentation.Flow;
+using Xunit;
+
+namespace Security.Tests
+{
+    public class FlowCaseTests
+    {
+        [Fact]
+        public void CaseHistoryListsASavedCaseAgain()
+        {
+            string workSpace = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(workSpace);
+            var @case = new Case { Name = "History1", WorkSpace = workSpace };
+            @case.Create();
+
+            new CaseManagementViewModel().Save(@case);
+
+            HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
+            Assert.Equal("History1", entry.CaseName);
+            Assert.NotNull(entry.OpenLocalCaseCommand);
+        }
+
+        [Fact]
+        public void CaseOverviewCountsTheResultsOfEachDevice()
+        {
+            var @case = new Case();
+            @case.ForensicsResultTree.Nodes.Add(new CaseBaseInformation { Devices = new List<Device> { new Disk { ID = "d1", Name = "Disk 1" } } });
+            var device = new DFTreeNode { ID = "d1", NodeText = "Disk 1", TotalDesc = 10 };
+            device.Nodes.Add(new DFTreeNode { NodeText = "即时通讯", TotalDesc = 3 });
+            var recycle = new DFTreeNode { NodeText = "回收站删除记录" };
+            recycle.Nodes.Add(new RecycleFileInfo { SourcePath = @"C:\a.doc", Extension = ".DOC", RecycleTime = new DateTime(2024, 1, 1) });
+            recycle.Nodes.Add(new RecycleFileInfo { SourcePath = @"C:\b.doc", Extension = "doc", RecycleTime = new DateTime(2024, 2, 1) });
+            device.Nodes.Add(recycle);
+            @case.ForensicsResultTree.Nodes.Add(device);
+
+            var vm = new CaseProfileViewModel(@case);
+            vm.LoadCaseProfile();
+
+            MaterialInfos material = vm.CurrentMaterial;
+            Assert.Same(device, material.Node);
+            Assert.Equal(3, material.ImportantTypes.Single(p => p.Argument == "即时通讯").Value);
+            Assert.Equal(7, material.ImportantTypes.Last().Value);
+            Assert.Equal(@"C:\b.doc", material.RecycleBinLastRecord.SourcePath);
+            Assert.Equal(2, material.RecycleBinFileTypes.Single(p => p.Argument == "doc").Value);
+        }
+
+        [Fact]
+        public void TicksOnTheDeviceTreeReachTheDisksToAdd()
+        {
+            var disk = new Disk { ID = "d1", Name = "Disk 1", Partitions = new List<Partition> { new Partition { ID = "p1" }, new Partition { ID = "p2" } } };
+            List<DeviceInfo> rows = DeviceInfo.Convert(new[] { disk });
+            rows[0].Checked = null;
+            rows[0].Alias = "Suspect";
+            rows[0].Items.First().Checked = true;
+            rows[0].Items.Last().Checked = false;
+
+            Disk added = DeviceInfo.Update(rows).Single();
+
+            Assert.Same(disk, added);
+            Assert.Null(added.Checked);
+            Assert.Equal("Suspect", added.Alias);
+            Assert.True(added.Partitions[0].Checked);
+            Assert.False(added.Partitions[1].Checked);
+        }
+    }
+}
