@@ -21,6 +21,11 @@ namespace DORREVEX.DF.Presentation.Flow
         private System.Windows.Forms.WebBrowser _wb = null;
         private Case _Case = null;
 
+        public Log()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// 载入控件
         /// </summary>
