@@ -35,12 +35,15 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 		}
 
-		/// <summary>The notifier that the analysis runs through; the file totals are counted at once.</summary>
+		/// <summary>The notifier that the analysis runs through; the files of a given case are counted at once.</summary>
 		public FileAnalysisViewModel(Case @case)
 			: base(@case)
 		{
 			Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
-			UpdateFileTotalInfo();
+			if (@case != null)
+			{
+				UpdateFileTotalInfo();
+			}
 		}
 
 		public IAsynNotify Dsr
