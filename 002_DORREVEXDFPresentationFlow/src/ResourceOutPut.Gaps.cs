@@ -7,6 +7,7 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         public ResourceOutPutViewModel(Case @case) : base(@case)
         {
+            IsHighlightEnabled = true;
             SelectedPathCommand = new RelayCommand(_DoSelectedPathCommand);
         }
     }

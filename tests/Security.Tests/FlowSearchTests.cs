@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DORREVEX.DF.Domain;
+using DORREVEX.DF.FoundationService.Domain;
+using DORREVEX.DF.Presentation.Flow;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>The search group of the Flow: its screens' view models running the case's jobs.</summary>
+    public class FlowSearchTests
+    {
+        private static string NewFolder()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>A case whose evidence is a folder holding notes.txt and photo.jpg.</summary>
+        private static Case NewCase()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            string folder = NewFolder();
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "Hello Secret World");
+            File.WriteAllBytes(Path.Combine(folder, "photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 });
+            var @case = new Case { Name = "Search", WorkSpace = NewFolder() };
+            @case.Create();
+            var done = new ManualResetEventSlim();
+            @case.AddFileFolderDevies(new[] { new FileX { Name = "Evidence", FullPath = folder, Type = FileItemType.Folder } }, new DefaultAsynNotify { OnCompleted = done.Set });
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            return @case;
+        }
+
+        [Fact]
+        public void KeywordTreeShowsOnlyFoldersUnlessAskedForItems()
+        {
+            var @case = NewCase();
+            SearchWord root = @case.GetSearchWords();
+            SearchWord folder = @case.AddSearchWordFolder(root, "Names");
+            SearchWord word = @case.AddSearchWord(root, "Secret", "", true, false, new[] { "utf-8" });
+
+            var selector = new SearchWordChildNodesSelector();
+            Assert.Equal(new object[] { folder }, selector.SelectChildren(root).Cast<object>());
+            selector.IsReturnItem = true;
+            Assert.Equal(new object[] { folder, word }, selector.SelectChildren(root).Cast<object>());
+        }
+
+        [Fact]
+        public void BookmarkTreeShowsOnlyFolders()
+        {
+            var @case = NewCase();
+            @case.AddBookmarkFolder(@case.BookmarkTree, "Evidence", "first look");
+            var folder = (Bookmark)@case.BookmarkTree.Nodes.Single();
+            FileX file = @case.FindFiles(f => f.Name == "notes.txt").Single();
+            new BookmarkManager().AddBookmark(@case.BookmarkTree, new DefaultAsynNotify(), new Bookmark { Comment = "a note", Category = BookmarkType.File, RelatedData = file });
+
+            var children = new BookMarkFolderChildNodesSelector().SelectChildren(@case.BookmarkTree).Cast<object>().ToList();
+
+            Assert.Equal(2, @case.BookmarkTree.Nodes.Count);
+            Assert.Equal(new object[] { folder }, children);
+        }
+    }
+}
