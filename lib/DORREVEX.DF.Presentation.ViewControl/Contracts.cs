@@ -76,7 +76,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
         public const string Registry = "Registry";
     }
 
-    /// <summary>Module tokens; the Flow's own ModuleLinkedToken holds them.</summary>
+    /// <summary>Only aliased (RawScanViewModel); the Flow's own ModuleLinkedToken holds the tokens.</summary>
     public static class ModuleLinkedToken
     {
     }
@@ -86,8 +86,7 @@ namespace DORREVEX.DF.Presentation.Image
 {
     public enum DataItemView
     {
-        ListView,
-        ThumbnailView
+        ListView
     }
 
     public class ThumbManagerModel : DORREVEX.DF.Presentation.ViewControl.IBindModel

@@ -28,8 +28,6 @@ namespace DORREVEX.DF.Presentation.ViewModel.Task { public static class TaskPlac
 
 namespace DORREVEX.DF.Presentation.DomainRelay { public static class DomainRelayPlaceholder { } }
 
-namespace DORREVEX.DF.PresentationModel.Flow { public static class PresentationModelFlowPlaceholder { } }
-
 namespace DORREVEX.DF.Presentation.Model { public static class PresentationModelPlaceholder { } }
 
 namespace DORREVEX.XDD.ViewControl { public static class XddViewControlPlaceholder { } }

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Wpf.Control;
 
 namespace DORREVEX.XDD.Control
 {
@@ -29,9 +28,5 @@ namespace DORREVEX.XDD.Control
             e.Handled = !e.Text.All(char.IsDigit);
             base.OnPreviewTextInput(e);
         }
-    }
-
-    public class DorrevexPageBase : BaseUserControl
-    {
     }
 }

@@ -10,6 +10,8 @@ namespace System.Wpf.Control
     /// </summary>
     public class ConversationModeContainer : StackPanel
     {
+        private const int PageSize = 20;
+
         private int _PageIndex;
 
         public ConversationModeContainer()
@@ -27,7 +29,6 @@ namespace System.Wpf.Control
         /// <summary>Number of data items in the whole source.</summary>
         public int TotalCount { get; set; }
 
-        public int PageSize { get; set; } = 20;
 
         /// <summary>Makes the elements shown for one data item.</summary>
         public event Func<object, IList<UIElement>> CreatUIFromData;
