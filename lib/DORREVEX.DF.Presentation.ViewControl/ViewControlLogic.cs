@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
@@ -21,24 +22,10 @@ namespace DORREVEX.DF.Presentation.ViewControl
         /// </summary>
         public void SetChecked<T>(T item, bool? value, Action<T, bool?> action, Func<T, bool?> predicate, Func<T, IEnumerable<T>> childrenKey, Func<T, T> parentKey) where T : class
         {
-            SetDown(item, value, action, childrenKey);
+            new[] { item }.SetValueEx(childrenKey, i => action(i, value));
             for (var parent = parentKey(item); parent != null; parent = parentKey(parent))
             {
-                var states = (childrenKey(parent) ?? Enumerable.Empty<T>()).Select(predicate).Distinct().ToList();
-                action(parent, states.Count == 1 ? states[0] : (states.Count == 0 ? value : null));
-            }
-        }
-
-        private static void SetDown<T>(T item, bool? value, Action<T, bool?> action, Func<T, IEnumerable<T>> childrenKey) where T : class
-        {
-            if (item == null)
-            {
-                return;
-            }
-            action(item, value);
-            foreach (var child in (childrenKey(item) ?? Enumerable.Empty<T>()).ToList())
-            {
-                SetDown(child, value, action, childrenKey);
+                action(parent, childrenKey(parent).GetNodeState(predicate));
             }
         }
     }

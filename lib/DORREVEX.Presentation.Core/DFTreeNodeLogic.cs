@@ -49,18 +49,7 @@ namespace DORREVEX.Presentation.Core
         /// <summary>Calls the action on the node and on every node below it.</summary>
         public void Traversal(DFTreeNode node, Action<DFTreeNode> action)
         {
-            if (node == null)
-            {
-                return;
-            }
-            action(node);
-            if (node.Nodes != null)
-            {
-                foreach (var child in node.Nodes.ToList())
-                {
-                    Traversal(child, action);
-                }
-            }
+            new[] { node }.SetValueEx(n => n.Nodes, action);
         }
 
         /// <summary>The nodes of the same type as the first one (a grid shows one item type).</summary>

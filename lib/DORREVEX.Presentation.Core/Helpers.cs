@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -12,20 +11,14 @@ namespace DORREVEX.Presentation.Core
 {
     public static class ContextMenuHelper
     {
-        /// <summary>The item of the element's context menu whose Tag is the given text.</summary>
         public static MenuItem GetMenuItemByTag(FrameworkElement element, string tag)
         {
-            return element.ContextMenu?.Items.OfType<MenuItem>().FirstOrDefault(m => Equals(m.Tag, tag));
+            return element.GetMenuItemByTag(tag);
         }
 
-        /// <summary>Enables the menu items whose Tag or Name is in the list and disables the others.</summary>
         public static void SetMenuItemEmabled(ItemCollection items, IEnumerable<string> enabledItems)
         {
-            var names = enabledItems.ToList();
-            foreach (var item in items.OfType<MenuItem>())
-            {
-                item.IsEnabled = names.Contains(item.Tag as string) || names.Contains(item.Name);
-            }
+            WpfExtension.SetMenuItemsEnabled(items, enabledItems);
         }
     }
 

@@ -20,15 +20,7 @@ namespace DORREVEX.XDD.Control
         /// <summary>Runs the action on the UI thread and waits for it.</summary>
         public static void InvokeEx(Action action)
         {
-            var dispatcher = Application.Current.Dispatcher;
-            if (dispatcher.CheckAccess())
-            {
-                action();
-            }
-            else
-            {
-                dispatcher.Invoke(action);
-            }
+            Application.Current.Dispatcher.Invoke(action);
         }
     }
 }

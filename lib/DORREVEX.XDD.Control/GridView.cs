@@ -158,8 +158,7 @@ namespace DORREVEX.XDD.Control
 
         public MenuItem GetMenuItemByTag(string tag)
         {
-            return new[] { GridContextMenu, ContextMenu }.Where(m => m != null)
-                .SelectMany(m => m.Items.OfType<MenuItem>()).FirstOrDefault(i => Equals(i.Tag, tag));
+            return WpfExtension.GetMenuItemByTag(this, tag);
         }
 
         private void OnItemsSourcePropertyChanged(IEnumerable items)

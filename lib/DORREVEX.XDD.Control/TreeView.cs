@@ -216,7 +216,7 @@ namespace DORREVEX.XDD.Control
             {
                 return selector.SelectChildren(data);
             }
-            return data.GetType().GetProperties().FirstOrDefault(p => p.Name == "Nodes")?.GetValue(data) as IEnumerable;
+            return Cells.GetValue(data, "Nodes") as IEnumerable;
         }
 
         /// <summary>Makes the items list show the given children, reusing the nodes already made.</summary>
@@ -366,7 +366,7 @@ namespace DORREVEX.XDD.Control
         private List<object> FindPath(object data)
         {
             var path = new List<object>();
-            for (var parent = GetParent(data); parent != null; parent = GetParent(parent))
+            for (var parent = Cells.GetValue(data, "Parent"); parent != null; parent = Cells.GetValue(parent, "Parent"))
             {
                 path.Insert(0, parent);
                 if (_Items.ContainsKey(parent))
@@ -398,11 +398,6 @@ namespace DORREVEX.XDD.Control
                 path.RemoveAt(path.Count - 1);
             }
             return false;
-        }
-
-        private static object GetParent(object data)
-        {
-            return data.GetType().GetProperties().FirstOrDefault(p => p.Name == "Parent" && p.GetIndexParameters().Length == 0)?.GetValue(data);
         }
     }
 }

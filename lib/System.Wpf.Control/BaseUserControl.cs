@@ -10,11 +10,6 @@ namespace System.Wpf.Control
         public virtual void DeleteDatas()
         {
         }
-
-        public T GetViewModel<T>() where T : class
-        {
-            return DataContext as T;
-        }
     }
 
     /// <summary>What a page view model reports through OnExecuteCompleted / OnExecuteError.</summary>

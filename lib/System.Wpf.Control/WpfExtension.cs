@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -66,13 +67,25 @@ namespace System.Windows
             return window;
         }
 
-        /// <summary>Enables the menu items whose Tag is listed and disables the others.</summary>
         public static void SetContextMenuEnabled(this ContextMenu menu, params string[] enabledTags)
         {
-            foreach (var item in menu.Items.OfType<MenuItem>())
+            SetMenuItemsEnabled(menu.Items, enabledTags);
+        }
+
+        /// <summary>Enables the menu items whose Tag or Name is listed and disables the others.</summary>
+        public static void SetMenuItemsEnabled(ItemCollection items, IEnumerable<string> enabled)
+        {
+            var names = enabled.ToList();
+            foreach (var item in items.OfType<MenuItem>())
             {
-                item.IsEnabled = enabledTags.Contains(item.Tag as string);
+                item.IsEnabled = names.Contains(item.Tag as string) || names.Contains(item.Name);
             }
+        }
+
+        /// <summary>The item of the element's context menu whose Tag is the given text.</summary>
+        public static MenuItem GetMenuItemByTag(this FrameworkElement element, string tag)
+        {
+            return element.ContextMenu?.Items.OfType<MenuItem>().FirstOrDefault(m => Equals(m.Tag, tag));
         }
 
         public static void BeginInvokeEx(this DispatcherObject owner, Action action)
