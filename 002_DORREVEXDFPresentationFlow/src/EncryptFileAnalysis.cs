@@ -42,6 +42,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 FileAnalysis analysis = new FileAnalysis();
                 analysis.OnlyTheSelected = OnlyTheSelected;
+                Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
                 analysis.Asyn = Dsr;
                 // The flags are set before the analysis call, so if it throws they stay set while
                 // false is returned.

@@ -35,11 +35,10 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 		}
 
-		/// <summary>The notifier that the analysis runs through; the files of a given case are counted at once.</summary>
+		/// <summary>The files of a given case are counted at once; each Star makes its own notifier.</summary>
 		public FileAnalysisViewModel(Case @case)
 			: base(@case)
 		{
-			Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
 			if (@case != null)
 			{
 				UpdateFileTotalInfo();

@@ -50,6 +50,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 Domain.ImageDeepAnalysisArgs _analysisInfo = new Domain.ImageDeepAnalysisArgs();
                 _analysisInfo.OnlyTheSelected = OnlyTheSelected;
+                Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
                 _analysisInfo.Asyn = Dsr;
                 IsEnterButtonEnabled = false;
                 IsOperating = true;
