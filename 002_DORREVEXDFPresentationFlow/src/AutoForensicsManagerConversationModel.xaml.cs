@@ -584,7 +584,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (!File.Exists(filepath)) return;
             FileInfo file = new FileInfo(filepath);
             // This opens the folder that contains the file, not the file itself.
-            System.Diagnostics.Process.Start(file.Directory.FullName);
+            Shell.Open(file.Directory.FullName);
         }
         /// <summary>
         /// 链接单击事件
@@ -607,7 +607,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // Only http and https links are passed to the shell. Other schemes, such as file, are
             // ignored.
             if (uri == null || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)) return;
-            System.Diagnostics.Process.Start(uri.AbsoluteUri);
+            Shell.Open(uri.AbsoluteUri);
 
         }
         /// <summary>

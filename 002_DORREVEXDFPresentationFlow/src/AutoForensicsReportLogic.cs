@@ -91,7 +91,7 @@ namespace DORREVEX.DF.Presentation.Flow
                                 // The report folder is read back from the view's view model, which
                                 // must still be reachable after the window closes.
                                 AutoForensicsReportViewModel vm = (e.View as UserControl).GetViewModel<AutoForensicsReportViewModel>();
-                                Process.Start(Path.Combine(vm.ReportPath, "index.html"));
+                                Shell.Open(Path.Combine(vm.ReportPath, "index.html"));
                             }
                             break;
                         }

@@ -90,7 +90,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // beside the chosen path, with the localized report file name, not at the
                     // chosen path itself. For C:\out\a.html this opens C:\out\<folder>\<name>.
                     string filePath = System.Utility.Helper.File.GetFilePath(this.reportPath, '\\');
-                    Process.Start(new ProcessStartInfo(System.Utility.Helper.File.ConnectPath(new string[] { filePath, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianBaoGao_00203"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925") })) { UseShellExecute = true });
+                    Shell.Open(System.Utility.Helper.File.ConnectPath(new string[] { filePath, DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianBaoGao_00203"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925") }));
                 }
             });
         }

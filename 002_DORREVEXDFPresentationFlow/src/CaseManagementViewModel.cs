@@ -235,7 +235,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     });
                     if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03655"), Language.Get("LANGKEY_ChaKan_03656"), Language.Get("LANGKEY_GuanBi_03657"), true))
                     {
-                       Process.Start(new ProcessStartInfo(targetFolder) { UseShellExecute = true });
+                       Shell.Open(targetFolder);
                     }
                 }
                 

@@ -110,7 +110,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // Assumes the reporting view is a UserControl bound to an E01MirrorViewModel;
                     // the output folder is the directory part of its mirror path.
                     E01MirrorViewModel mirrorVm = (e.View as UserControl).GetViewModel<E01MirrorViewModel>();
-                    Process.Start(Path.GetDirectoryName(mirrorVm.MirrorPath));
+                    Shell.Open(Path.GetDirectoryName(mirrorVm.MirrorPath));
                 }
                 if (behavior == E01MirrorBehavior.Filed)
                 {

@@ -198,7 +198,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03481"), Language.Get("LANGKEY_ChaKan_03482"), Language.Get("LANGKEY_GuanBi_03483"), true))
                 {
                     // Opens the file with the shell's default handler for .txt.
-                    Process.Start(new ProcessStartInfo(fname) { UseShellExecute = true });
+                    Shell.Open(fname);
                     return;
                 }
             }

@@ -98,7 +98,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     {
                         // Opens the folder that holds the image, not the image file; the path
                         // comes from the view model bound to the view that was just closed.
-                        Process.Start(new ProcessStartInfo(Path.GetDirectoryName((e.View as UserControl).GetViewModel<E01MirrorViewModel>().MirrorPath)) { UseShellExecute = true });
+                        Shell.Open(Path.GetDirectoryName((e.View as UserControl).GetViewModel<E01MirrorViewModel>().MirrorPath));
                     }
                 }
                 if (behavior == E01MirrorBehavior.Filed)

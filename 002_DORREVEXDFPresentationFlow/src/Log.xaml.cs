@@ -148,7 +148,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_ChaKan_03441"), DORREVEX.DF.FoundationService.Localization.Language.Get("LANGKEY_GuanBi_03442"), true))
             {
                 // Opening the path starts whatever program is registered for .html files.
-                Process.Start(new ProcessStartInfo(reportPath) { UseShellExecute = true });
+                Shell.Open(reportPath);
             }
         }
         #endregion

@@ -84,7 +84,7 @@ namespace DORREVEX.DF.Presentation.Flow
                         {
                             // The report folder comes from the view model; index.html inside it is
                             // opened with the system's default handler.
-                            Process.Start(new ProcessStartInfo(Path.Combine((e.View as System.Windows.Controls.UserControl).GetViewModel<MFTExportViewModel>().ReportPath, "index.html")) { UseShellExecute = true });
+                            Shell.Open(Path.Combine((e.View as System.Windows.Controls.UserControl).GetViewModel<MFTExportViewModel>().ReportPath, "index.html"));
                         }
                         break;
                     case MFTExportBehavior.Failed:

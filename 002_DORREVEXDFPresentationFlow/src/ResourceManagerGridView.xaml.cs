@@ -298,7 +298,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // opened by expanding the parent tree node and selecting the entry there.
             if (item.Type == FileItemType.File)
             {
-                System.Diagnostics.Process.Start(item.FullPath);
+                Shell.Open(item.FullPath);
                 return;
             }
 

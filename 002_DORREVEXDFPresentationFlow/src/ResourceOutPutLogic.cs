@@ -125,7 +125,7 @@ namespace DORREVEX.DF.Presentation.Flow
                         {
                             // SelectedPath is read from the view model behind the view, so it
                             // reflects the last folder chosen in the dialog.
-                            Process.Start(new ProcessStartInfo(((e.View as UserControl)).GetViewModel<ResourceOutPutViewModel>().SelectedPath) { UseShellExecute = true });
+                            Shell.Open(((e.View as UserControl)).GetViewModel<ResourceOutPutViewModel>().SelectedPath);
                         }
                         break;
                     case ResourceOutPutBehavior.Filed:

@@ -102,7 +102,7 @@ namespace DORREVEX.DF.Presentation.Flow.ReportExport
                     {
                         // Opens index.html inside the view model's ReportPath with the system's
                         // default handler. The view must still carry this view model.
-                        Process.Start(new ProcessStartInfo(Path.Combine(ControlExtension.GetViewModel<FileAnalysisReportViewModel>(e.View as UserControl).ReportPath, "index.html")) { UseShellExecute = true });
+                        Shell.Open(Path.Combine(ControlExtension.GetViewModel<FileAnalysisReportViewModel>(e.View as UserControl).ReportPath, "index.html"));
                     }
                 }
                 else
