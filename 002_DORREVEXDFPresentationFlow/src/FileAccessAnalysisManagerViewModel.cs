@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using DORREVEX.DF.Domain;
-using DORREVEX.Presentation.Core;
 using DORREVEX.DF.Presentation.ViewControl;
 using DORREVEX.XDD.Control;
 using DORREVEX.DF.FoundationService.Localization;
@@ -52,9 +51,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (Case.MftTree is MftFile)
             {
                 TreeViewItemsSource = new List<MftFile> { (MftFile)Case.MftTree };
-                var columns = new List<IGridViewColumn> { new GridViewColumn { FieldName = "Checked", Header = "", Width = 40, TemplateKey = "CheckedCellTemplate" } };
-                columns.AddRange(DFGridViewHelper.GetColumns(typeof(MftFile)));
-                MultiViewColumnSource = columns;
+                MultiViewColumnSource = ResourceManagerViewModel.CheckedColumns(typeof(MftFile));
             }
         }
     }

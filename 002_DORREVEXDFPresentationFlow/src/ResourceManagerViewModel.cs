@@ -22,9 +22,15 @@ namespace DORREVEX.DF.Presentation.Flow
         protected override void InitTreeViewItems()
         {
             TreeViewItemsSource = new List<DFTreeNode> { Case.FileSystemTree };
+            MultiViewColumnSource = CheckedColumns(typeof(FileX));
+        }
+
+        /// <summary>A tick column (CheckedCellTemplate) before the columns of the row type.</summary>
+        internal static List<IGridViewColumn> CheckedColumns(System.Type rowType)
+        {
             var columns = new List<IGridViewColumn> { new GridViewColumn { FieldName = "Checked", Header = "", Width = 40, Type = GridViewColumnType.CheckBoxColumn, TemplateKey = "CheckedCellTemplate" } };
-            columns.AddRange(DFGridViewHelper.GetColumns(typeof(FileX)));
-            MultiViewColumnSource = columns;
+            columns.AddRange(DFGridViewHelper.GetColumns(rowType));
+            return columns;
         }
 
         protected override void InitializeMultiViews()
