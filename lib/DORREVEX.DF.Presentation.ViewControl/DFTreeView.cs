@@ -13,10 +13,7 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>
-    /// A view of a MultiView that shows its items (case tree nodes) as a tree of
-    /// PresentableTreeNode, made by OnCreatePresentableTreeNode as the nodes are expanded.
-    /// </summary>
+    /// <summary>A MultiView view showing its case tree nodes as PresentableTreeNodes, made on expand.</summary>
     public class DFTreeView : UserControl, IViewControl
     {
         private readonly TreeView tree = new TreeView();

@@ -6,10 +6,7 @@ using System.Windows.Controls;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>
-    /// A place for the module views of one kind (a ModuleContainerToken): a container named
-    /// container_&lt;token&gt; receives the views of that kind that a MultiView of its window makes.
-    /// </summary>
+    /// <summary>Hosts the views of one kind: a container named container_&lt;token&gt; gets them from a MultiView of its window.</summary>
     public class ModuleContainer : UserControl
     {
         private const string Prefix = "container_";

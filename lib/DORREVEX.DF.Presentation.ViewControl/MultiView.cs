@@ -13,12 +13,7 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>
-    /// Shows the views of a TreeMulitiViewViewModelBase (its DataContext), one tab each, all
-    /// listing its MultiViewItemsSource with MultiViewColumnSource. A view is made from its
-    /// ViewType when that is a FrameworkElement, else by ViewFactory, else (list kind) as a plain
-    /// grid. A view whose kind has a ModuleContainer goes there instead of into a tab.
-    /// </summary>
+    /// <summary>The views of the DataContext's TreeMulitiViewViewModelBase, in tabs or their ModuleContainers.</summary>
     public class MultiView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(MultiView),

@@ -11,12 +11,7 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>
-    /// A tree of the DataContext's TreeViewItemsSource beside a MultiView of the items of the
-    /// selected node. The tree's check box column takes its cell template from the resources
-    /// (NodeCheckTemplate, SelectCellTemplate, CheckCellTemplate, cbSelectTemplate or
-    /// checked_data_template).
-    /// </summary>
+    /// <summary>The DataContext's tree beside a MultiView of the selected node; the check column's template comes from the resources.</summary>
     public class TreeMulitiView : UserControl
     {
         private static readonly string[] CheckTemplateKeys = { "NodeCheckTemplate", "SelectCellTemplate", "CheckCellTemplate", "cbSelectTemplate", "checked_data_template" };

@@ -8,11 +8,7 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>
-    /// View model of a tree with a MultiView (TreeMulitiView, MultiView): the tree's nodes, the
-    /// items and columns of the views, and the views (MultiViews). The MultiView initializes it
-    /// once and activates it each time it is shown.
-    /// </summary>
+    /// <summary>View model of a TreeMulitiView: the tree's nodes, the views' items and columns, and the views.</summary>
     public class TreeMulitiViewViewModelBase : DFPageViewModelBase
     {
         private IEnumerable _TreeViewItemsSource;
@@ -109,10 +105,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
         {
         }
 
-        /// <summary>
-        /// The views to show: MultiViews, or when it is empty a list and a thumbnail view of this
-        /// module.
-        /// </summary>
+        /// <summary>MultiViews, or when it is empty a list and a thumbnail view of this module.</summary>
         protected virtual List<MultiViewInfo> GetMultiViewInfo()
         {
             if (MultiViews.Count > 0)

@@ -16,10 +16,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         public static ViewControlLogic Single { get; } = new ViewControlLogic();
 
-        /// <summary>
-        /// Ticks the item and all below it, then sets each ancestor to true, false or null (mixed)
-        /// from its children.
-        /// </summary>
+        /// <summary>Ticks the item and all below it, then sets each ancestor from its children.</summary>
         public void SetChecked<T>(T item, bool? value, Action<T, bool?> action, Func<T, bool?> predicate, Func<T, IEnumerable<T>> childrenKey, Func<T, T> parentKey) where T : class
         {
             new[] { item }.SetValueEx(childrenKey, i => action(i, value));

@@ -10,10 +10,7 @@ namespace DORREVEX.Presentation.Core
 {
     public static class DFGridViewHelper
     {
-        /// <summary>
-        /// One grid column per property of the type that has a DisplayAttribute, in ColumnIndex
-        /// order, less the properties named in ignoreFields.
-        /// </summary>
+        /// <summary>A column per property with a DisplayAttribute, in ColumnIndex order, less ignoreFields.</summary>
         public static List<IGridViewColumn> GetColumns(Type type, IEnumerable<string> ignoreFields = null)
         {
             if (type == null)

@@ -24,10 +24,7 @@ namespace DORREVEX.Presentation.Core
 
     public static class WindowShotHelper
     {
-        /// <summary>
-        /// Writes a picture of the window to the folder (the current case's temp folder when none
-        /// is given) and notes it with the title in the case log.
-        /// </summary>
+        /// <summary>Saves a picture of the window (to the case temp folder by default) and logs it in the case.</summary>
         public static void RecordShotLog(Window window, string title, string path = "")
         {
             try

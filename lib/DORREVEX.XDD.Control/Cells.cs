@@ -9,11 +9,7 @@ namespace DORREVEX.XDD.Control
     /// <summary>The cells of GridView rows and TreeView nodes.</summary>
     internal static class Cells
     {
-        /// <summary>
-        /// The column's cell template over an EditGridCellData (RowData.Row = the row, Value = its field),
-        /// the template coming from CellTemplate or, for ColumnsSource columns, the TemplateKey resource;
-        /// without one the field value as text.
-        /// </summary>
+        /// <summary>The column's template (CellTemplate or TemplateKey resource) over an EditGridCellData, else the value as text.</summary>
         public static FrameworkElement Create(GridColumn column, object row, FrameworkElement owner)
         {
             var value = GetValue(row, column.FieldName);

@@ -26,10 +26,7 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>
-    /// Handles only the newest of quickly following items (e.g. selections) on a pool thread:
-    /// AddStackItem queues, AsynHandlerEnd runs the handler on the newest item until none is left.
-    /// </summary>
+    /// <summary>Runs the handler on a pool thread for the newest queued item only, until none is left.</summary>
     public class ListControlAysnHelper
     {
         private readonly object _Lock = new object();

@@ -140,10 +140,7 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>
-    /// An animated sticker kept as one tall image of square frames: shows one frame at a time,
-    /// FrameSec frames a second, while it is in view of JudgmentParent.
-    /// </summary>
+    /// <summary>An animated sticker (a tall image of square frames), played while in view of JudgmentParent.</summary>
     public class LongImageExpression : UserControl
     {
         private readonly Image _Image = new Image { Stretch = Stretch.Uniform, VerticalAlignment = VerticalAlignment.Top };

@@ -45,11 +45,7 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>
-    /// Years, months and days of a timeline; each day shows a button per kind of time with its file
-    /// count (creation red, last write orange, last access slate), whose click hands its files to
-    /// OnTimelineItemClick.
-    /// </summary>
+    /// <summary>Years, months and days; each day has a file-count button per kind of time that hands its files to OnTimelineItemClick.</summary>
     public class FileXTimelineControl : UserControl
     {
         private static readonly Brush[] KindBrushes = { Brushes.Firebrick, Brushes.DarkOrange, Brushes.SlateBlue };

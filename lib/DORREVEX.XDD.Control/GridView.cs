@@ -9,10 +9,7 @@ using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>
-    /// A list of rows over a WPF DataGrid. Its columns are the GridColumns of Columns (from XAML) and
-    /// those made from ColumnsSource; with no column, ItemTemplate shows each row.
-    /// </summary>
+    /// <summary>Rows over a WPF DataGrid; columns from Columns and ColumnsSource, else ItemTemplate per row.</summary>
     public class GridView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(GridView),

@@ -5,10 +5,7 @@ using System.Windows.Media;
 
 namespace DORREVEX.XDD.Control.MultiMedia
 {
-    /// <summary>
-    /// A voice message: its length, clicked to play or stop. beginPlay is true from a click that starts
-    /// it until the next click or Completed.
-    /// </summary>
+    /// <summary>A voice message, clicked to play or stop; beginPlay is true while it plays.</summary>
     public class VoiceControl : UserControl
     {
         private readonly TextBlock _Text = new TextBlock();

@@ -3,10 +3,7 @@ using Microsoft.Win32;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>
-    /// Open-file, open-folder and save dialogs; each returns true when the user confirmed, and only
-    /// then sets the path. A filter is either "Name|*.ext|..." or a bare pattern such as "*.html".
-    /// </summary>
+    /// <summary>File and folder dialogs: true and the path when the user confirmed.</summary>
     public static class ResourceBrowser
     {
         public static bool OpenFileDialog(ref string path, string filter)
@@ -37,7 +34,7 @@ namespace DORREVEX.XDD.Control
             return OpenDirectoryDialog(ref path, null);
         }
 
-        /// <summary>Starts in the given path when it is set.</summary>
+        /// <summary>Starts in the given path when it is set; title keeps it apart from the out overload.</summary>
         public static bool OpenDirectoryDialog(ref string path, string title = null)
         {
             var dialog = new OpenFolderDialog { Title = title, InitialDirectory = path };

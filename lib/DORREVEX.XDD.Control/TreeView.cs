@@ -13,13 +13,7 @@ using DevExpress.Xpf.Grid.TreeList;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>
-    /// A tree over a WPF TreeView whose nodes are made when their parent is first expanded. A node's
-    /// children come from ChildNodesSelector, else the resource "ChildNodesSelector", else its Nodes
-    /// property. A node shows ItemTemplate (node as DataContext), else the DataTemplate of its type in the
-    /// resources, else the cells of Columns followed
-    /// by the node's text when no column shows text.
-    /// </summary>
+    /// <summary>A tree over a WPF TreeView whose nodes are made on first expand; children from ChildNodesSelector, else Nodes.</summary>
     public class TreeView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(TreeView),

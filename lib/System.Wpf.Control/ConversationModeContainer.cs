@@ -4,10 +4,7 @@ using System.Windows.Controls;
 
 namespace System.Wpf.Control
 {
-    /// <summary>
-    /// Lists chat bubbles page by page: Reset shows the first page, scrolling the enclosing
-    /// ScrollViewer to its end adds the next one until TotalCount items are shown.
-    /// </summary>
+    /// <summary>Chat bubbles page by page; scrolling to the end adds the next page.</summary>
     public class ConversationModeContainer : StackPanel
     {
         private const int PageSize = 20;

@@ -36,10 +36,7 @@ namespace System.Wpf.Control.XlyControls
         }
     }
 
-    /// <summary>
-    /// Groups on the left (resource "GroupTemplate"), the Items of the selected group on the right
-    /// (resource "ItemTemplate").
-    /// </summary>
+    /// <summary>Groups ("GroupTemplate") on the left, the selected group's Items ("ItemTemplate") on the right.</summary>
     public class XlyPageChooser : UserControl
     {
         public static readonly DependencyProperty GroupsSourceProperty = DependencyProperty.Register("GroupsSource", typeof(IEnumerable), typeof(XlyPageChooser));

@@ -41,10 +41,7 @@ namespace DevExpress.Xpf.Charts
         }
     }
 
-    /// <summary>
-    /// Draws a wedge for each item of DataSource, sized by its ValueDataMember, and a legend line for each
-    /// from LegendTextPattern ({A}: the item's ArgumentDataMember, {V}: its value).
-    /// </summary>
+    /// <summary>A wedge and a LegendTextPattern line ({A} argument, {V} value) per item of DataSource.</summary>
     public class PieSeries2D : Control
     {
         private static readonly Brush[] palette =

@@ -6,10 +6,7 @@ using System.Windows.Data;
 
 namespace DORREVEX.Presentation.Core.Control
 {
-    /// <summary>
-    /// Chooses between the highlighted item and the checked items (CheckedCount of them). The
-    /// properties follow the DataContext's properties of the same names when it has them.
-    /// </summary>
+    /// <summary>Chooses the highlighted item or the checked items; follows the DataContext's properties of the same names.</summary>
     public class HighlightOrChecked : UserControl
     {
         public static readonly DependencyProperty IsHighlightSelectedProperty = DependencyProperty.Register("IsHighlightSelected", typeof(bool), typeof(HighlightOrChecked),
