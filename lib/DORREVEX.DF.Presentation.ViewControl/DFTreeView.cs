@@ -23,10 +23,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         static DFTreeView()
         {
-            if (!SimpleIoc.Default.IsRegistered<IResidenceBusiness>())
-            {
-                SimpleIoc.Default.Register<IResidenceBusiness, ResidenceBusiness>();
-            }
+            SimpleIoc.Default.Register<IResidenceBusiness, ResidenceBusiness>();
         }
 
         /// <summary>The commands of the case views (the view has no XAML of its own).</summary>

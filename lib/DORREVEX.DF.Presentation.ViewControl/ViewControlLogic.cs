@@ -49,7 +49,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         public static void MoveDown<T>(ObservableCollection<T> source, IList selectedItems)
         {
-            var ceiling = source == null ? 0 : source.Count - 1;
+            var ceiling = source.Count - 1;
             foreach (var index in Enumerable.Reverse(SelectedIndexes(source, selectedItems)))
             {
                 if (index < ceiling)
@@ -75,7 +75,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         public static void MoveBottom<T>(ObservableCollection<T> source, IList selectedItems)
         {
-            var target = source == null ? 0 : source.Count - 1;
+            var target = source.Count - 1;
             foreach (var index in Enumerable.Reverse(SelectedIndexes(source, selectedItems)))
             {
                 source.Move(index, target--);
@@ -84,10 +84,6 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         private static List<int> SelectedIndexes<T>(ObservableCollection<T> source, IList selectedItems)
         {
-            if (source == null || selectedItems == null)
-            {
-                return new List<int>();
-            }
             return selectedItems.OfType<T>().Select(source.IndexOf).Where(i => i >= 0).Distinct().OrderBy(i => i).ToList();
         }
     }

@@ -13,10 +13,6 @@ namespace DORREVEX.Presentation.Core
         /// <summary>A column per property with a DisplayAttribute, in ColumnIndex order, less ignoreFields.</summary>
         public static List<IGridViewColumn> GetColumns(Type type, IEnumerable<string> ignoreFields = null)
         {
-            if (type == null)
-            {
-                return new List<IGridViewColumn>();
-            }
             return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Select(p => new { Property = p, Display = p.GetCustomAttribute<DisplayAttribute>(true) })
                 .Where(c => c.Display != null && (ignoreFields == null || !ignoreFields.Contains(c.Property.Name)))

@@ -9,8 +9,8 @@ namespace DORREVEX.Presentation.Core
         public PresentableTreeNode(DFTreeNode node)
         {
             Node = node;
-            NodeText = node?.NodeText;
-            Icon = node?.Icon;
+            NodeText = node.NodeText;
+            Icon = node.Icon;
             Nodes = new ObservableCollection<PresentableTreeNode>();
         }
 
@@ -22,8 +22,8 @@ namespace DORREVEX.Presentation.Core
 
         public bool? Checked
         {
-            get { return Node?.Checked; }
-            set { Node?.SetChecked(value); }
+            get { return Node.Checked; }
+            set { Node.SetChecked(value); }
         }
 
         public ObservableCollection<PresentableTreeNode> Nodes { get; private set; }
