@@ -238,11 +238,12 @@ namespace DORREVEX.DF.Presentation.Flow
             // Fractional line count; the loop compares an int against it, so a page of 10.6 lines
             // prints 11, and the last one can run past the bottom margin.
             float iLinesPerPage = iMargin.Height / printFont.GetHeight(e.Graphics);
-            // _CurrentIndex is the next line to print, starting at 0.
-            while (iCurrentLineNumber < iLinesPerPage && _CurrentIndex < _PrintAllContent.Length)
+            // Stops at Length - 1 because _CurrentIndex is pre-incremented before use; a job
+            // starts at -1, so the first line read is index 0.
+            while (iCurrentLineNumber < iLinesPerPage && _CurrentIndex < _PrintAllContent.Length - 1)
             {
-                lineToPrint = _PrintAllContent[_CurrentIndex];
                 _CurrentIndex++;
+                lineToPrint = _PrintAllContent[_CurrentIndex];
                 float yPos;
                 yPos = fTopMargin + iCurrentLineNumber * printFont.GetHeight(e.Graphics);
                 e.Graphics.DrawString(lineToPrint, printFont,
@@ -252,7 +253,7 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             // Another page is requested only if this page printed something and lines remain; an
             // empty split ends the job after one blank page.
-            if (lineToPrint != null && _CurrentIndex < _PrintAllContent.Length)
+            if (lineToPrint != null && _CurrentIndex < _PrintAllContent.Length - 1)
             {
                 e.HasMorePages = true;
                 return;
@@ -279,7 +280,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // Reset in finally so the next print starts from a fresh index even when Print
                 // throws, since all exceptions are swallowed above.
                 _PrintAllContent = null;
-                _CurrentIndex = 0;
+                _CurrentIndex = -1;
             }
         }
 

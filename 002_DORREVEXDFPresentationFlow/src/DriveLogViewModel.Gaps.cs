@@ -14,7 +14,7 @@ namespace DORREVEX.DF.Presentation.Flow
         private MFDeviceLog _SelectedMFDeviceLog;
         private MFLogType _SelectedMFLogType;
         private string[] _PrintAllContent;
-        private int _CurrentIndex;
+        private int _CurrentIndex = -1;
         private Font printFont = new Font(FontFamily.GenericMonospace, 10);
 
         public DriveLogViewModel()
