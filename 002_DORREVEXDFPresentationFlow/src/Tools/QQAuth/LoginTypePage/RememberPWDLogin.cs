@@ -1,4 +1,3 @@
-using System.Windows.Controls;
 using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth.LoginTypePage
@@ -6,13 +5,10 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth.LoginTypePage
     /// <summary>
     /// The login page of an account whose password was remembered.
     /// </summary>
-    public class RememberPWDLogin : Page
+    public class RememberPWDLogin : PasswordLogin
     {
-        public RememberPWDLogin(Case caseInfo, object viewModel)
+        public RememberPWDLogin(Case caseInfo, object viewModel) : base(caseInfo, viewModel)
         {
-            CaseInfo = caseInfo;
         }
-
-        public Case CaseInfo { get; }
     }
 }
