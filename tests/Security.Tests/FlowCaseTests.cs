@@ -8,6 +8,13 @@ using Xunit;
 
 namespace Security.Tests
 {
+    /// <summary>CaseManagementViewModel writes the history file outside the case's lock, so its test runs alone.</summary>
+    [CollectionDefinition("History file", DisableParallelization = true)]
+    public class HistoryFileCollection
+    {
+    }
+
+    [Collection("History file")]
     public class FlowCaseTests
     {
         [Fact]
