@@ -1,6 +1,4 @@
-// Stands in for the analysis engines (encrypted files, classified documents, Thumbs.db, MFT,
-// registry hives, signature carving, deep recovery, sector search, image and video analysis):
-// each job ends through its IAsynNotify with nothing found.
+// Stands in for the analysis engines (encryption, secrets, Thumbs.db, MFT, registry, carving, sectors, images, video): each job fails, finding nothing.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +8,7 @@ namespace DORREVEX.DF.Domain
     {
         public void EncryptFileAnalysis(FileAnalysis args)
         {
-            EndWithoutEngine(args.Asyn, true);
+            EndWithoutEngine(args.Asyn);
         }
 
         public void SecretCommonSearch(bool isAll, FileX root, IEnumerable<SecretTypes> types, IAsynNotify asyn)
@@ -21,7 +19,7 @@ namespace DORREVEX.DF.Domain
         /// <summary>The result node (empty) that the caller adds to ThumbsAnalyzeResultTree.</summary>
         public DFTreeNode ThumbFileAnalysis(bool isAll, FileX root, IAsynNotify asyn)
         {
-            EndWithoutEngine(asyn, true);
+            EndWithoutEngine(asyn);
             return new DFTreeNode { NodeText = "Thumbs.db", NodeType = DFTreeNodeType.Folder };
         }
 
@@ -57,12 +55,12 @@ namespace DORREVEX.DF.Domain
 
         public void ImageDeepAnalysis(ImageDeepAnalysisArgs args)
         {
-            EndWithoutEngine(args.Asyn, true);
+            EndWithoutEngine(args.Asyn);
         }
 
         public void VideoTimeAnalysis(VideoTimeAnalysisArgs args)
         {
-            EndWithoutEngine(args.Asyn, true);
+            EndWithoutEngine(args.Asyn);
         }
     }
 }

@@ -1,10 +1,8 @@
-// Stands in for the disk and image engine (physical disks, DD/E01/AFF images, RAID rebuild,
-// lost-partition scan, imaging, memory capture): no disk is visible here and no image is read.
+// Stands in for the disk and image engine (disks, DD/E01/AFF images, RAID, lost partitions, imaging): sees no disk, reads no image.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace DORREVEX.DF.Domain
@@ -13,13 +11,13 @@ namespace DORREVEX.DF.Domain
     {
         private const string NoEngineMessage = "The forensic engine is not available here.";
 
-        /// <summary>Ends a job whose engine is not here: nothing is found; isSuccess is what lets the caller's screen end.</summary>
-        private static void EndWithoutEngine(IAsynNotify asyn, bool isSuccess = false)
+        /// <summary>Ends a job whose engine is not here as failed, having found nothing.</summary>
+        private static void EndWithoutEngine(IAsynNotify asyn)
         {
             Task.Run(() =>
             {
                 asyn.Advance(100, NoEngineMessage);
-                asyn.Completed(isSuccess, NoEngineMessage);
+                asyn.Completed(false, NoEngineMessage);
             });
         }
 
@@ -49,44 +47,29 @@ namespace DORREVEX.DF.Domain
         public void AddMirrorDevices(IEnumerable<FileX> files, IAsynNotify asyn, Action<Partition, PhysicalDeviceType, string> bitLockerCallback)
         {
             var items = files.ToList();
-            var context = SynchronizationContext.Current;
-            Task.Run(() =>
+            RunJob(asyn, "Add images", context =>
             {
-                try
+                foreach (var file in Progress(items, asyn, f => f.FullPath))
                 {
-                    for (int i = 0; i < items.Count && !asyn.IsStop; i++)
+                    var mirror = new Mirror
                     {
-                        var file = items[i];
-                        asyn.Advance(i * 100.0 / items.Count, file.FullPath);
-                        var mirror = new Mirror
-                        {
-                            ID = Guid.NewGuid().ToString(),
-                            Name = file.Name,
-                            Alias = file.Alias,
-                            Discription = file.FullPath,
-                            DeviceType = System.IO.Path.GetExtension(file.FullPath).TrimStart('.').ToUpperInvariant(),
-                            FileItemType = FileItemType.Device,
-                            Path = file.FullPath,
-                            Size = (ulong)new FileInfo(file.FullPath).Length,
-                            Partitions = new List<Partition>()
-                        };
-                        Devices.Add(mirror);
-                        var node = MirrorNode(mirror);
-                        node.DisplayName = file.DisplayName;
-                        Post(context, () => FileSystemTree.Nodes.Add(node));
-                        WriteLog("Add image " + file.FullPath);
-                    }
-                    if (IsAutoSave && CasePath != null)
-                    {
-                        Save();
-                    }
-                    asyn.Completed(!asyn.IsStop, null);
+                        ID = Guid.NewGuid().ToString(),
+                        Name = file.Name,
+                        Alias = file.Alias,
+                        Discription = file.FullPath,
+                        DeviceType = System.IO.Path.GetExtension(file.FullPath).TrimStart('.').ToUpperInvariant(),
+                        FileItemType = FileItemType.Device,
+                        Path = file.FullPath,
+                        Size = (ulong)new FileInfo(file.FullPath).Length,
+                        Partitions = new List<Partition>()
+                    };
+                    Devices.Add(mirror);
+                    var node = MirrorNode(mirror);
+                    node.DisplayName = file.DisplayName;
+                    Post(context, () => FileSystemTree.Nodes.Add(node));
+                    WriteLog("Add image " + file.FullPath);
                 }
-                catch (Exception ex)
-                {
-                    LogHelper.Error("Case.AddMirrorDevices", ex);
-                    asyn.Completed(false, ex.Message);
-                }
+                AutoSave();
             });
         }
 

@@ -1,5 +1,4 @@
-// Stands in for the automatic and live forensics engine: it lists the forensics plug-ins that are
-// really beside the program, but extracts nothing.
+// Stands in for the automatic and live forensics engine: lists the plug-ins beside the program, extracts nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;

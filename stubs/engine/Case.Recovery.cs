@@ -1,6 +1,4 @@
-// Stands in for the carving engine's signature library and its saving of carved files: the signature
-// types offered are the file kinds whose signatures are known here; a carved item can be saved only
-// when its RecoveryPath names a file on this machine.
+// Stands in for the carving engine's signature library and saving: offers the known file kinds, saves only items already on disk.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,12 +11,8 @@ namespace DORREVEX.DF.Domain
         /// <summary>The signature types to carve, one node per known file kind under its class.</summary>
         public List<DFTreeNode> GetRawScanTypes()
         {
-            return FileSignature.Kinds.Select(k => string.Join("/", k)).Distinct().GroupBy(k => FileSignature.Category(k.Split('/')[0])).Select(g =>
-            {
-                var node = new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Folder };
-                node.Nodes.AddRange(g.Select(k => new DFTreeNode { NodeText = k, NodeType = DFTreeNodeType.Leaf }));
-                return node;
-            }).ToList();
+            return FileSignature.Kinds.Select(k => string.Join("/", k)).Distinct().GroupBy(k => FileSignature.Category(k.Split('/')[0]))
+                .Select(g => Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Folder }, g.Select(k => new DFTreeNode { NodeText = k, NodeType = DFTreeNodeType.Leaf }))).ToList();
         }
 
         /// <summary>Copies the carved items whose data is at hand into targetPath; with none, ends without the engine.</summary>

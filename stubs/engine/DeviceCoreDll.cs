@@ -1,5 +1,4 @@
-// Stands in for the native device library that opens disks and image files (raw, E01, AFF):
-// without it nothing is opened, and every open gives the zero handle.
+// Stands in for the native device library that opens disks and images (raw, E01, AFF): opens nothing, gives the zero handle.
 using System;
 
 namespace DORREVEX.DF.Domain

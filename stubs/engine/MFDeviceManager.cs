@@ -1,5 +1,4 @@
-// Stands in for the hardware duplicator (disk copy, disk to image, hash verify): no duplicator is
-// attached, so each job ends at once as failed and the duplicator log says so.
+// Stands in for the hardware duplicator (copy, image, verify): none is attached; each job fails and the duplicator log says so.
 using System;
 using System.Threading.Tasks;
 using DORREVEX.DF.DeviceService;

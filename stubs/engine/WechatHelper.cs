@@ -1,5 +1,4 @@
-// Stands in for the WeChat data reader: it reads no WeChat database; an account is an account
-// folder under a "WeChat Files" folder of the evidence, named by its folder.
+// Stands in for the WeChat data reader: reads no database; an account is a folder under "WeChat Files", named by the folder.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace DORREVEX.DF.Domain
 {
@@ -13,32 +12,17 @@ namespace DORREVEX.DF.Domain
         public void AddFileFolderDevies(IEnumerable<FileX> files, IAsynNotify asyn)
         {
             var items = files.ToList();
-            var context = SynchronizationContext.Current;
-            Task.Run(() =>
+            RunJob(asyn, "Add evidence", context =>
             {
-                try
+                foreach (var item in Progress(items, asyn, i => i.FullPath))
                 {
-                    for (int i = 0; i < items.Count && !asyn.IsStop; i++)
-                    {
-                        var item = items[i];
-                        asyn.Advance(i * 100.0 / items.Count, item.FullPath);
-                        var node = FileX.FromPath(item.FullPath, item.Name);
-                        Post(context, () => FileSystemTree.Nodes.Add(node));
-                        Evidences.Add(new FileX { ID = node.ID, Name = node.Name, FullPath = node.FullPath, Type = node.Type });
-                        WriteLog("Add evidence " + item.FullPath);
-                    }
-                    Post(context, () => FileSystemTree.SetNodeCount());
-                    if (IsAutoSave && CasePath != null)
-                    {
-                        Save();
-                    }
-                    asyn.Completed(!asyn.IsStop, null);
+                    var node = FileX.FromPath(item.FullPath, item.Name);
+                    Post(context, () => FileSystemTree.Nodes.Add(node));
+                    Evidences.Add(new FileX { ID = node.ID, Name = node.Name, FullPath = node.FullPath, Type = node.Type });
+                    WriteLog("Add evidence " + item.FullPath);
                 }
-                catch (Exception ex)
-                {
-                    LogHelper.Error("Case.AddFileFolderDevies", ex);
-                    asyn.Completed(false, ex.Message);
-                }
+                Post(context, () => FileSystemTree.SetNodeCount());
+                AutoSave();
             });
         }
 
@@ -72,11 +56,7 @@ namespace DORREVEX.DF.Domain
             FileSystemTree.Nodes.Remove(device);
             Evidences.RemoveAll(e => e.ID == device.ID);
             Devices.RemoveAll(d => d.ID == device.ID);
-            WriteLog("Remove evidence " + device.FullPath);
-            if (IsAutoSave && CasePath != null)
-            {
-                Save();
-            }
+            Changed("Remove evidence " + device.FullPath);
         }
 
         /// <summary>Asks the job that reports through asyn to stop.</summary>

@@ -53,10 +53,23 @@ namespace DORREVEX.DF.Domain
         private void Changed(string log)
         {
             WriteLog(log);
+            AutoSave();
+        }
+
+        private void AutoSave()
+        {
             if (IsAutoSave && CasePath != null)
             {
                 Save();
             }
+        }
+
+        /// <summary>A result group (a new ID) holding the items.</summary>
+        private static T Group<T>(T node, IEnumerable<DFTreeNode> items) where T : DFTreeNode
+        {
+            node.ID = Guid.NewGuid().ToString();
+            node.Nodes.AddRange(items);
+            return node;
         }
 
         /// <summary>A result node (FileEntity, FileExtensionModifiedInfo...) that shows a file of the evidence.</summary>
