@@ -14,7 +14,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <summary>Hands the grid's selection to the view model.</summary>
         private void grid_Loaded(object sender, RoutedEventArgs e)
         {
-            this.GetViewModel<AddDeviceViewModel>()?.GridViewFileLoadCommand.Execute(grid.SelectedItems);
+            this.GetViewModel<AddDeviceViewModel>().GridViewFileLoadCommand.Execute(grid.SelectedItems);
         }
     }
 }

@@ -14,12 +14,12 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <summary>Hands the grids' selections to the view model.</summary>
         private void grid_Loaded(object sender, RoutedEventArgs e)
         {
-            this.GetViewModel<AddDeviceViewModel>()?.GridViewRaidLoadCommand.Execute(grid.SelectedItems);
+            this.GetViewModel<AddDeviceViewModel>().GridViewRaidLoadCommand.Execute(grid.SelectedItems);
         }
 
         private void MirrorGrid_Loaded(object sender, RoutedEventArgs e)
         {
-            this.GetViewModel<AddDeviceViewModel>()?.GridViewMirrorRaidLoadCommand.Execute(MirrorGrid.SelectedItems);
+            this.GetViewModel<AddDeviceViewModel>().GridViewMirrorRaidLoadCommand.Execute(MirrorGrid.SelectedItems);
         }
     }
 }

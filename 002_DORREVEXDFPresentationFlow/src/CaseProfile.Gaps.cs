@@ -9,7 +9,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <summary>Counts the case's results each time the overview is shown.</summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            this.GetViewModel<CaseProfileViewModel>()?.LoadCaseProfile();
+            this.GetViewModel<CaseProfileViewModel>().LoadCaseProfile();
         }
     }
 }
