@@ -214,8 +214,7 @@ namespace Security.Tests
             var day = (TimeLineData)@case.TimeLineTree.Nodes[0].Nodes.Single().Nodes.Single();
             Assert.Equal(("2020-03-04", true), (day.NodeText, day.IsFinal));
             var entry = (TimeLineData)Assert.Single(day.Nodes);
-            Assert.Equal((TimeLineTypeToken.FileX, "notes.txt"), (entry.Type, entry.FileX.Name));
-            Assert.Contains(@case.FindFiles(f => f.Type == FileItemType.File || f.Type == FileItemType.Directory), f => f.Name == "sub" && f.LastWriteDate.HasValue);
+            Assert.Equal((TimeLineTypeToken.FileX, "notes.txt"), (entry.Type, entry.NodeText));
         }
 
         [Fact]

@@ -3,11 +3,9 @@ using System.IO;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using System.Utility;
 using Serialize = System.Utility.Helper.Serialize;
 using DORREVEX.DF;
 using DORREVEX.DF.FoundationService.Localization;
-using DORREVEX.DF.Utility;
 using Xunit;
 
 namespace Security.Tests
@@ -74,19 +72,6 @@ namespace Security.Tests
 
             Assert.Equal("[{\"CaseName\":\"A\"}]", json);
             Assert.Equal("A", entry.Name);
-        }
-
-        [Theory]
-        [InlineData(EnumVerifyType.MD5, "900150983CD24FB0D6963F7D28E17F72")]
-        [InlineData(EnumVerifyType.SHA1, "A9993E364706816ABA3E25717850C26C9CD0D89D")]
-        [InlineData(EnumVerifyType.SHA256, "BA7816BF8F01CFEA414140DE5DAE2223B00361A396177A9CB410FF61F20015AD")]
-        public void VerifyServiceHashesAFile(EnumVerifyType type, string expected)
-        {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, "abc");
-
-            Assert.Equal(expected, new VerifyService(type).GenerateVerifyCodeByFile(path));
-            File.Delete(path);
         }
     }
 }

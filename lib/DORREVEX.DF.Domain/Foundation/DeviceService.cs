@@ -1,5 +1,4 @@
-// SysStream stands in for the device reader that streams a file's data out of a disk or an image:
-// without that engine it reads the file at the FileX's FullPath.
+// SysStream stands in for the device reader that streams a file out of a disk or image: it reads the FileX's FullPath.
 using System;
 using System.Collections.Generic;
 using System.IO;

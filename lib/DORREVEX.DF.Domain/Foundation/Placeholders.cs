@@ -1,5 +1,4 @@
-// Namespaces that the first commit's files import but use nothing from: one placeholder type each,
-// so that the using directives compile (a parent namespace exists through its child).
+// Namespaces that the first commit's files import but use nothing from: one placeholder type each.
 
 namespace DORREVEX.DF.Core.Business
 {

@@ -1,5 +1,4 @@
-// Stands in for the engine that recovers a file out of an evidence image (a path with '*' names such a
-// file): without the engine there is nothing to recover, and the path comes back as it is given.
+// Stands in for the engine that recovers a file ('*' path) out of an image: recovers nothing, gives the path back.
 namespace DORREVEX.DF.PythonInterface
 {
     public static class FileHelper

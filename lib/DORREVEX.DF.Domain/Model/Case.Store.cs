@@ -2,23 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Text.Json;
-using System.Text.Json.Serialization;
-using Serialize = System.Utility.Helper.Serialize;
+using System.Text.Json.Nodes;
 
 namespace DORREVEX.DF.Domain
 {
     /// <summary>Case folder, project file (.xpj), case history and the operation log.</summary>
     public partial class Case
     {
-        private static readonly JsonSerializerOptions _JsonOptions = new JsonSerializerOptions
-        {
-            WriteIndented = true,
-            ReferenceHandler = ReferenceHandler.IgnoreCycles,
-            AllowOutOfOrderMetadataProperties = true
-        };
+        private static readonly JsonSerializerOptions _JsonOptions = new JsonSerializerOptions { WriteIndented = true };
 
         /// <summary>The evidence that was added from files and folders (walked again on Open).</summary>
         public List<FileX> Evidences { get; set; } = new List<FileX>();
@@ -104,68 +97,18 @@ namespace DORREVEX.DF.Domain
 
         private static readonly object _HistoryLock = new object();
 
+        /// <summary>Enters the case in the history (the keys of the Flow's HistoryCaseModel), once.</summary>
         private void AddToHistory()
         {
             lock (_HistoryLock)
             {
-                WriteHistory();
+                var history = File.Exists(HistoryPath) ? JsonNode.Parse(File.ReadAllText(HistoryPath, Encoding.UTF8)).AsArray() : new JsonArray();
+                if (!history.Any(h => (string)h["CasePath"] == CasePath))
+                {
+                    history.Add(new JsonObject { ["CasePath"] = CasePath, ["CaseName"] = Name, ["CreateTime"] = CreateTime, ["LastTime"] = CreateTime, ["Materials"] = new JsonArray() });
+                    File.WriteAllText(HistoryPath, history.ToJsonString(), Encoding.UTF8);
+                }
             }
-        }
-
-        private void WriteHistory()
-        {
-            var history = new List<HistoryEntry>();
-            if (File.Exists(HistoryPath))
-            {
-                history = Serialize.DeSerializeFromJson<List<HistoryEntry>>(File.ReadAllText(HistoryPath, Encoding.UTF8)) ?? history;
-            }
-            if (!history.Any(h => h.CasePath == CasePath))
-            {
-                history.Add(new HistoryEntry { CasePath = CasePath, CaseName = Name, CreateTime = CreateTime, LastTime = CreateTime, Materials = new List<MaterialEntry>() });
-                File.WriteAllText(HistoryPath, Serialize.SerializeToJson(history), Encoding.UTF8);
-            }
-        }
-
-        /// <summary>An entry of historyCaseMapping.json, with the keys of the Flow's HistoryCaseModel.</summary>
-        [DataContract]
-        private class HistoryEntry
-        {
-            [DataMember(Name = "CasePath")]
-            public string CasePath { get; set; }
-
-            [DataMember(Name = "CaseName")]
-            public string CaseName { get; set; }
-
-            [DataMember(Name = "MaterialNumber")]
-            public int MaterialNumber { get; set; }
-
-            [DataMember(Name = "CreateTime")]
-            public DateTime CreateTime { get; set; }
-
-            [DataMember(Name = "LastTime")]
-            public DateTime LastTime { get; set; }
-
-            [DataMember(Name = "Materials")]
-            public List<MaterialEntry> Materials { get; set; }
-        }
-
-        [DataContract]
-        private class MaterialEntry
-        {
-            [DataMember(Name = "Name")]
-            public string Name { get; set; }
-
-            [DataMember(Name = "Description")]
-            public string Description { get; set; }
-
-            [DataMember(Name = "Type")]
-            public string Type { get; set; }
-
-            [DataMember(Name = "Size")]
-            public string Size { get; set; }
-
-            [DataMember(Name = "FileType")]
-            public FileItemType FileType { get; set; }
         }
     }
 }

@@ -4,10 +4,7 @@ using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>
-    /// A case: its details, its evidence (Devices, FileSystemTree) and the result trees of the analyses.
-    /// The operations are split over partial files (Case.*.cs here, engine stand-ins in stubs/engine).
-    /// </summary>
+    /// <summary>A case: details, evidence and result trees; operations in Case.*.cs and stubs/engine.</summary>
     public partial class Case : ModelBase
     {
         public Case()

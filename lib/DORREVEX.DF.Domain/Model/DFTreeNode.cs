@@ -150,7 +150,7 @@ namespace DORREVEX.DF.Domain
             }
             else
             {
-                TotalDesc = Nodes.SetNodeCount();
+                TotalDesc = Nodes.ToList().Sum(n => n.SetNodeCount());
             }
             return TotalDesc;
         }
@@ -158,8 +158,10 @@ namespace DORREVEX.DF.Domain
         /// <summary>Ticks this node and all below, then brings the ancestors' state up to date.</summary>
         public void SetChecked(bool? value)
         {
-            Checked = value;
-            Nodes?.SetChecked(value);
+            foreach (var node in GetNodes(n => true, true))
+            {
+                node.Checked = value;
+            }
             UpdateParentChecked();
         }
 
@@ -180,22 +182,8 @@ namespace DORREVEX.DF.Domain
 
     public class NodeCollection : ObservableCollection<DFTreeNode>
     {
-        public NodeCollection()
-        {
-        }
-
-        public NodeCollection(IEnumerable<DFTreeNode> nodes) : base(nodes)
-        {
-        }
-
         /// <summary>The node that owns this collection; its children get it as Parent.</summary>
-        [JsonIgnore]
-        public DFTreeNode Owner { get; internal set; }
-
-        public NodeCollection Nodes
-        {
-            get { return this; }
-        }
+        internal DFTreeNode Owner { get; set; }
 
         public void AddRange(IEnumerable<DFTreeNode> nodes)
         {
@@ -205,19 +193,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        public bool? Checked
-        {
-            get { return this.GetNodeState(n => n.Checked); }
-        }
-
-        public int TotalDesc
-        {
-            get { return this.Sum(n => n.TotalDesc); }
-        }
-
         protected override void InsertItem(int index, DFTreeNode item)
         {
-            if (item != null && Owner != null)
+            if (Owner != null)
             {
                 item.Parent = Owner;
             }
@@ -226,40 +204,11 @@ namespace DORREVEX.DF.Domain
 
         protected override void SetItem(int index, DFTreeNode item)
         {
-            if (item != null && Owner != null)
+            if (Owner != null)
             {
                 item.Parent = Owner;
             }
             base.SetItem(index, item);
-        }
-
-        public IEnumerable<DFTreeNode> GetNodes(Func<DFTreeNode, bool> predicate, bool deep)
-        {
-            return this.ToList().SelectMany(n => n.GetNodes(predicate, deep));
-        }
-
-        public IEnumerable<DFTreeNode> GetSubNodes(Func<DFTreeNode, bool> predicate, bool deep = true)
-        {
-            return GetNodes(predicate, deep);
-        }
-
-        public int GetSubNodeCount(Func<DFTreeNode, bool> predicate)
-        {
-            return GetNodes(predicate, true).Count();
-        }
-
-        public int SetNodeCount()
-        {
-            return this.ToList().Sum(n => n.SetNodeCount());
-        }
-
-        public void SetChecked(bool? value)
-        {
-            foreach (var node in this.ToList())
-            {
-                node.Checked = value;
-                node.Nodes?.SetChecked(value);
-            }
         }
     }
 
@@ -274,10 +223,6 @@ namespace DORREVEX.DF.Domain
             }
             foreach (var item in source.ToList())
             {
-                if (item == null)
-                {
-                    continue;
-                }
                 yield return item;
                 foreach (var child in Flatten(children(item), children))
                 {

@@ -16,10 +16,6 @@ namespace DORREVEX.DF.Domain
         /// <summary>A local path with the file's data, or null when it cannot be had.</summary>
         public static string RecoveryFile(FileX fileX)
         {
-            if (fileX == null)
-            {
-                return null;
-            }
             if (File.Exists(fileX.FullPath))
             {
                 return fileX.FullPath;

@@ -73,7 +73,6 @@ namespace DORREVEX.XDD.Control
 
     public enum DorrevexHighlightMode
     {
-        Text,
         Offset
     }
 }

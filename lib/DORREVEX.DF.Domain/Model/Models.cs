@@ -104,8 +104,6 @@ namespace DORREVEX.DF.Domain
 
     public class SecretTypes : ModelBase
     {
-        public string Name { get; set; }
-
         public bool IsChecked { get; set; }
     }
 
@@ -117,8 +115,6 @@ namespace DORREVEX.DF.Domain
         public bool IsFileChecked { get; set; }
 
         public bool IsTraceChecked { get; set; }
-
-        public FileX FileX { get; set; }
     }
 
     public class VideoTimeInfo : DFTreeNode

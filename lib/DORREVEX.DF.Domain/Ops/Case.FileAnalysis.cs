@@ -9,10 +9,7 @@ namespace DORREVEX.DF.Domain
     /// <summary>File filter, classification by type, disguised extensions and the timeline of file times.</summary>
     public partial class Case
     {
-        /// <summary>
-        /// The files under root that pass the filter into FileFilterResult: a name holding one of the ';'-separated
-        /// terms (or matching it, with * and ?), and size and times within the bounds that are switched on.
-        /// </summary>
+        /// <summary>FileFilterResult: the files under root whose name holds (or matches) a ';' term, within the bounds switched on.</summary>
         public void FilesFilter(DFTreeNode root, FileFilterParameter filter, IAsynNotify asyn)
         {
             RunJob(asyn, "File filter " + filter.FileName, context =>
@@ -30,10 +27,7 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>
-        /// ClassificationFiles: a final node per class (Image, Document...) holding the files; the class comes from the
-        /// extension in fast mode, else from the file's signature.
-        /// </summary>
+        /// <summary>ClassificationFiles: a final node per class, by extension in fast mode, else by signature.</summary>
         public void FileClassificationAnalysis(FileClassification args)
         {
             RunJob(args.Asyn, "File classification", context =>
@@ -46,11 +40,7 @@ namespace DORREVEX.DF.Domain
                     classes.Add((FileSignature.Category(kind == null || kind.Contains(file.Extension, StringComparer.OrdinalIgnoreCase) ? file.Extension : kind[0]), file));
                 }
                 Publish(context, ClassificationFiles, classes.GroupBy(c => c.Category).OrderBy(g => g.Key).Select(g =>
-                {
-                    var node = new DFTreeNode { ID = Guid.NewGuid().ToString(), NodeText = g.Key, NodeType = DFTreeNodeType.Final };
-                    node.Nodes.AddRange(g.Select(c => { var e = Proxy<FileEntity>(c.File); e.ProxyFileX = c.File; return e; }));
-                    return node;
-                }).ToList());
+                    Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Final }, g.Select(c => { var e = Proxy<FileEntity>(c.File); e.ProxyFileX = c.File; return e; }))).ToList());
             });
         }
 
@@ -72,12 +62,8 @@ namespace DORREVEX.DF.Domain
                         found.Add(info);
                     }
                 }
-                Publish(context, FileExtensionModifdTree.Nodes, found.GroupBy(f => f.RealExtensionName).Select(g =>
-                {
-                    var node = new DFTreeNode { ID = Guid.NewGuid().ToString(), NodeText = g.Key, NodeType = DFTreeNodeType.Final };
-                    node.Nodes.AddRange(g);
-                    return node;
-                }).ToList());
+                Publish(context, FileExtensionModifdTree.Nodes, found.GroupBy(f => f.RealExtensionName)
+                    .Select(g => Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Final }, g)).ToList());
             });
         }
 
@@ -93,16 +79,14 @@ namespace DORREVEX.DF.Domain
                 Publish(context, @case.TimeLineTree.Nodes, days.GroupBy(e => e.Day.Year).OrderBy(y => y.Key).Select(y =>
                     Span(y.Key.ToString(), false, y.GroupBy(e => e.Day.Month).OrderBy(m => m.Key).Select(m =>
                         Span(y.Key + "-" + m.Key.ToString("00"), false, m.GroupBy(e => e.Day).OrderBy(d => d.Key).Select(d =>
-                            Span(d.Key.ToString("yyyy-MM-dd"), true, d.Select(e => new TimeLineData { ID = Guid.NewGuid().ToString(), Type = TimeLineTypeToken.FileX, FileX = e.File, NodeText = e.File.Name, NodeType = DFTreeNodeType.Leaf })))))))
+                            Span(d.Key.ToString("yyyy-MM-dd"), true, d.Select(e => new TimeLineData { ID = Guid.NewGuid().ToString(), Type = TimeLineTypeToken.FileX, NodeText = e.File.Name, NodeType = DFTreeNodeType.Leaf })))))))
                     .ToList());
             });
         }
 
         private static TimeLineData Span(string text, bool isDay, IEnumerable<TimeLineData> items)
         {
-            var node = new TimeLineData { ID = Guid.NewGuid().ToString(), NodeText = text, Type = TimeLineTypeToken.TimeLine_TreeNode, NodeType = isDay ? DFTreeNodeType.Final : DFTreeNodeType.Folder };
-            node.Nodes.AddRange(items);
-            return node;
+            return Group(new TimeLineData { NodeText = text, Type = TimeLineTypeToken.TimeLine_TreeNode, NodeType = isDay ? DFTreeNodeType.Final : DFTreeNodeType.Folder }, items);
         }
 
         /// <summary>The extensions of the kind that the file's data shows, or null.</summary>

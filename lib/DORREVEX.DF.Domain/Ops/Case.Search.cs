@@ -104,13 +104,8 @@ namespace DORREVEX.DF.Domain
         /// <summary>One node per word that was found (a final node), holding a hit per file.</summary>
         private void PublishHits(System.Threading.SynchronizationContext context, List<(string Word, List<SearchResult> Hits)> hits)
         {
-            var nodes = hits.Where(h => h.Hits.Count > 0).Select(h =>
-            {
-                var node = new SearchResult { ID = Guid.NewGuid().ToString(), NodeText = h.Word, Word = h.Word, NodeType = DFTreeNodeType.Final };
-                node.Nodes.AddRange(h.Hits);
-                return node;
-            }).ToList();
-            Publish(context, SearchResultTree.Nodes, nodes);
+            Publish(context, SearchResultTree.Nodes, hits.Where(h => h.Hits.Count > 0)
+                .Select(h => Group(new SearchResult { NodeText = h.Word, Word = h.Word, NodeType = DFTreeNodeType.Final }, h.Hits)).ToList());
         }
     }
 }

@@ -34,10 +34,7 @@ namespace DORREVEX.DF.Domain
             return "<tr>" + string.Concat(values.Select(v => "<td>" + Encode(Text(v)) + "</td>")) + "</tr>";
         }
 
-        /// <summary>
-        /// The leaves of the trees that pass take: with structure, one table per parent under its path;
-        /// without, one table per item type.
-        /// </summary>
+        /// <summary>The leaves that pass take: one table per parent (with its path), or per item type.</summary>
         public static string Tree(IEnumerable<DFTreeNode> roots, Func<DFTreeNode, bool> take, bool keepStructure = true)
         {
             var sb = new StringBuilder();
@@ -52,7 +49,7 @@ namespace DORREVEX.DF.Domain
             return sb.ToString();
         }
 
-        public static bool IsLeaf(DFTreeNode node)
+        private static bool IsLeaf(DFTreeNode node)
         {
             return node.NodeType != DFTreeNodeType.Folder && (node.Nodes == null || node.Nodes.Count == 0);
         }

@@ -11,10 +11,7 @@ namespace DORREVEX.DF.FoundationService.Localization
         public static readonly string system = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "system.config");
     }
 
-    /// <summary>
-    /// Texts of the language file that the "language" setting names (a path, relative to the program's
-    /// folder), read once: one KEY=text per line.
-    /// </summary>
+    /// <summary>Texts of the language file (KEY=text lines) that the "language" setting names, read once.</summary>
     public static class Language
     {
         private static readonly Lazy<Dictionary<string, string>> _Texts = new Lazy<Dictionary<string, string>>(Read);

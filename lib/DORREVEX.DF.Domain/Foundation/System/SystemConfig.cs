@@ -7,11 +7,7 @@ using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF
 {
-    /// <summary>
-    /// The settings of system.config, an XML file:
-    /// &lt;SystemConfig&gt;&lt;Appsetting&gt;&lt;Add Key="language" Value="..."/&gt;&lt;/Appsetting&gt;
-    /// &lt;Languages&gt;&lt;Language Name="..." Value="..."/&gt;&lt;/Languages&gt;&lt;/SystemConfig&gt;
-    /// </summary>
+    /// <summary>The settings of system.config (XML: Appsetting/Add Key Value, Languages/Language Name Value).</summary>
     public class SystemConfig
     {
         [XmlArrayItem("Add")]

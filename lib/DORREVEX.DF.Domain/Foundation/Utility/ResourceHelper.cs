@@ -1,5 +1,4 @@
-// Stand-in for the product's edition/licence check: no licence can be verified here, so the
-// check never passes.
+// Stands in for the product's edition/licence check: no licence can be verified here, so it never passes.
 namespace DORREVEX.DF.Utility
 {
     public static class ResourceHelper
