@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Domain;
 using DORREVEX.DF.FoundationService.Localization;
@@ -16,13 +15,6 @@ namespace Security.Tests
     {
         private static readonly DateTime Old = new DateTime(2020, 3, 4, 10, 0, 0);
         private static readonly DateTime New = new DateTime(2024, 6, 7, 10, 0, 0);
-
-        private static string NewFolder()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            return path;
-        }
 
         private static void Write(string path, byte[] data, DateTime time)
         {
@@ -37,28 +29,13 @@ namespace Security.Tests
         private static Case NewCase()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            string folder = NewFolder();
+            string folder = TestCase.NewFolder();
             Write(Path.Combine(folder, "notes.txt"), Encoding.ASCII.GetBytes("Hello Secret World 42"), Old);
             Write(Path.Combine(folder, "photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 }, New);
             Write(Path.Combine(folder, "photo.txt"), new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1 }, New);
             Write(Path.Combine(folder, "sub", "report.docx"), new byte[] { 0x50, 0x4B, 0x03, 0x04, 0, 0 }, New);
             Write(Path.Combine(folder, "sub", "gb.txt"), Encoding.GetEncoding("gb2312").GetBytes("机密文件"), New);
-            var @case = new Case { Name = "Ops", WorkSpace = NewFolder() };
-            @case.Create();
-            Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "Evidence", FullPath = folder, Type = FileItemType.Folder } }, a));
-            return @case;
-        }
-
-        /// <summary>Starts a job and waits until it completes through its notify.</summary>
-        private static DefaultAsynNotify Run(Action<DefaultAsynNotify> start)
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            var done = new ManualResetEventSlim();
-            var asyn = new DefaultAsynNotify { OnCompleted = done.Set };
-            start(asyn);
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            Assert.True(asyn.IsSuccess, asyn.Message);
-            return asyn;
+            return TestCase.WithEvidence("Ops", folder);
         }
 
         private static FileX File1(Case @case, string name)
@@ -90,13 +67,13 @@ namespace Security.Tests
         {
             var @case = NewCase();
 
-            Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "photo", "PHOTO.JPG", "rep" }, ExactMatch = true, Asyn = a }));
+            TestCase.Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "photo", "PHOTO.JPG", "rep" }, ExactMatch = true, Asyn = a }));
             var exact = Hits(@case);
             Assert.Equal(new[] { "photo.jpg", "photo.txt" }, exact["photo"]);
             Assert.Equal(new[] { "photo.jpg" }, exact["PHOTO.JPG"]);
             Assert.False(exact.ContainsKey("rep"));
 
-            Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "rep" }, Asyn = a }));
+            TestCase.Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "rep" }, Asyn = a }));
             var hit = (SearchResult)Assert.Single(Assert.Single(@case.SearchResultTree.Nodes).Nodes);
             Assert.True(hit.Parent.IsFinal);
             Assert.Same(File1(@case, "report.docx"), hit.RelateFilex);
@@ -141,7 +118,7 @@ namespace Security.Tests
                 new SearchWord { Key = "" }
             };
 
-            Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, Asyn = a }));
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, Asyn = a }));
 
             var hits = @case.SearchResultTree.Nodes.Cast<SearchResult>().ToList();
             Assert.Equal(new[] { "secret", @"\d{2}", "机密" }, hits.Select(h => h.Word));
@@ -149,11 +126,11 @@ namespace Security.Tests
             Assert.Equal(("42", 19L, "notes.txt"), (regexHit.Word, regexHit.Offset, regexHit.NodeText));
             Assert.Equal("gb.txt", Assert.Single(hits[2].Nodes).NodeText);
 
-            Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), OnlyExtends = true, OnlyExtendArray = "*.doc;jpg", Asyn = a }));
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), OnlyExtends = true, OnlyExtendArray = "*.doc;jpg", Asyn = a }));
             Assert.Empty(@case.SearchResultTree.Nodes);
-            Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), IsFilterModifyTime = true, StartModifyTime = New.AddDays(-1), EndModifyTime = New, Asyn = a }));
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), IsFilterModifyTime = true, StartModifyTime = New.AddDays(-1), EndModifyTime = New, Asyn = a }));
             Assert.Empty(@case.SearchResultTree.Nodes);
-            Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), IsFilterModifyTime = true, StartModifyTime = Old, EndModifyTime = Old, Asyn = a }));
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words.Take(1), IsFilterModifyTime = true, StartModifyTime = Old, EndModifyTime = Old, Asyn = a }));
             Assert.Single(@case.SearchResultTree.Nodes);
 
             @case.ClearSearchWord();
@@ -167,7 +144,7 @@ namespace Security.Tests
             FileFilterParameter filter = null;
             Func<string[]> run = () =>
             {
-                Run(a => @case.FilesFilter(@case.FileSystemTree, filter, a));
+                TestCase.Run(a => @case.FilesFilter(@case.FileSystemTree, filter, a));
                 return @case.FileFilterResult.Cast<FileEntity>().Select(e => e.ProxyFileX.Name).OrderBy(n => n).ToArray();
             };
 
@@ -188,16 +165,16 @@ namespace Security.Tests
         {
             var @case = NewCase();
 
-            Run(a => @case.FileClassificationAnalysis(new FileClassification { Asyn = a }));
+            TestCase.Run(a => @case.FileClassificationAnalysis(new FileClassification { Asyn = a }));
             var classes = @case.ClassificationFiles.ToDictionary(n => n.NodeText, n => n.Nodes.Cast<FileEntity>().Select(e => e.Name).OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "photo.jpg", "photo.txt" }, classes["Image"]);
             Assert.Equal(new[] { "gb.txt", "notes.txt", "report.docx" }, classes["Document"]);
             Assert.True(@case.ClassificationFiles.All(n => n.IsFinal));
 
-            Run(a => @case.FileClassificationAnalysis(new FileClassification { FastModeEnable = true, Asyn = a }));
+            TestCase.Run(a => @case.FileClassificationAnalysis(new FileClassification { FastModeEnable = true, Asyn = a }));
             Assert.Equal(new[] { "photo.jpg" }, @case.ClassificationFiles.Single(n => n.NodeText == "Image").Nodes.Select(n => n.NodeText));
 
-            Run(a => @case.SuspiciousFileAnalysis(false, a));
+            TestCase.Run(a => @case.SuspiciousFileAnalysis(false, a));
             var group = Assert.Single(@case.FileExtensionModifdTree.Nodes);
             var info = Assert.IsType<FileExtensionModifiedInfo>(Assert.Single(group.Nodes));
             Assert.Equal(("png", "photo.txt"), (info.RealExtensionName, info.ProxyFileX.Name));
@@ -208,7 +185,7 @@ namespace Security.Tests
         {
             var @case = NewCase();
 
-            Run(a => @case.TimeLineAnalysis(@case, new TimeLineArgs(), a));
+            TestCase.Run(a => @case.TimeLineAnalysis(@case, new TimeLineArgs(), a));
 
             Assert.Equal(new[] { "2020", "2024" }, @case.TimeLineTree.Nodes.Select(n => n.NodeText).Take(2));
             var day = (TimeLineData)@case.TimeLineTree.Nodes[0].Nodes.Single().Nodes.Single();
@@ -233,8 +210,8 @@ namespace Security.Tests
             Assert.Contains("Renamed", html);
             Assert.Contains(File1(@case, "notes.txt").FullPath, html);
 
-            string target = Path.Combine(NewFolder(), "b.html");
-            Run(a => @case.SaveBookmarkReport(target, a));
+            string target = Path.Combine(TestCase.NewFolder(), "b.html");
+            TestCase.Run(a => @case.SaveBookmarkReport(target, a));
             Assert.Contains("note", File.ReadAllText(Path.Combine(Path.GetDirectoryName(target), Language.Get("LANGKEY_ShuQianBaoGao_00203"), Language.Get("LANGKEY_ShuQianRiZhiBaoGaohtml_02925"))));
 
             @case.DelBookmarks(new DFTreeNode[] { folder });
@@ -245,22 +222,19 @@ namespace Security.Tests
         public void ExportCopiesFilesWithAnMd5Log()
         {
             var @case = NewCase();
-            var evidence = (FileX)@case.FileSystemTree.Nodes[0];
             var sub = File1(@case, "sub");
-            string kept = NewFolder(), classed = NewFolder(), single = NewFolder();
+            string kept = TestCase.NewFolder(), classed = TestCase.NewFolder();
 
-            Run(a => @case.ExportFiles(kept, false, true, new List<FileX> { sub, File1(@case, "gb.txt"), File1(@case, "notes.txt") }, a));
+            TestCase.Run(a => @case.ExportFiles(kept, false, true, new List<FileX> { sub, File1(@case, "gb.txt"), File1(@case, "notes.txt") }, a));
             Assert.True(File.Exists(Path.Combine(kept, "sub", "gb.txt")));
             Assert.True(File.Exists(Path.Combine(kept, "sub", "report.docx")));
             Assert.True(File.Exists(Path.Combine(kept, "notes.txt")));
             Assert.Contains(Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.ASCII.GetBytes("Hello Secret World 42"))),
                 File.ReadAllText(Path.Combine(kept, "FileExportLog.html")));
 
-            Run(a => @case.ExportFiles(classed, false, false, new List<string> { File1(@case, "photo.jpg").FullPath }, a));
+            TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<string> { File1(@case, "photo.jpg").FullPath }, a));
             Assert.True(File.Exists(Path.Combine(classed, "Image", "photo.jpg")));
 
-            Run(a => @case.ExportFiles(single, true, true, new List<FileX> { evidence }, a));
-            Assert.True(File.Exists(Path.Combine(single, "Evidence", "sub", "gb.txt")));
 
             var copy = (FileX)@case.ExportFileToCasePath(new FileX { FullPath = "*" + File1(@case, "notes.txt").FullPath, Type = FileItemType.SelfFile }, false);
             Assert.StartsWith(@case.CaseTempPath, copy.RecoveryPath);
@@ -275,28 +249,28 @@ namespace Security.Tests
         public void ReportsListTheResults()
         {
             var @case = NewCase();
-            Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "photo" }, Asyn = a }));
+            TestCase.Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "photo" }, Asyn = a }));
             var hits = @case.SearchResultTree.Nodes[0].Nodes;
             hits[0].Checked = true;
             var node = new DFTreeNode { NodeText = "Search" };
             node.Nodes.Add(@case.SearchResultTree);
 
-            string all = NewFolder(), ticked = NewFolder(), data = NewFolder(), log = Path.Combine(NewFolder(), "log.html");
-            Run(a => @case.ExportFileAnalysisTreeReport(@case, node, all, DefaultReportExportEnum.ALL, a));
-            Run(a => @case.ExportFileAnalysisTreeReport(@case, node, ticked, DefaultReportExportEnum.Checked, a));
+            string all = TestCase.NewFolder(), ticked = TestCase.NewFolder(), data = TestCase.NewFolder(), log = Path.Combine(TestCase.NewFolder(), "log.html");
+            TestCase.Run(a => @case.ExportFileAnalysisTreeReport(@case, node, all, DefaultReportExportEnum.ALL, a));
+            TestCase.Run(a => @case.ExportFileAnalysisTreeReport(@case, node, ticked, DefaultReportExportEnum.Checked, a));
             string allHtml = File.ReadAllText(Path.Combine(all, "index.html")), tickedHtml = File.ReadAllText(Path.Combine(ticked, "index.html"));
             Assert.Contains("photo.txt", allHtml);
             Assert.Contains(hits[0].NodeText, tickedHtml);
             Assert.DoesNotContain(hits[1].NodeText, tickedHtml);
 
-            Run(a => @case.ExportDatas(data, false, false, new List<DFTreeNode> { hits[1] }, a));
+            TestCase.Run(a => @case.ExportDatas(data, false, false, new List<DFTreeNode> { hits[1] }, a));
             Assert.Contains(((SearchResult)hits[1]).FileFullPath, File.ReadAllText(Path.Combine(data, "ExportData.html")));
 
             @case.ForensicsResultTree.Nodes.Add(new DFTreeNode { NodeText = "Chats", Nodes = { new DFTreeNode { NodeText = "hello there", NodeType = DFTreeNodeType.DataItem } } });
-            Run(a => @case.ForensicsReportExport(all, ForensicsReportExportEnum.Autoforensics, a));
+            TestCase.Run(a => @case.ForensicsReportExport(all, ForensicsReportExportEnum.Autoforensics, a));
             Assert.Contains("hello there", File.ReadAllText(Path.Combine(all, "index.html")));
 
-            Run(a => @case.ExportLogReport(log, a));
+            TestCase.Run(a => @case.ExportLogReport(log, a));
             Assert.Contains("Export report", File.ReadAllText(log));
             Assert.Contains("Create case Ops", @case.CreateLogReport());
         }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using DORREVEX.DF.Domain;
 using Xunit;
 
@@ -9,19 +8,12 @@ namespace Security.Tests
 {
     public class CaseTests
     {
-        private static string NewFolder()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            return path;
-        }
-
-        private static Case NewCase(string workSpace)
+        private static Case NewCase()
         {
             var @case = new Case
             {
                 Name = "Case1",
-                WorkSpace = workSpace,
+                WorkSpace = TestCase.NewFolder(),
                 CensorshipPeople = "Examiner",
                 Remarks = "Remarks",
                 IncidentTime = new DateTime(2024, 5, 1)
@@ -30,21 +22,10 @@ namespace Security.Tests
             return @case;
         }
 
-        /// <summary>Adds the folder and waits for the walk to complete (no UI thread here).</summary>
-        private static void AddFolder(Case @case, string folder)
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            var done = new ManualResetEventSlim();
-            var asyn = new DefaultAsynNotify { OnCompleted = done.Set };
-            @case.AddFileFolderDevies(new[] { new FileX { Name = "Evidence", FullPath = folder, Type = FileItemType.Folder } }, asyn);
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            Assert.True(asyn.IsSuccess);
-        }
-
         [Fact]
         public void CreatedCaseOpensAgain()
         {
-            var @case = NewCase(NewFolder());
+            var @case = NewCase();
             @case.SearchWords.Nodes.Add(new SearchWord { Key = "secret", IsIngoreCase = true });
             @case.Devices.Add(new Disk { ID = "d1", Name = "Disk 1", Partitions = new System.Collections.Generic.List<Partition> { new Partition { ID = "p1" } } });
             @case.Save();
@@ -65,13 +46,12 @@ namespace Security.Tests
         [Fact]
         public void FolderEvidenceIsWalkedIntoTheFileTree()
         {
-            string folder = NewFolder();
+            string folder = TestCase.NewFolder();
             File.WriteAllText(Path.Combine(folder, "a.txt"), "hello");
             Directory.CreateDirectory(Path.Combine(folder, "sub"));
             File.WriteAllBytes(Path.Combine(folder, "sub", "b.bin"), new byte[10]);
-            var @case = NewCase(NewFolder());
 
-            AddFolder(@case, folder);
+            var @case = TestCase.WithEvidence("Case1", folder);
 
             var root = Assert.IsType<FileX>(Assert.Single(@case.FileSystemTree.Nodes));
             Assert.Equal("Evidence", root.Name);

@@ -11,26 +11,13 @@ namespace Security.Tests
     /// <summary>The analysis group of the Flow: its screens' view models running the case's jobs.</summary>
     public class FlowAnalysisTests
     {
-        private static string NewFolder()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            return path;
-        }
-
         /// <summary>A case whose evidence is a folder holding notes.txt and a JPEG named photo.txt.</summary>
         private static Case NewCase()
         {
-            SynchronizationContext.SetSynchronizationContext(null);
-            string folder = NewFolder();
+            string folder = TestCase.NewFolder();
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "Hello World");
             File.WriteAllBytes(Path.Combine(folder, "photo.txt"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 });
-            var @case = new Case { Name = "Analysis", WorkSpace = NewFolder() };
-            @case.Create();
-            var done = new ManualResetEventSlim();
-            @case.AddFileFolderDevies(new[] { new FileX { Name = "Evidence", FullPath = folder, Type = FileItemType.Folder } }, new DefaultAsynNotify { OnCompleted = done.Set });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return @case;
+            return TestCase.WithEvidence("Analysis", folder);
         }
 
         /// <summary>Waits for the job's result: the screens' completion handlers touch their WPF view, so they are not awaited.</summary>
@@ -78,7 +65,7 @@ namespace Security.Tests
             Assert.True(analysed.Wait(TimeSpan.FromSeconds(30)));
             var root = new DFTreeNode { NodeText = "Suspicious" };
             root.Nodes.Add(@case.FileExtensionModifdTree);
-            string folder = Path.Combine(NewFolder(), "report");
+            string folder = Path.Combine(TestCase.NewFolder(), "report");
             var vm = new FileAnalysisReportViewModel(@case, root) { ReportPath = folder };
             string index = Path.Combine(folder, "index.html");
 

@@ -15,7 +15,7 @@ namespace Security.Tests
         /// <summary>Evidence folder: a/x.txt, a/y.txt, z.txt.</summary>
         private static FileX NewTree()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
+            string folder = TestCase.NewFolder();
             Directory.CreateDirectory(Path.Combine(folder, "a"));
             File.WriteAllText(Path.Combine(folder, "a", "x.txt"), "x");
             File.WriteAllText(Path.Combine(folder, "a", "y.txt"), "y");

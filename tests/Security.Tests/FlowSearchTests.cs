@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Domain;
 using DORREVEX.DF.Presentation.Flow;
@@ -12,26 +11,13 @@ namespace Security.Tests
     /// <summary>The search group of the Flow: its screens' view models running the case's jobs.</summary>
     public class FlowSearchTests
     {
-        private static string NewFolder()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            return path;
-        }
-
         /// <summary>A case whose evidence is a folder holding notes.txt and photo.jpg.</summary>
         private static Case NewCase()
         {
-            SynchronizationContext.SetSynchronizationContext(null);
-            string folder = NewFolder();
+            string folder = TestCase.NewFolder();
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "Hello Secret World");
             File.WriteAllBytes(Path.Combine(folder, "photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 });
-            var @case = new Case { Name = "Search", WorkSpace = NewFolder() };
-            @case.Create();
-            var done = new ManualResetEventSlim();
-            @case.AddFileFolderDevies(new[] { new FileX { Name = "Evidence", FullPath = folder, Type = FileItemType.Folder } }, new DefaultAsynNotify { OnCompleted = done.Set });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return @case;
+            return TestCase.WithEvidence("Search", folder);
         }
 
         [Fact]
