@@ -235,6 +235,8 @@ namespace Security.Tests
             TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<string> { File1(@case, "photo.jpg").FullPath }, a));
             Assert.True(File.Exists(Path.Combine(classed, "Image", "photo.jpg")));
 
+            var gone = TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<FileX> { new FileX { Name = "gone.txt", FullPath = Path.Combine(kept, "gone.txt"), Type = FileItemType.File } }, a), false);
+            Assert.Contains("gone.txt", gone.Message);
 
             var copy = (FileX)@case.ExportFileToCasePath(new FileX { FullPath = "*" + File1(@case, "notes.txt").FullPath, Type = FileItemType.SelfFile }, false);
             Assert.StartsWith(@case.CaseTempPath, copy.RecoveryPath);

@@ -11,10 +11,7 @@ namespace DORREVEX.DF.Domain
     /// <summary>Copying evidence files out (with an MD5 log) and exporting result data.</summary>
     public partial class Case
     {
-        /// <summary>
-        /// Copies the files (a folder with all files below) into path: under the structure from the chosen item
-        /// down when keepStructure, else into a folder per file class. Writes FileExportLog.html with their MD5.
-        /// </summary>
+        /// <summary>Copies the files (a folder: all below) into path, by structure or by file class; FileExportLog.html gives their MD5.</summary>
         public void ExportFiles(string path, bool isAll, bool keepStructure, List<FileX> files, IAsynNotify asyn)
         {
             RunJob(asyn, "Export files to " + path, _ =>
@@ -23,12 +20,14 @@ namespace DORREVEX.DF.Domain
                 var items = files.SelectMany(f => f.Type == FileItemType.Folder ? f.GetSubFiles(s => s.Type != FileItemType.Folder) : new[] { f }).Distinct().ToList();
                 var rows = new StringBuilder("<div><table width=\"100%\" class=\"gridtable\"><tr><th>No.</th><th>Name</th><th>MD5</th><th>Full path</th>"
                     + "<th>Attributes</th><th>Created</th><th>Accessed</th><th>Modified</th></tr>");
+                var missing = new List<string>();
                 int count = 0;
                 foreach (var file in Progress(items, asyn, f => f.Name))
                 {
                     string source = FileRecovery.RecoveryFile(file);
                     if (source == null)
                     {
+                        missing.Add(file.Name);
                         continue;
                     }
                     string target = Path.Combine(path, keepStructure ? RelativePath(file, chosen) : Path.Combine(FileSignature.Category(file.Extension), file.Name));
@@ -38,6 +37,10 @@ namespace DORREVEX.DF.Domain
                         file.FullPath, file.AttrubuteDesc, file.CreationDate, file.LastAccessDate, file.LastWriteDate }));
                 }
                 new FileExportReport().FileExportReportExport(path, rows);
+                if (missing.Count > 0)
+                {
+                    throw new FileNotFoundException("The data of these files is not at hand: " + string.Join(", ", missing));
+                }
             });
         }
 
