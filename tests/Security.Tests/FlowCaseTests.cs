@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.Flow;
@@ -20,9 +19,7 @@ namespace Security.Tests
         [Fact]
         public void CaseHistoryListsASavedCaseAgain()
         {
-            string workSpace = Path.Combine(Path.GetTempPath(), "SecurityTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(workSpace);
-            var @case = new Case { Name = "History1", WorkSpace = workSpace };
+            var @case = new Case { Name = "History1", WorkSpace = TestCase.NewFolder() };
             @case.Create();
 
             new CaseManagementViewModel().Save(@case);
