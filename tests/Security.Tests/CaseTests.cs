@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Security.Tests
 {
+    [Collection("History file")]
     public class CaseTests
     {
         private static Case NewCase()
