@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using DORREVEX.DF.Domain;
+using DORREVEX.Presentation.Core;
 using DORREVEX.XDD.Control;
 using GridView = DORREVEX.XDD.Control.GridView;
 using TreeView = DORREVEX.XDD.Control.TreeView;
@@ -200,8 +201,19 @@ namespace DORREVEX.DF.Presentation.ViewControl
             if (view == null && info.ModuleKey == ModuleContainerToken.GridView)
             {
                 var grid = new GridView();
-                grid.SetBinding(GridView.ItemsSourceProperty, new Binding("ItemsSource") { Source = this });
+                Type shown = null;
+                grid.OnItemsSourceChanged += (s, e) =>
+                {
+                    // A module that sets no columns gets those of the type of the items listed.
+                    var type = e.NewItemsSource?.Cast<object>().FirstOrDefault()?.GetType();
+                    if (ColumnsSource == null && type != null && type != shown)
+                    {
+                        shown = type;
+                        grid.SetCurrentValue(GridView.ColumnsSourceProperty, DFGridViewHelper.GetColumns(type));
+                    }
+                };
                 grid.SetBinding(GridView.ColumnsSourceProperty, new Binding("ColumnsSource") { Source = this });
+                grid.SetBinding(GridView.ItemsSourceProperty, new Binding("ItemsSource") { Source = this });
                 grid.OnSelectedChanged += (s, e) => SetSyncSelected(e.NewItem);
                 view = grid;
             }
