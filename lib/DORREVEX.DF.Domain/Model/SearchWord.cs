@@ -27,10 +27,13 @@ namespace DORREVEX.DF.Domain
     /// <summary>A hit of a keyword search.</summary>
     public class SearchResult : DFTreeNode
     {
+        [Display(ColumnIndex = 1, Width = 150)]
         public string Word { get; set; }
 
+        [Display(ColumnIndex = 3, Width = 100)]
         public long Offset { get; set; }
 
+        [Display(ColumnIndex = 2, Width = 400)]
         public string FileFullPath { get; set; }
 
         public string SourcePath { get; set; }
