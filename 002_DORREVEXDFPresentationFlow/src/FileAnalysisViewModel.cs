@@ -144,6 +144,7 @@ namespace DORREVEX.DF.Presentation.Flow
 			if (!Dsr.IsSuccess)
 			{
 				e.BehaviorType = AsyncFailedBehavior;
+				e.ErrorMessage = Dsr.Message;
 				Error(e);
 				return;
 			}

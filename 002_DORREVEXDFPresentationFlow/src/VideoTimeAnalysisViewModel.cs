@@ -47,6 +47,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 VideoTimeAnalysisArgs args = new VideoTimeAnalysisArgs();
                 args.OnlyTheSelected = this.OnlyTheSelected;
+                Dsr = new DefaultAsynNotify { OnCompleted = OnASyncCompleted };
                 args.Asyn = Dsr;
                 // The button is disabled and the run is marked as operating before the analysis
                 // starts, so the close prompt applies while it runs.
