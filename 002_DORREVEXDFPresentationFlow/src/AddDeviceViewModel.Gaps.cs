@@ -120,6 +120,7 @@ namespace DORREVEX.DF.Presentation.Flow
             DelaySize = 1;
             VisibilityDisk = Visibility.Visible;
             VisibilityMirror = Visibility.Collapsed;
+            AsynNotify = new DefaultAsynNotify { OnCompleted = _AddDeviceCompleted };
 
             NextCommand = new RelayCommand(_DoNextCommand);
             CancelCommand = new RelayCommand(_DoCancelCommand);

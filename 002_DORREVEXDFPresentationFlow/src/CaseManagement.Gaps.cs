@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
@@ -8,6 +9,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             InitializeComponent();
             DataContext = CaseManagementViewModel.Instance;
+            BindingOperations.EnableCollectionSynchronization(CaseManagementViewModel.Instance.HistoryCaseList, new object());
             Load();
         }
     }
