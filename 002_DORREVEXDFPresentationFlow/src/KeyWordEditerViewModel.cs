@@ -144,8 +144,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         /// <summary>
         /// Saves the keyword, records a screenshot, then reports AddEnter. Any exception is
-        /// reported through Completed with its Error set instead, so the screen hears back exactly
-        /// once either way.
+        /// reported through Error instead, so the screen hears back exactly once either way.
         /// </summary>
         private void _DoEnterCommand()
         {
@@ -189,7 +188,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 DorrevexPageEventArgs xpea = new DorrevexPageEventArgs();
                 xpea.View = View as UIElement;
                 xpea.Error = ex;
-                Completed(xpea);
+                Error(xpea);
             }
         }
 
