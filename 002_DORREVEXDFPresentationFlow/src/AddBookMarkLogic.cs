@@ -55,11 +55,12 @@ namespace DORREVEX.DF.Presentation.Flow
             window.ShowInTaskbar = false;
             vm = new AddBookMarkViewModel(view, _case);
 
-            // The direct casts throw if a key is missing or has another type, but FileXItems may
+            // The direct casts throw if a key is missing or has another type, but Count (absent
+            // where only the highlighted item can be bookmarked) reads as 0 and FileXItems may
             // be null.
             vm.Data = args["Data"];
             vm.BookMarkType = (BookmarkType)args["Type"];
-            vm.CheckedCount = (int)args["Count"];
+            vm.CheckedCount = (int)(args["Count"] ?? 0);
             vm.AddSourceType = (AddBookMarkSourceType)args["SourceType"];
             vm.FileXItems = args["FileXItems"] as IEnumerable<FileX>;
 

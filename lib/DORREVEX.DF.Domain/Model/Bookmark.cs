@@ -3,22 +3,23 @@ using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
+    /// <summary>The callers name one kind several ways (AddBookMarkLogic knows File, Hash and Media only): files, result items, data blocks.</summary>
     public enum BookmarkType
     {
-        New,
-        Bookmark,
-        BookmarkContainer,
+        New = File,
+        Bookmark = File,
+        BookmarkContainer = 2,
         Folder,
         File,
-        FileX,
-        Data,
-        Search,
-        FileFilter,
-        Hash,
-        Hex,
-        Media,
-        Audio,
-        Extended
+        FileX = File,
+        Data = 6,
+        Search = File,
+        FileFilter = File,
+        Hash = 9,
+        Hex = Data,
+        Media = Data,
+        Audio = Hash,
+        Extended = Hash
     }
 
     public class Bookmark : DFTreeNode
