@@ -24,5 +24,12 @@ namespace DORREVEX.DF.Presentation.Flow
             PrintCommand = new RelayCommand(_DoPrintCommand);
             CloseCommand = new RelayCommand(_DoCloseCommand);
         }
+
+        /// <summary>Keeps the deletions when the log window closes.</summary>
+        public override bool ViewModelClosing()
+        {
+            SaveLog();
+            return true;
+        }
     }
 }
