@@ -75,7 +75,7 @@ namespace DORREVEX.DF.App
             Add("Evidence", "Browse evidence", c => ShowModule("Evidence", Evidence(c)));
             Add("Evidence", "Image a disk...", c => ImageDisk(c, null));
             Add("Evidence", "Capture memory...", c => ShowPage("Capture memory", Bind(new MemoryMirror(), new MemoryMirrorViewModel(c))));
-            Add("Evidence", "Copy files out with MD5 log...", c => HostWindow("Copy files out", new ResourceOutPutDialog(), 700, 500).Show());
+            Add("Evidence", "Copy files out with MD5 log...", c => HostWindow("Copy files out", new ResourceOutPutDialog { FileInfo = SelectedEvidence() }, 700, 500).Show());
             Add("Evidence", "Duplicator: disk copy (D-One)...", c => ShowPage("Disk copy", Bind(new DriveCopy(), new DriveCopySlotViewModel { DriveActionType = MfDriveActionType.One })).Reset());
             Add("Evidence", "Duplicator: disk copy (D-Two)...", c => ShowPage("Disk copy", Bind(new DriveCopy(), new DriveCopySlotViewModel { DriveActionType = MfDriveActionType.Right })).Reset());
             Add("Evidence", "Duplicator: disk to image (fixed disk)...", c => ShowPage("Disk to image", Bind(new DriveMirror(), new DriveMirrorSlotViewModel { DriveActionType = MfDriveActionType.Left })).Reset());
@@ -167,6 +167,13 @@ namespace DORREVEX.DF.App
             view.OnAddDeviceClick += (s, e) => AddDevice(c);
             view.OnMirrorClik += (s, e) => ImageDisk(c, e.FileX);
             return view;
+        }
+
+        /// <summary>The item highlighted in the evidence browser (the copy-out dialog's "highlighted" choice), if any.</summary>
+        private FileX SelectedEvidence()
+        {
+            var view = tabs.Items.OfType<TabItem>().Select(t => t.Content).OfType<ResourceManager>().FirstOrDefault();
+            return (view?.Content as TreeMulitiView)?.SelectedItem as FileX;
         }
 
         private FrameworkElement ForensicsResults(Case c)
