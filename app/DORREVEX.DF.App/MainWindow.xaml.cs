@@ -230,7 +230,8 @@ namespace DORREVEX.DF.App
         /// <summary>
         /// Shows a page (its DataContext is its view model) in a window of a fixed size (its lists would
         /// otherwise grow the window to all their rows), closes the window on the page's outcome and
-        /// hands the outcome on; an error is shown. An Add of the evidence page keeps it open for more.
+        /// hands the outcome on; an error is shown. An Add of the evidence page keeps it open for more;
+        /// a Failure (duplicator) keeps it open to show its message.
         /// </summary>
         private DFPageViewModelBase ShowPage(string title, FrameworkElement page, Action<object> next = null, double height = 640)
         {
@@ -238,7 +239,7 @@ namespace DORREVEX.DF.App
             var window = HostWindow(title, page, 900, height);
             vm.OnExecuteCompleted += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (!Equals(e.BehaviorType, AddDeviceBehavior.Add))
+                if (!Equals(e.BehaviorType, AddDeviceBehavior.Add) && e.BehaviorType?.ToString() != "Failure")
                 {
                     window.Close();
                 }
