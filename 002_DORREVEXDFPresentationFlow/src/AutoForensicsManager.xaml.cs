@@ -259,4 +259,23 @@ namespace DORREVEX.DF.Presentation.Flow
         }
 
     }
+
+    #region xaml.cs Get/Send Message
+
+    public sealed class AutoForensicsManagerRefreshTreeMessage
+    {
+    }
+
+    public sealed partial class AutoForensicsManagerRefreshGridViewMessage
+    {
+    }
+
+    public sealed class AutoForensicsManagerSetSelectMessage
+    {
+        public DFTreeNode DFTreeNode { get; set; }
+    }
+
+    #endregion
+
+
 }
