@@ -19,7 +19,9 @@ namespace DORREVEX.DF.Presentation.Flow
 
     internal static class AddBookMarkTreeExtensions
     {
-        /// <summary>Opens the folder tree down to its last folders.</summary>
+        /// <summary>
+        /// Opens the folder tree down to its last folders.
+        /// </summary>
         public static void GenerateFinalFolder(this TreeView tree)
         {
             tree.ExpandAll();

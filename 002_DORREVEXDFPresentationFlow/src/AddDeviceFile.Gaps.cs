@@ -11,10 +11,14 @@ namespace DORREVEX.DF.Presentation.Flow
             InitializeComponent();
         }
 
-        /// <summary>Hands the grid's selection to the view model.</summary>
+        #region 事件处理
+        /// <summary>
+        /// Hands the grid's selection to the view model.
+        /// </summary>
         private void grid_Loaded(object sender, RoutedEventArgs e)
         {
             this.GetViewModel<AddDeviceViewModel>().GridViewFileLoadCommand.Execute(grid.SelectedItems);
         }
+        #endregion
     }
 }

@@ -4,8 +4,10 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class AddDeviceLocalRefreshViewModel
     {
+        #region public
         public AddDeviceLocalRefreshViewModel(Case @case) : base(@case)
         {
         }
+        #endregion
     }
 }

@@ -14,6 +14,7 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class AddDeviceViewModel
     {
+        #region
         private static string _DeviceErrTip;
         private bool _AddButtonIsEnabled;
         private AddDeviceType _AddDeviceType;
@@ -55,10 +56,16 @@ namespace DORREVEX.DF.Presentation.Flow
         private bool _IsErr;
         private bool _BlockCanUse;
         private bool _isCheckedBitlockerDevice;
+        #endregion
 
-        /// <summary>The local devices as last loaded; the lost-partition scan works on them.</summary>
+        #region 刷新本地设备
+        /// <summary>
+        /// The local devices as last loaded; the lost-partition scan works on them.
+        /// </summary>
         internal List<DeviceInfo> _TempItemsSource;
+        #endregion
 
+        #region 私有方法
         private RelayCommand _NextCommand;
         private RelayCommand _CancelCommand;
         private RelayCommand _SectorScanLossCommand;
@@ -89,7 +96,9 @@ namespace DORREVEX.DF.Presentation.Flow
         private RelayCommand _LastRaidSourceCommand;
         private RelayCommand _AddNullRaidSourceCommand;
         private RelayCommand _AutoAnalyzeCommand;
+        #endregion
 
+        #region 公共方法
         public AddDeviceViewModel(Case @case) : base(@case)
         {
             AddButtonIsEnabled = true;
@@ -156,11 +165,16 @@ namespace DORREVEX.DF.Presentation.Flow
 
             RefershLocalDevice();
         }
+        #endregion
 
-        /// <summary>The values of an enum as choices of a combo box.</summary>
+        #region 私有方法
+        /// <summary>
+        /// The values of an enum as choices of a combo box.
+        /// </summary>
         private static IList<Code> _Codes<T>() where T : struct, Enum
         {
             return Enum.GetValues(typeof(T)).Cast<T>().Select(v => new Code { Name = v.ToString(), Value = Convert.ToInt32(v) }).ToList();
         }
+        #endregion
     }
 }

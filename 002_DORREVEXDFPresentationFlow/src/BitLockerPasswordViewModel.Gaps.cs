@@ -4,7 +4,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
 	public partial class BitLockerPasswordViewModel
 	{
-		/// <summary>A BitLocker partition of a local disk (its parent row is the disk).</summary>
+		/// <summary>
+		/// A BitLocker partition of a local disk (its parent row is the disk).
+		/// </summary>
 		public BitLockerPasswordViewModel(Case @case, DeviceInfo deviceInfo) : base(@case)
 		{
 			_deviceInfo = deviceInfo;
@@ -13,7 +15,9 @@ namespace DORREVEX.DF.Presentation.Flow
 			InitCommands();
 		}
 
-		/// <summary>A BitLocker partition met while an image or disk is being added.</summary>
+		/// <summary>
+		/// A BitLocker partition met while an image or disk is being added.
+		/// </summary>
 		public BitLockerPasswordViewModel(Case @case, Partition partition, PhysicalDeviceType physicalDeviceType, string mirrorPath) : base(@case)
 		{
 			_partition = partition;

@@ -9,7 +9,9 @@ namespace DORREVEX.DF.Presentation.Flow
             IsReadOnly = true;
         }
 
-        /// <summary>Shows the case's details, read-only until Edit.</summary>
+        /// <summary>
+        /// Shows the case's details, read-only until Edit.
+        /// </summary>
         public CaseInfoViewModel(Case @case) : this()
         {
             Case = @case;

@@ -6,7 +6,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class CaseProfile : UserControl
     {
-        /// <summary>Counts the case's results each time the overview is shown.</summary>
+        /// <summary>
+        /// Counts the case's results each time the overview is shown.
+        /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             this.GetViewModel<CaseProfileViewModel>().LoadCaseProfile();

@@ -6,7 +6,10 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class CreateCaseViewModel
     {
-        /// <summary>Starts in the case workspace that was chosen last.</summary>
+        #region 窗口1
+        /// <summary>
+        /// Starts in the case workspace that was chosen last.
+        /// </summary>
         public CreateCaseViewModel()
         {
             ObsCaseTypes = new ObservableCollection<string>();
@@ -16,5 +19,6 @@ namespace DORREVEX.DF.Presentation.Flow
             SelectWorkSpaceCommand = new RelayCommand(_DoSelectWorkSpaceCommand);
             CancelCommand = new RelayCommand(_DoCancelCommand);
         }
+        #endregion
     }
 }

@@ -31,20 +31,26 @@ namespace DORREVEX.DF.Presentation.Flow
             IsMD5Verify = true;
         }
 
-        /// <summary>Lists the devices to image (set CurrentFileX and View first).</summary>
+        /// <summary>
+        /// Lists the devices to image (set CurrentFileX and View first).
+        /// </summary>
         public override void Reset()
         {
             IsShowLoading = true;
             ThreadPool.QueueUserWorkItem(_LoadDevices);
         }
 
-        /// <summary>E01 formats (libewf format codes).</summary>
+        /// <summary>
+        /// E01 formats (libewf format codes).
+        /// </summary>
         internal static ObservableCollection<Code> E01Formats()
         {
             return new ObservableCollection<Code> { new Code { Name = "EnCase 6", Value = 0x06 }, new Code { Name = "EnCase 5", Value = 0x05 } };
         }
 
-        /// <summary>Compression levels (libewf codes).</summary>
+        /// <summary>
+        /// Compression levels (libewf codes).
+        /// </summary>
         internal static ObservableCollection<Code> Compressions()
         {
             return new ObservableCollection<Code> { new Code { Name = "None", Value = 0 }, new Code { Name = "Fast", Value = 1 }, new Code { Name = "Best", Value = 2 } };

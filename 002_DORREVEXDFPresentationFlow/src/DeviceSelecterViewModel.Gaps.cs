@@ -5,7 +5,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class DeviceSelecterViewModel
     {
-        /// <summary>Lists the machine's disks with their partitions.</summary>
+        /// <summary>
+        /// Lists the machine's disks with their partitions.
+        /// </summary>
         public DeviceSelecterViewModel(Case @case) : base(@case)
         {
             DevieInfoSource = DeviceInfo.Convert(@case.GetAllDevice());

@@ -25,7 +25,9 @@ namespace DORREVEX.DF.Presentation.Flow
             CloseCommand = new RelayCommand(_DoCloseCommand);
         }
 
-        /// <summary>Keeps the deletions when the log window closes.</summary>
+        /// <summary>
+        /// Keeps the deletions when the log window closes.
+        /// </summary>
         public override bool ViewModelClosing()
         {
             SaveLog();

@@ -2,7 +2,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public abstract partial class DriveMirrorViewModel
     {
-        /// <summary>Logs of an unfinished DD run, one per side (set by the static constructor).</summary>
+        /// <summary>
+        /// Logs of an unfinished DD run, one per side (set by the static constructor).
+        /// </summary>
         private static readonly string log_left_path;
         private static readonly string log_right_path;
 

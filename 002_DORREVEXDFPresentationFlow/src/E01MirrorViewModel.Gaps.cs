@@ -5,6 +5,7 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class E01MirrorViewModel
     {
+        #region 初始化数据
         public E01MirrorViewModel(Case @case)
             : base(@case)
         {
@@ -14,5 +15,6 @@ namespace DORREVEX.DF.Presentation.Flow
             E01CompressData = DeviceManagerViewModel.Compressions();
             E01CompressSelectedItem = E01CompressData[0];
         }
+        #endregion
     }
 }

@@ -6,7 +6,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class EditBookMark
     {
-        /// <summary>Nothing to set up before the view's parts are built.</summary>
+        /// <summary>
+        /// Nothing to set up before the view's parts are built.
+        /// </summary>
         private static void PrepareView(UserControl view)
         {
         }

@@ -44,11 +44,11 @@ namespace DORREVEX.DF.Presentation.Flow
         }
     }
 
-    public partial class KeyWordManager
-    {
-        public KeyWordManager()
-        {
-            InitializeComponent();
-        }
-    }
+	public partial class KeyWordManager
+	{
+		public KeyWordManager()
+		{
+			InitializeComponent();
+		}
+	}
 }

@@ -6,12 +6,18 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class PolicyManagerViewModel
     {
-        /// <summary>The policies as last saved, to tell unsaved edits.</summary>
+        #region
+        /// <summary>
+        /// The policies as last saved, to tell unsaved edits.
+        /// </summary>
         private PolicyNode _root;
+        #endregion
 
         private string _PolicyText;
 
-        /// <summary>Edits the saved policies over the extract items of the case's OS.</summary>
+        /// <summary>
+        /// Edits the saved policies over the extract items of the case's OS.
+        /// </summary>
         public PolicyManagerViewModel(Case @case)
             : base(@case)
         {
@@ -27,7 +33,11 @@ namespace DORREVEX.DF.Presentation.Flow
             AddPolicyCommand = new RelayCommand<string>(_DoAddPolicyCommand);
         }
 
-        /// <summary>The root of the policy tree: its Nodes are the policies.</summary>
+        #region
+        /// <summary>
+        /// The root of the policy tree: its Nodes are the policies.
+        /// </summary>
         public PolicyNode Root { get; set; }
+        #endregion
     }
 }

@@ -11,7 +11,9 @@ namespace DORREVEX.DF.Presentation.Flow
         {
         }
 
-        /// <summary>The carving results, listed by RawScanManagerGridView.</summary>
+        /// <summary>
+        /// The carving results, listed by RawScanManagerGridView.
+        /// </summary>
         protected override void InitTreeViewItems()
         {
             TreeViewItemsSource = Case.RawScanTree.Nodes;

@@ -11,7 +11,9 @@ namespace DORREVEX.DF.Presentation.Flow
         private IEnumerable<DeviceInfo> _DeviceItems;
         private System.DefaultAsynNotify dsr;
 
-        /// <summary>The signature types to carve and the case's devices with their partitions.</summary>
+        /// <summary>
+        /// The signature types to carve and the case's devices with their partitions.
+        /// </summary>
         public RawScanViewModel(Case @case)
             : base(@case)
         {

@@ -10,7 +10,9 @@ namespace DORREVEX.DF.Presentation.Flow
         {
         }
 
-        /// <summary>The keys and values of the selected key go to the window's registry container.</summary>
+        /// <summary>
+        /// The keys and values of the selected key go to the window's registry container.
+        /// </summary>
         protected override void InitializeMultiViews()
         {
             MultiViews.Add(new MultiViewInfo { LinkedKey = ModuleLinkedToken.Registry, ModuleKey = ModuleContainerToken.Registry, ViewType = typeof(RegistryManagerGridView) });

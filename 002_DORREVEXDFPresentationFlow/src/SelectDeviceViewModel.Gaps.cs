@@ -6,7 +6,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class SelectDeviceViewModel
     {
-        /// <summary>Loads the machine's devices on a pool thread behind the loading overlay.</summary>
+        /// <summary>
+        /// Loads the machine's devices on a pool thread behind the loading overlay.
+        /// </summary>
         public SelectDeviceViewModel(Case @case) : base(@case)
         {
             ChildNodesSelector = GetDeviceInfoChildNodesSelector();

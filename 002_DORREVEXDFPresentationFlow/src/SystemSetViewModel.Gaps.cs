@@ -8,7 +8,9 @@ namespace DORREVEX.DF.Presentation.Flow
     {
         private ObservableCollection<SystemSetItem> _Items;
 
-        /// <summary>One item per settings page, each with its view model loaded from system.config.</summary>
+        /// <summary>
+        /// One item per settings page, each with its view model loaded from system.config.
+        /// </summary>
         public SystemSetViewModel()
         {
             var basic = new SystemSetBasicViewModel();

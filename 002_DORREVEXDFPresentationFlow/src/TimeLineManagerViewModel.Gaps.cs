@@ -4,7 +4,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public partial class TimeLineManagerViewModel
     {
-        /// <summary>The case's timeline (years, months, days), filled by the timeline analysis.</summary>
+        /// <summary>
+        /// The case's timeline (years, months, days), filled by the timeline analysis.
+        /// </summary>
         public TimeLineManagerViewModel(Case @case)
             : base(@case)
         {
