@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using DORREVEX.DF.Domain;
@@ -135,6 +136,24 @@ namespace Security.Tests
 
             @case.ClearSearchWord();
             Assert.Empty(@case.SearchResultTree.Nodes);
+        }
+
+        [Fact]
+        public void DeepSearchLooksInZipEntriesOnlyWithArchivesTicked()
+        {
+            string folder = TestCase.NewFolder();
+            using (var zip = ZipFile.Open(Path.Combine(folder, "box.zip"), ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("inner/letter.txt").Open()))
+            {
+                writer.Write("a hidden treasure, a hidden treasure");
+            }
+            var @case = TestCase.WithEvidence("Zip", folder);
+            var words = new[] { new SearchWord { Key = "treasure", Encodings = new[] { "utf-8" } } };
+
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, Asyn = a }));
+            Assert.Empty(@case.SearchResultTree.Nodes);
+            TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, IsFindCompress = true, Asyn = a }));
+            Assert.Equal(new[] { Path.Combine("box.zip", "inner/letter.txt") }, Hits(@case)["treasure"]);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -35,7 +36,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>Files (within the extension and time filters) whose content, read in the word's encodings, holds a word.</summary>
+        /// <summary>
+        /// Files (within the extension and time filters) whose content, read in the word's encodings, holds a word; with IsFindCompress also the entries of zip archives. Free space (IsFindFreeSpace) needs the disk engine and is not searched.
+        /// </summary>
         public void DeepFileSearch(SearchParameter parameter)
         {
             var words = parameter.SearchWords.Where(w => !string.IsNullOrEmpty(w.Key)).ToList();
@@ -48,10 +51,8 @@ namespace DORREVEX.DF.Domain
                     && (!parameter.IsFilterModifyTime || Within(f.LastWriteDate, parameter.StartModifyTime, parameter.EndModifyTime))
                     && (!parameter.IsFilterAccessTime || Within(f.LastAccessDate, parameter.StartAccessTime, parameter.EndAccessTime))).ToList();
                 var hits = words.Select(w => (Word: w.Key, Hits: new List<SearchResult>())).ToList();
-                foreach (var file in Progress(files, parameter.Asyn, f => f.Name))
+                void Search(FileX file, byte[] data, string entry)
                 {
-                    string path = FileRecovery.RecoveryFile(file);
-                    byte[] data = path == null ? null : File.ReadAllBytes(path);
                     var texts = new Dictionary<string, string>();
                     for (int i = 0; i < words.Count && data != null; i++)
                     {
@@ -59,7 +60,29 @@ namespace DORREVEX.DF.Domain
                             .Select(name => Find(words[i], texts.TryGetValue(name, out string text) ? text : texts[name] = Decode(name, data))).FirstOrDefault(m => m != null && m.Success);
                         if (match != null)
                         {
-                            hits[i].Hits.Add(Hit(file, match.Value, match.Index));
+                            hits[i].Hits.Add(Hit(file, match.Value, match.Index, entry));
+                        }
+                    }
+                }
+                foreach (var file in Progress(files, parameter.Asyn, f => f.Name))
+                {
+                    string path = FileRecovery.RecoveryFile(file);
+                    byte[] data = path == null ? null : File.ReadAllBytes(path);
+                    Search(file, data, null);
+                    if (parameter.IsFindCompress && data != null && file.Extension.Equals("zip", StringComparison.OrdinalIgnoreCase))
+                    {
+                        using (var zip = new ZipArchive(new MemoryStream(data)))
+                        {
+                            // Each file entry (not a folder) is searched as a file of its own.
+                            foreach (var entry in zip.Entries.Where(e => e.Name.Length > 0))
+                            {
+                                using (var stream = entry.Open())
+                                {
+                                    var content = new MemoryStream();
+                                    stream.CopyTo(content);
+                                    Search(file, content.ToArray(), entry.FullName);
+                                }
+                            }
                         }
                     }
                 }
@@ -96,12 +119,15 @@ namespace DORREVEX.DF.Domain
             return value.HasValue && (start == null || value.Value.CompareTo(start.Value) >= 0) && (end == null || value.Value.CompareTo(end.Value) <= 0);
         }
 
-        private static SearchResult Hit(FileX file, string word, long offset)
+        /// <summary>
+        /// A hit in the file, or in the entry of the file (an archive) that entry names: the hit's name and path then name both.
+        /// </summary>
+        private static SearchResult Hit(FileX file, string word, long offset, string entry = null)
         {
-            return new SearchResult { ID = Guid.NewGuid().ToString(), NodeText = file.Name, Word = word, Offset = offset, FileFullPath = file.FullPath, SourcePath = file.FullPath, RelateFilex = file, NodeType = DFTreeNodeType.Leaf };
+            return new SearchResult { ID = Guid.NewGuid().ToString(), NodeText = entry == null ? file.Name : Path.Combine(file.Name, entry), Word = word, Offset = offset, FileFullPath = entry == null ? file.FullPath : Path.Combine(file.FullPath, entry), SourcePath = file.FullPath, RelateFilex = file, NodeType = DFTreeNodeType.Leaf };
         }
 
-        /// <summary>One node per word that was found (a final node), holding a hit per file.</summary>
+        /// <summary>One node per word that was found (a final node), holding a hit per file (or archive entry).</summary>
         private void PublishHits(System.Threading.SynchronizationContext context, List<(string Word, List<SearchResult> Hits)> hits)
         {
             Publish(context, SearchResultTree.Nodes, hits.Where(h => h.Hits.Count > 0)
