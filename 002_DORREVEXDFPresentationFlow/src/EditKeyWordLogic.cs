@@ -88,8 +88,9 @@ namespace DORREVEX.DF.Presentation.Flow
             ControlExtension.BeginInvokeEx(()=>
             {
              var t= (KeyWordBehavior)e.BehaviorType;
-            // Only the AddEnter behavior closes the window; other completions leave it open.
-            if(t==KeyWordBehavior.AddEnter)
+            // AddEnter (saved) and Cancel (Cancel or Esc: the Cancel button's command runs instead
+            // of WPF's own close) both close the window.
+            if(t==KeyWordBehavior.AddEnter || t==KeyWordBehavior.Cancel)
             Window.GetWindow(e.View).Close();
             });
         }
