@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.FoundationService.Localization;
 using DORREVEX.Presentation.Core;
@@ -85,7 +86,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     if (value)
                     {
-                        Detail = ResourceOutPutLogic.Single.GetDetail(Items as IEnumerable<FileX>);
+                        Detail = ResourceOutPutLogic.Single.GetDetail(Items.Cast<FileX>());
                     }
                     else
                     {

@@ -248,6 +248,18 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ExportOfTheWholeTickedTreeSucceeds()
+        {
+            var @case = NewCase();
+            string target = TestCase.NewFolder();
+            // What the export page gets when everything is ticked: the ticked nodes, the tree root among them.
+            var ticked = @case.FileSystemTree.GetNodes(n => true, true).Cast<FileX>().ToList();
+
+            TestCase.Run(a => @case.ExportFiles(target, false, true, ticked, a));
+            Assert.True(File.Exists(Path.Combine(target, "Evidence", "sub", "gb.txt")));
+        }
+
+        [Fact]
         public void ReportsListTheResults()
         {
             var @case = NewCase();

@@ -17,7 +17,7 @@ namespace DORREVEX.DF.Domain
             RunJob(asyn, "Export files to " + path, _ =>
             {
                 var chosen = new HashSet<DFTreeNode>(files);
-                var items = files.SelectMany(f => f.Type == FileItemType.Folder ? f.GetSubFiles(s => s.Type != FileItemType.Folder) : new[] { f }).Distinct().ToList();
+                var items = files.SelectMany(f => f.Type == FileItemType.Folder || f.Type == FileItemType.Root ? f.GetSubFiles(s => s.Type != FileItemType.Folder) : new[] { f }).Distinct().ToList();
                 var rows = new StringBuilder("<div><table width=\"100%\" class=\"gridtable\"><tr><th>No.</th><th>Name</th><th>MD5</th><th>Full path</th>"
                     + "<th>Attributes</th><th>Created</th><th>Accessed</th><th>Modified</th></tr>");
                 var missing = new List<string>();
