@@ -314,6 +314,8 @@ namespace DORREVEX.DF.Presentation.Flow
                     {
                         foreach (var fileNode in this.FileXItems)
                         {
+                            // The ticked tree root is no file: it is left out.
+                            if (fileNode.Type == FileItemType.Root) continue;
                             f = new Bookmark();
                             f.Comment = this.Comment;
                             f.Category = this.BookMarkType;
