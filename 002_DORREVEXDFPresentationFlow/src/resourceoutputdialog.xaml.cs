@@ -696,15 +696,15 @@ namespace DORREVEX.DF.Presentation.Flow
 				return;
 			}
 			string path = null;
-			// A single highlighted file exports straight into the chosen folder. For anything
-			// else, the highlighted item's name is appended as a subfolder.
+			// The highlighted item's name is appended to the chosen folder: a single highlighted
+			// file is copied to that name, anything else goes into that subfolder.
 			if (FileInfo.Type == FileItemType.File && highlight.IsHighlightSelected)
 			{
 				if (!ResourceBrowser.OpenDirectoryDialog(ref path))
 				{
 					return;
 				}
-				this.txtPath.Text = path;
+				this.txtPath.Text = Path.Combine(path, FileInfo.Name);
 				return;
 			}
 			else
