@@ -8,8 +8,8 @@ namespace DORREVEX.DF.Domain
     {
         New = File,
         Bookmark = File,
-        BookmarkContainer = 2,
-        Folder,
+        Folder = 3,
+        BookmarkContainer = Folder,
         File,
         FileX = File,
         Data = 6,
