@@ -1,9 +1,9 @@
 using System.Diagnostics;
 
-namespace DORREVEX.DF.Presentation.Flow
+namespace DORREVEX.XDD.Control
 {
     /// <summary>Opens a file, folder or link with the program the shell has for it.</summary>
-    internal static class Shell
+    public static class Shell
     {
         public static void Open(string path)
         {
