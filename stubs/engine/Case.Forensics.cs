@@ -1,6 +1,7 @@
 // Stands in for the automatic and live forensics engine: lists the plug-ins beside the program, extracts nothing.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,7 +14,7 @@ namespace DORREVEX.DF.Domain
         /// <summary>One group for the case's OSType holding the plug-ins of DORREVEX.DF.Plugin.&lt;OSType&gt;*.dll.</summary>
         public List<ExtractItem> GetAutoExtractItems()
         {
-            var group = new ExtractItem { Name = OSType.ToString() };
+            var group = new ExtractItem { Name = OSType.ToString(), Items = new ObservableCollection<ExtractItem>() };
             foreach (var dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DORREVEX.DF.Plugin." + OSType + "*.dll"))
             {
                 foreach (var type in Assembly.LoadFrom(dll).GetTypes().Where(t => t.IsSubclassOf(typeof(AutoForensicsPlugin)) && !t.IsAbstract))

@@ -43,11 +43,6 @@ namespace DORREVEX.DF.Domain
         private bool? _Checked = false;
         private ObservableCollection<ExtractItem> _Items;
 
-        public ExtractItem()
-        {
-            Items = new ObservableCollection<ExtractItem>();
-        }
-
         public string Name { get; set; }
 
         public bool? Checked
@@ -60,7 +55,7 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The items below; each gets this item as Parent when added.</summary>
+        /// <summary>The items below (a group's; a leaf has none); each gets this item as Parent when added.</summary>
         public ObservableCollection<ExtractItem> Items
         {
             get { return _Items; }
