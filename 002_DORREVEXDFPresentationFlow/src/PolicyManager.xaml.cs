@@ -43,6 +43,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // Ticking rebuilds every item as a node, but clearing the tick leaves the policy with
             // no nodes, because value false adds nothing here.
             root.Nodes.Clear();
+            if (!value) return;
             foreach (var item in model.GroupsSource)
             {
                 foreach (var child in item.Items)
