@@ -370,13 +370,13 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <returns></returns>
         public bool Star()
         {
-            IsSysSelectedEnable = false;
             // Starting is refused when every leaf item under every group is unchecked.
             if (GroupsSource.AllEx(p => p.Items, p => p.Checked == false))
             {
                 DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_QingZhiShaoXuanZeYiXiangJinXin_02856"), true, true);
                 return false;
             }
+            IsSysSelectedEnable = false;
 
             AsynNotify = new DefaultAsynNotify();
             AsynNotify.OnCompleted = _OnCompleted;
