@@ -1,59 +1,61 @@
 using System.Collections.Generic;
 using System.IO;
+using DORREVEX.DF.Domain;
 using MimeKit;
 
 namespace DORREVEX.DF.Utility
 {
-    // Records of extracted data (mail, browser, notes, print jobs) that the forensics results show.
+    // Records of extracted data (mail, browser, notes, print jobs) that the forensics results show:
+    // nodes of the result tree, so that the results grid previews them through ModelInfoCommand.
 
-    public class BrowserHistory
+    public class BrowserHistory : DFTreeNode
     {
         public string Name { get; set; }
 
         public string Url { get; set; }
     }
 
-    public class DataFiles
+    public class DataFiles : DFTreeNode
     {
         public string DataPath { get; set; }
     }
 
-    public class PicInfo
+    public class PicInfo : DFTreeNode
     {
         public string FullPath { get; set; }
     }
 
-    public class EmfEntity
+    public class EmfEntity : DFTreeNode
     {
         public string SavedPathName { get; set; }
     }
 
-    public class PrintEmfInfo
+    public class PrintEmfInfo : DFTreeNode
     {
         public string EmfSavePath { get; set; }
     }
 
-    public class MailMasterEmailInfo
+    public class MailMasterEmailInfo : DFTreeNode
     {
         public string Content { get; set; }
     }
 
-    public class YoudaoNoteInfo
+    public class YoudaoNoteInfo : DFTreeNode
     {
         public string Data { get; set; }
     }
 
-    public class MacMailInfo
+    public class MacMailInfo : DFTreeNode
     {
         public MimeMessage MacMessage { get; set; }
     }
 
-    public class ThunderbirdInfo
+    public class ThunderbirdInfo : DFTreeNode
     {
         public MimeMessage ThunderMessage { get; set; }
     }
 
-    public class FoxMailInfoForMac
+    public class FoxMailInfoForMac : DFTreeNode
     {
         public string FileSource { get; set; }
     }
@@ -66,7 +68,7 @@ namespace DORREVEX.DF.Utility
         public int EndOffset { get; set; }
     }
 
-    public class FoxMailInfo
+    public class FoxMailInfo : DFTreeNode
     {
         public string FileSource { get; set; }
 
@@ -75,7 +77,7 @@ namespace DORREVEX.DF.Utility
         public string Coding { get; set; }
     }
 
-    public class EMessageInfo
+    public class EMessageInfo : DFTreeNode
     {
         public string Body { get; set; }
 
