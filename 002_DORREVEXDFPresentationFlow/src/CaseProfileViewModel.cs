@@ -65,8 +65,8 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             if (null != _case && _case.ForensicsResultTree != null && _case.ForensicsResultTree.Nodes.Count > 0)
             {
-                // Throws if no node is a CaseBaseInformation, because the null from Find is
-                // dereferenced before Devices is read.
+                // The case keeps a CaseBaseInformation here from its first evidence and on open;
+                // without one, the null from Find would be dereferenced before Devices is read.
                 List<Device> devices =
                     (_case.ForensicsResultTree.Nodes.ToList()
                         .Find(p => p is CaseBaseInformation) as CaseBaseInformation)
@@ -82,10 +82,10 @@ namespace DORREVEX.DF.Presentation.Flow
                     Materials.Clear();
                     foreach (Device device in devices)
                     {
-                        // Node may be null when no tree node has the device's ID; it is still
-                        // passed to MaterialInfos.
+                        // A device with no results node yet (no forensics run) is shown by its
+                        // name, through a node of its own with no results.
                         DFTreeNode node = _case.ForensicsResultTree.Nodes.FirstOrDefault(proc => proc.ID == device.ID);
-                        Materials.Add(new MaterialInfos(node));
+                        Materials.Add(new MaterialInfos(node ?? new DFTreeNode { ID = device.ID, NodeText = device.Name }));
                     }
                 }
             }

@@ -69,6 +69,7 @@ namespace DORREVEX.DF.Domain
                     Post(context, () => FileSystemTree.Nodes.Add(node));
                     WriteLog("Add image " + file.FullPath);
                 }
+                Post(context, UpdateCaseBaseInformation);
                 AutoSave();
             });
         }

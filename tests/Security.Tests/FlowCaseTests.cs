@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.Flow;
@@ -27,6 +28,25 @@ namespace Security.Tests
             HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
             Assert.Equal("History1", entry.CaseName);
             Assert.NotNull(entry.OpenLocalCaseCommand);
+        }
+
+        [Fact]
+        public void HistoryAndOverviewListTheEvidenceBeforeAnyForensics()
+        {
+            var @case = new Case { Name = "History2", WorkSpace = TestCase.NewFolder() };
+            @case.Create();
+            string image = Path.Combine(TestCase.NewFolder(), "disk.dd");
+            File.WriteAllBytes(image, new byte[512]);
+            TestCase.Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "A", FullPath = TestCase.NewFolder() }, new FileX { Name = "B", FullPath = TestCase.NewFolder() } }, a));
+            TestCase.Run(a => @case.AddMirrorDevices(new[] { new FileX { Name = "disk.dd", FullPath = image } }, a, null));
+
+            new CaseManagementViewModel().Save(@case);
+            var overview = new CaseProfileViewModel(@case);
+            overview.LoadCaseProfile();
+
+            HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
+            Assert.Equal(new[] { "disk.dd", "A", "B" }, entry.Materials.Select(m => m.Name));
+            Assert.Equal(new[] { "disk.dd", "A", "B" }, overview.Materials.Select(m => m.Node.NodeText));
         }
 
         [Fact]

@@ -22,8 +22,23 @@ namespace DORREVEX.DF.Domain
                     WriteLog("Add evidence " + item.FullPath);
                 }
                 Post(context, () => FileSystemTree.SetNodeCount());
+                Post(context, UpdateCaseBaseInformation);
                 AutoSave();
             });
+        }
+
+        /// <summary>
+        /// Keeps the one CaseBaseInformation of ForensicsResultTree: its Devices are the disks and images, and the files and folders.
+        /// </summary>
+        private void UpdateCaseBaseInformation()
+        {
+            var info = ForensicsResultTree.Nodes.OfType<CaseBaseInformation>().FirstOrDefault();
+            if (info == null)
+            {
+                info = new CaseBaseInformation { NodeText = Name };
+                ForensicsResultTree.Nodes.Add(info);
+            }
+            info.Devices = Devices.Concat(Evidences.Select(e => new Device { ID = e.ID, Name = e.Name, Discription = e.FullPath, FileItemType = e.Type })).ToList();
         }
 
         private static void Post(SynchronizationContext context, Action action)
@@ -56,6 +71,7 @@ namespace DORREVEX.DF.Domain
             FileSystemTree.Nodes.Remove(device);
             Evidences.RemoveAll(e => e.ID == device.ID);
             Devices.RemoveAll(d => d.ID == device.ID);
+            UpdateCaseBaseInformation();
             Changed("Remove evidence " + device.FullPath);
         }
 

@@ -70,6 +70,7 @@ namespace DORREVEX.DF.Domain
                 @case.FileSystemTree.Nodes.Add(MirrorNode(mirror));
             }
             @case.ResolveBookmarks(@case.BookmarkTree);
+            @case.UpdateCaseBaseInformation();
             @case.WriteLog("Open case " + @case.Name);
             return @case;
         }
