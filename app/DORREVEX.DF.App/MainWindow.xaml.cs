@@ -65,6 +65,7 @@ namespace DORREVEX.DF.App
                     AddDevice(GlobalView.CurrentCase);
                 }
             }));
+            Add("File", "Save case", c => CommandStore.Default.SaveCurrentCaseResult.Execute(c));
             Add("File", "Case history", c => tabs.SelectedIndex = 0);
             Add("File", "Settings", c => ShowPage("Settings", Bind(new SystemSet(), new SystemSetViewModel())));
             Add("Case", "Case details", c => ShowModule("Case details", new CaseInfo { Case = c }));

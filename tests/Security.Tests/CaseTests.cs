@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DORREVEX.DF.Domain;
+using DORREVEX.DF.FoundationService.Domain;
 using Xunit;
 
 namespace Security.Tests
@@ -76,6 +77,22 @@ namespace Security.Tests
             @case.RemoveDevices(root);
             Assert.Empty(@case.FileSystemTree.Nodes);
             Assert.Empty(@case.Evidences);
+        }
+
+        [Fact]
+        public void SavedCaseKeepsEvidenceBookmarkAndLogWithoutAutoSave()
+        {
+            string folder = TestCase.NewFolder();
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "hello");
+            var @case = TestCase.WithEvidence("Case1", folder);
+            new BookmarkManager().AddBookmark(@case.BookmarkTree, null, new Bookmark { RelatedData = @case.FindFiles(f => f.Name == "a.txt").Single() });
+            @case.WriteLog("Looked at a.txt");
+            @case.Save();
+
+            var opened = Case.Open(Path.Combine(@case.CasePath, "Case1.xpj"));
+            Assert.False(opened.IsAutoSave);
+            Assert.Equal("a.txt", Assert.IsType<FileX>(Assert.IsType<Bookmark>(Assert.Single(opened.BookmarkTree.Nodes)).RelatedData).Name);
+            Assert.Contains(opened.Logs, l => l.EndsWith("Looked at a.txt"));
         }
 
         [Fact]
