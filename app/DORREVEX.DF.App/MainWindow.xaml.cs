@@ -108,8 +108,25 @@ namespace DORREVEX.DF.App
             Analysis("Analysis", "MFT access", c => Bind(new FileAccessAnalysis(), new FileAccessAnalysisViewModel(c)), c => Bind(new FileAccessAnalysisManager(), new FileAccessAnalysisManagerViewModel()));
             Analysis("Analysis", "Timeline", c => Bind(new TimeLine(), new TimeLineViewModel(c)), c => Bind(new TimeLineManager(), new TimeLineManagerViewModel(c)));
             Add("Results", "File-time chart", c => ShowModule("File-time chart", new TimelineControl { Case = c }));
-            Analysis("Analysis", "Signature carving", c => Bind(new RawScan(), new RawScanViewModel(c)), c => Bind(new RawScanManager(), new RawScanManagerViewModel(c)));
-            Add("Analysis", "Deep recovery...", c => ShowPage("Deep recovery", new DeepRecovery(), b => ShowModule("Evidence", Evidence(c))));
+            Func<Case, FrameworkElement> carving = c => Bind(new RawScan(), new RawScanViewModel(c));
+            Func<Case, FrameworkElement> carvingResults = c => Bind(new RawScanManager(), new RawScanManagerViewModel(c));
+            Analysis("Analysis", "Signature carving", carving, carvingResults);
+            Add("Analysis", "Deep recovery...", c =>
+            {
+                // The raw-or-deep choice first, as RegistryLogic asks for its mode; no choice opens nothing.
+                var choice = new DeepRecoverySelectPage();
+                var window = HostWindow("Deep recovery", choice, 640, 440);
+                window.Style = GlobalView.CloseWindowStyle;
+                window.ShowDialog();
+                if (choice.IsRaw == true)
+                {
+                    RunAnalysis("Signature carving", carving(c), carvingResults);
+                }
+                else if (choice.IsRaw == false)
+                {
+                    ShowPage("Deep recovery", new DeepRecovery(), b => ShowModule("Evidence", Evidence(c)));
+                }
+            });
             Analysis("Analysis", "Image analysis", c => Bind(new ImageDeepAnalysis(), new ImageDeepAnalysisVM(c)), c => Bind(new ImageDeepAnalysisManager(), new ImageDeepAnalysisManagerVM()));
             Analysis("Analysis", "Video key frames", c => Bind(new VideoSection(), new VideoSectionViewModel(c)), c => Bind(new VideoSectionManager(), new VideoSectionManagerViewModel()));
             Analysis("Analysis", "Video times", c => Bind(new VideoTimeAnalysis(), new VideoTimeAnalysisViewModel(c)), c => Bind(new VideoTimeAnalysisManager(), new VideoTimeManagerViewModel()));
