@@ -249,7 +249,8 @@ namespace DORREVEX.DF.App
         /// Shows a page (its DataContext is its view model) in a window of a fixed size (its lists would
         /// otherwise grow the window to all their rows), closes the window on the page's outcome and
         /// hands the outcome on; an error is shown. An Add of the evidence page keeps it open for more;
-        /// a Failure (duplicator) keeps it open to show its message.
+        /// a Failure (duplicator) keeps it open to show its message. A close on the outcome (in the
+        /// window's Tag) is not asked about again (CloseingWindow); the title bar's close still is.
         /// </summary>
         private DFPageViewModelBase ShowPage(string title, FrameworkElement page, Action<object> next = null, double height = 640)
         {
@@ -259,12 +260,14 @@ namespace DORREVEX.DF.App
             {
                 if (!Equals(e.BehaviorType, AddDeviceBehavior.Add) && e.BehaviorType?.ToString() != "Failure")
                 {
+                    window.Tag = e;
                     window.Close();
                 }
                 next?.Invoke(e.BehaviorType);
             }));
             vm.OnExecuteError += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
             {
+                window.Tag = e;
                 window.Close();
                 var text = e.ErrorMessage ?? e.Error?.Message;
                 if (text != null)

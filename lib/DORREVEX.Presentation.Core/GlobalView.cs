@@ -29,8 +29,9 @@ namespace DORREVEX.DF.Domain
 
         /// <summary>
         /// A window hosting the view (WpfExtension.GetWindow), sized to its content where no size is
-        /// given; the caller shows it. Closing asks the view's page view model (CloseingWindow,
-        /// ViewModelClosing) and stays open on false.
+        /// given; the caller shows it. Closing asks the view's page view model ViewModelClosing and,
+        /// for a close that the user starts, CloseingWindow; it stays open on false. A host that
+        /// closes the window on the page's own outcome puts that outcome in the window's Tag first.
         /// </summary>
         public static Window GetWindow(FrameworkElement view, string title, string name, double width = double.NaN, double height = double.NaN)
         {
@@ -42,7 +43,7 @@ namespace DORREVEX.DF.Domain
             window.Closing += (s, e) =>
             {
                 var vm = view.DataContext as DFPageViewModelBase;
-                if (vm != null && (!vm.CloseingWindow() || !vm.ViewModelClosing()))
+                if (vm != null && ((window.Tag == null && !vm.CloseingWindow()) || !vm.ViewModelClosing()))
                 {
                     e.Cancel = true;
                 }
