@@ -65,6 +65,7 @@ namespace DORREVEX.DF.App
                     AddDevice(GlobalView.CurrentCase);
                 }
             }));
+            Add("File", "Save case", c => CommandStore.Default.SaveCurrentCaseResult.Execute(c));
             Add("File", "Case history", c => tabs.SelectedIndex = 0);
             Add("File", "Settings", c => ShowPage("Settings", Bind(new SystemSet(), new SystemSetViewModel())));
             Add("Case", "Case details", c => ShowModule("Case details", new CaseInfo { Case = c }));
@@ -107,8 +108,25 @@ namespace DORREVEX.DF.App
             Analysis("Analysis", "MFT access", c => Bind(new FileAccessAnalysis(), new FileAccessAnalysisViewModel(c)), c => Bind(new FileAccessAnalysisManager(), new FileAccessAnalysisManagerViewModel()));
             Analysis("Analysis", "Timeline", c => Bind(new TimeLine(), new TimeLineViewModel(c)), c => Bind(new TimeLineManager(), new TimeLineManagerViewModel(c)));
             Add("Results", "File-time chart", c => ShowModule("File-time chart", new TimelineControl { Case = c }));
-            Analysis("Analysis", "Signature carving", c => Bind(new RawScan(), new RawScanViewModel(c)), c => Bind(new RawScanManager(), new RawScanManagerViewModel(c)));
-            Add("Analysis", "Deep recovery...", c => ShowPage("Deep recovery", new DeepRecovery(), b => ShowModule("Evidence", Evidence(c))));
+            Func<Case, FrameworkElement> carving = c => Bind(new RawScan(), new RawScanViewModel(c));
+            Func<Case, FrameworkElement> carvingResults = c => Bind(new RawScanManager(), new RawScanManagerViewModel(c));
+            Analysis("Analysis", "Signature carving", carving, carvingResults);
+            Add("Analysis", "Deep recovery...", c =>
+            {
+                // The raw-or-deep choice first, as RegistryLogic asks for its mode; no choice opens nothing.
+                var choice = new DeepRecoverySelectPage();
+                var window = HostWindow("Deep recovery", choice, 640, 440);
+                window.Style = GlobalView.CloseWindowStyle;
+                window.ShowDialog();
+                if (choice.IsRaw == true)
+                {
+                    RunAnalysis("Signature carving", carving(c), carvingResults);
+                }
+                else if (choice.IsRaw == false)
+                {
+                    ShowPage("Deep recovery", new DeepRecovery(), b => ShowModule("Evidence", Evidence(c)));
+                }
+            });
             Analysis("Analysis", "Image analysis", c => Bind(new ImageDeepAnalysis(), new ImageDeepAnalysisVM(c)), c => Bind(new ImageDeepAnalysisManager(), new ImageDeepAnalysisManagerVM()));
             Analysis("Analysis", "Video key frames", c => Bind(new VideoSection(), new VideoSectionViewModel(c)), c => Bind(new VideoSectionManager(), new VideoSectionManagerViewModel()));
             Analysis("Analysis", "Video times", c => Bind(new VideoTimeAnalysis(), new VideoTimeAnalysisViewModel(c)), c => Bind(new VideoTimeAnalysisManager(), new VideoTimeManagerViewModel()));
@@ -231,7 +249,8 @@ namespace DORREVEX.DF.App
         /// Shows a page (its DataContext is its view model) in a window of a fixed size (its lists would
         /// otherwise grow the window to all their rows), closes the window on the page's outcome and
         /// hands the outcome on; an error is shown. An Add of the evidence page keeps it open for more;
-        /// a Failure (duplicator) keeps it open to show its message.
+        /// a Failure (duplicator) keeps it open to show its message. A close on the outcome (in the
+        /// window's Tag) is not asked about again (CloseingWindow); the title bar's close still is.
         /// </summary>
         private DFPageViewModelBase ShowPage(string title, FrameworkElement page, Action<object> next = null, double height = 640)
         {
@@ -241,12 +260,14 @@ namespace DORREVEX.DF.App
             {
                 if (!Equals(e.BehaviorType, AddDeviceBehavior.Add) && e.BehaviorType?.ToString() != "Failure")
                 {
+                    window.Tag = e;
                     window.Close();
                 }
                 next?.Invoke(e.BehaviorType);
             }));
             vm.OnExecuteError += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
             {
+                window.Tag = e;
                 window.Close();
                 var text = e.ErrorMessage ?? e.Error?.Message;
                 if (text != null)
