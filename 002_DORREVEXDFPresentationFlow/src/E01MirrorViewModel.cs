@@ -455,6 +455,7 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 var arg = new DorrevexPageEventArgs();
                 arg.View = View;
+                arg.BehaviorType = E01MirrorBehavior.None;
 
                 Completed(arg);
 
