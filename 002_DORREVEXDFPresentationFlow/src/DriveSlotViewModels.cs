@@ -21,6 +21,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             base.Reset();
             TargetItems = SourceItems.SelectMany(d => d.Items).ToList();
+            Target = TargetItems.First();
         }
 
         protected override List<Disk> _GetDiskInfo()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using DORREVEX.DF.Domain;
 
@@ -42,10 +43,14 @@ namespace DORREVEX.DF.Presentation.Flow
             return Source.Data is Partition ? ((Partition)Source.Data).Parent : (Device)Source.Data;
         }
 
-        /// <summary>Lists the disks of the case's machine as sources and targets.</summary>
+        /// <summary>
+        /// Lists the disks of the case's machine and the duplicator's slot as sources and targets; the first of each is chosen.
+        /// </summary>
         public override void Reset()
         {
-            SourceItems = TargetItems = DeviceInfo.Convert(Case.GetAllDevice());
+            SourceItems = TargetItems = DeviceInfo.Convert(Case.GetAllDevice().Concat(MFDeviceManager.GetDisks()));
+            Source = SourceItems.First();
+            Target = TargetItems.First();
         }
     }
 }
