@@ -67,7 +67,9 @@ namespace DORREVEX.DF.Domain
             }
             foreach (var mirror in @case.Devices.OfType<Mirror>())
             {
-                @case.FileSystemTree.Nodes.Add(MirrorNode(mirror));
+                var node = MirrorNode(mirror);
+                node.DisplayName = mirror.Alias.IsValid() ? mirror.Name + " (" + mirror.Alias + ")" : mirror.Name;
+                @case.FileSystemTree.Nodes.Add(node);
             }
             @case.ResolveBookmarks(@case.BookmarkTree);
             @case.WriteLog("Open case " + @case.Name);
