@@ -119,7 +119,7 @@ namespace DORREVEX.DF.Presentation.Flow
             SectorSizeSelectedItem = SectorSizeData[0];
             DelaySize = 1;
             VisibilityDisk = Visibility.Visible;
-            VisibilityMirror = Visibility.Collapsed;
+            VisibilityMirror = Visibility.Visible;
             AsynNotify = new DefaultAsynNotify { OnCompleted = _AddDeviceCompleted };
 
             NextCommand = new RelayCommand(_DoNextCommand);
