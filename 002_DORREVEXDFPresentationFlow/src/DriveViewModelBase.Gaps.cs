@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using DORREVEX.DF.Domain;
 
@@ -28,9 +29,7 @@ namespace DORREVEX.DF.Presentation.Flow
             ContinueCommand = new RelayCommand(_DoContinueCommand);
         }
 
-        /// <summary>
-        /// The duplicator slot this screen drives, set by the host.
-        /// </summary>
+        /// <summary>The duplicator slot this screen drives, set by the host.</summary>
         public MfDriveActionType DriveActionType { get; set; }
 
         public MfDriveActionType GetDriveActionType()
@@ -38,20 +37,20 @@ namespace DORREVEX.DF.Presentation.Flow
             return DriveActionType;
         }
 
-        /// <summary>
-        /// The selected disk, or the disk of the selected partition.
-        /// </summary>
+        /// <summary>The selected disk, or the disk of the selected partition.</summary>
         protected Device _GetDisk()
         {
             return Source.Data is Partition ? ((Partition)Source.Data).Parent : (Device)Source.Data;
         }
 
         /// <summary>
-        /// Lists the disks of the case's machine as sources and targets.
+        /// Lists the disks of the case's machine and the duplicator's slot as sources and targets; the first of each is chosen.
         /// </summary>
         public override void Reset()
         {
-            SourceItems = TargetItems = DeviceInfo.Convert(Case.GetAllDevice());
+            SourceItems = TargetItems = DeviceInfo.Convert(Case.GetAllDevice().Concat(MFDeviceManager.GetDisks()));
+            Source = SourceItems.First();
+            Target = TargetItems.First();
         }
     }
 }
