@@ -29,7 +29,9 @@ namespace DORREVEX.DF.Presentation.Flow
             ContinueCommand = new RelayCommand(_DoContinueCommand);
         }
 
-        /// <summary>The duplicator slot this screen drives, set by the host.</summary>
+        /// <summary>
+        /// The duplicator slot this screen drives, set by the host.
+        /// </summary>
         public MfDriveActionType DriveActionType { get; set; }
 
         public MfDriveActionType GetDriveActionType()
@@ -37,7 +39,9 @@ namespace DORREVEX.DF.Presentation.Flow
             return DriveActionType;
         }
 
-        /// <summary>The selected disk, or the disk of the selected partition.</summary>
+        /// <summary>
+        /// The selected disk, or the disk of the selected partition.
+        /// </summary>
         protected Device _GetDisk()
         {
             return Source.Data is Partition ? ((Partition)Source.Data).Parent : (Device)Source.Data;

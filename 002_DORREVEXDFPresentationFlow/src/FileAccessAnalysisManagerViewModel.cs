@@ -45,7 +45,9 @@ namespace DORREVEX.DF.Presentation.Flow
             MultiViews.Add(new MultiViewInfo { LinkedKey = ModuleLinkedToken.FileAccessAnalysis, ModuleKey = ModuleContainerToken.GridView, ViewType = typeof(FileAccessAnalysisManagerGridView) });
         }
 
-        /// <summary>Once the MFT is parsed the tree shows its folders and the grid the entries of the selected one.</summary>
+        /// <summary>
+        /// Once the MFT is parsed the tree shows its folders and the grid the entries of the selected one.
+        /// </summary>
         public override void OnActivate()
         {
             if (Case.MftTree is MftFile)

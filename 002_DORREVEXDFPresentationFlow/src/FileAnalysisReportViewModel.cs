@@ -14,7 +14,9 @@ namespace DORREVEX.DF.Presentation.Flow
     /// </summary>
     public class FileAnalysisReportViewModel : DFPageViewModelBase
     {
-        /// <summary>Exports the report of the given node (its children are the module's result trees).</summary>
+        /// <summary>
+        /// Exports the report of the given node (its children are the module's result trees).
+        /// </summary>
         public FileAnalysisReportViewModel(Case @case, DFTreeNode exportTreeNode)
             : base(@case)
         {

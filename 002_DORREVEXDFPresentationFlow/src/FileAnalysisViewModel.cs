@@ -35,7 +35,9 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 		}
 
-		/// <summary>The files of a given case are counted at once; each Star makes its own notifier.</summary>
+		/// <summary>
+		/// The files of a given case are counted at once; each Star makes its own notifier.
+		/// </summary>
 		public FileAnalysisViewModel(Case @case)
 			: base(@case)
 		{

@@ -9,7 +9,9 @@ namespace DORREVEX.DF.Presentation.Flow
 {
     public class FileEncryptManagerViewModel : TreeMulitiViewViewModelBase
     {
-        /// <summary>The encrypted files as a list (tick column, file columns) and as thumbnails.</summary>
+        /// <summary>
+        /// The encrypted files as a list (tick column, file columns) and as thumbnails.
+        /// </summary>
         protected override void InitializeMultiViews()
         {
             MultiViewColumnSource = ResourceManagerViewModel.CheckedColumns(typeof(FileX));

@@ -18,14 +18,18 @@ namespace DORREVEX.DF.Presentation.Flow
         {
         }
 
-        /// <summary>The evidence tree from its root, and the file columns after the tick column.</summary>
+        /// <summary>
+        /// The evidence tree from its root, and the file columns after the tick column.
+        /// </summary>
         protected override void InitTreeViewItems()
         {
             TreeViewItemsSource = new List<DFTreeNode> { Case.FileSystemTree };
             MultiViewColumnSource = CheckedColumns(typeof(FileX));
         }
 
-        /// <summary>A tick column (CheckedCellTemplate) before the columns of the row type.</summary>
+        /// <summary>
+        /// A tick column (CheckedCellTemplate) before the columns of the row type.
+        /// </summary>
         internal static List<IGridViewColumn> CheckedColumns(System.Type rowType)
         {
             var columns = new List<IGridViewColumn> { new GridViewColumn { FieldName = "Checked", Header = "", Width = 40, Type = GridViewColumnType.CheckBoxColumn, TemplateKey = "CheckedCellTemplate" } };

@@ -4,7 +4,9 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.Flow
 {
-    /// <summary>The page of VideoSectionViewModel: start, stop and exit of the key-frame job.</summary>
+    /// <summary>
+    /// The page of VideoSectionViewModel: start, stop and exit of the key-frame job.
+    /// </summary>
     public partial class VideoSection : UserControl
     {
         public VideoSection()

@@ -20,7 +20,9 @@ namespace DORREVEX.DF.App
     /// </summary>
     public partial class MainWindow : Window
     {
-        /// <summary>The page outcomes after which the page's results are shown.</summary>
+        /// <summary>
+        /// The page outcomes after which the page's results are shown.
+        /// </summary>
         private static readonly string[] Done = { "Enter", "Success", "Run", "DepthSearchResult" };
 
         private readonly List<(string Menu, string Header, Action<Case> Run)> entries = new List<(string, string, Action<Case>)>();
@@ -45,7 +47,9 @@ namespace DORREVEX.DF.App
             }
         }
 
-        /// <summary>Opens a case from its project file (CaseManagementViewModel calls it).</summary>
+        /// <summary>
+        /// Opens a case from its project file (CaseManagementViewModel calls it).
+        /// </summary>
         public void OpenCaseHandler(string xpjPath)
         {
             OpenCase(Case.Open(xpjPath));
@@ -143,7 +147,9 @@ namespace DORREVEX.DF.App
             entries.Add((menu, header, run));
         }
 
-        /// <summary>An analysis page (in the menu) and its results view (under Results).</summary>
+        /// <summary>
+        /// An analysis page (in the menu) and its results view (under Results).
+        /// </summary>
         private void Analysis(string menu, string header, Func<Case, FrameworkElement> page, Func<Case, FrameworkElement> results)
         {
             if (page != null)
@@ -153,7 +159,9 @@ namespace DORREVEX.DF.App
             Add("Results", header, c => ShowModule(header, results(c)));
         }
 
-        /// <summary>The File and Help entries need no case; the others work on the open case.</summary>
+        /// <summary>
+        /// The File and Help entries need no case; the others work on the open case.
+        /// </summary>
         private void Run((string Menu, string Header, Action<Case> Run) entry)
         {
             var c = GlobalView.CurrentCase;
@@ -177,7 +185,9 @@ namespace DORREVEX.DF.App
             ShowModule("Evidence", Evidence(c));
         }
 
-        /// <summary>The evidence browser; its tree menu asks the shell to add evidence or image a disk.</summary>
+        /// <summary>
+        /// The evidence browser; its tree menu asks the shell to add evidence or image a disk.
+        /// </summary>
         private FrameworkElement Evidence(Case c)
         {
             var view = new ResourceManager();
@@ -187,7 +197,9 @@ namespace DORREVEX.DF.App
             return view;
         }
 
-        /// <summary>The item highlighted in the evidence browser (the copy-out dialog's "highlighted" choice), if any.</summary>
+        /// <summary>
+        /// The item highlighted in the evidence browser (the copy-out dialog's "highlighted" choice), if any.
+        /// </summary>
         private FileX SelectedEvidence()
         {
             var view = tabs.Items.OfType<TabItem>().Select(t => t.Content).OfType<ResourceManager>().FirstOrDefault();
@@ -216,7 +228,9 @@ namespace DORREVEX.DF.App
             ShowPage("Image a disk", Bind(new DeviceManager(), new DeviceManagerViewModel(c) { CurrentFileX = fileX }), null, 700).Reset();
         }
 
-        /// <summary>Gives the view its view model and the current case.</summary>
+        /// <summary>
+        /// Gives the view its view model and the current case.
+        /// </summary>
         private static FrameworkElement Bind(FrameworkElement view, DFPageViewModelBase vm)
         {
             vm.View = view;
@@ -233,7 +247,9 @@ namespace DORREVEX.DF.App
             return GlobalView.GetWindow(view, title, title, width, height);
         }
 
-        /// <summary>Runs an analysis page; when it is done, shows its results in the main window.</summary>
+        /// <summary>
+        /// Runs an analysis page; when it is done, shows its results in the main window.
+        /// </summary>
         private void RunAnalysis(string title, FrameworkElement page, Func<Case, FrameworkElement> results)
         {
             ShowPage(title, page, b =>
@@ -279,7 +295,9 @@ namespace DORREVEX.DF.App
             return vm;
         }
 
-        /// <summary>Shows a module view in the tab of that name, replacing what it showed.</summary>
+        /// <summary>
+        /// Shows a module view in the tab of that name, replacing what it showed.
+        /// </summary>
         private void ShowModule(string header, FrameworkElement view)
         {
             var tab = tabs.Items.OfType<TabItem>().FirstOrDefault(t => Equals(t.Header, header));

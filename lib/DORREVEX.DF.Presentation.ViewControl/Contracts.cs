@@ -7,20 +7,26 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>A page that shows a case.</summary>
+    /// <summary>
+    /// A page that shows a case.
+    /// </summary>
     public interface IView
     {
         Case Case { get; set; }
     }
 
-    /// <summary>A view that a MultiView hosts: it lists ItemsSource with ColumnsSource.</summary>
+    /// <summary>
+    /// A view that a MultiView hosts: it lists ItemsSource with ColumnsSource.
+    /// </summary>
     public interface IViewControl
     {
         Case Case { get; set; }
 
         bool IsDistinct { get; set; }
 
-        /// <summary>The node whose items are listed.</summary>
+        /// <summary>
+        /// The node whose items are listed.
+        /// </summary>
         object ItemsSourceOwner { get; set; }
 
         IEnumerable ItemsSource { get; set; }
@@ -33,27 +39,39 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         string OwnerModuleToken { get; set; }
 
-        /// <summary>Selects the item, following another view of the same MultiView.</summary>
+        /// <summary>
+        /// Selects the item, following another view of the same MultiView.
+        /// </summary>
         void SetSyncSelected(object obj);
     }
 
-    /// <summary>A model that a module view is bound to.</summary>
+    /// <summary>
+    /// A model that a module view is bound to.
+    /// </summary>
     public interface IBindModel
     {
     }
 
-    /// <summary>One view of a MultiView: its label, the container kind and the module it belongs to.</summary>
+    /// <summary>
+    /// One view of a MultiView: its label, the container kind and the module it belongs to.
+    /// </summary>
     public class MultiViewInfo
     {
         public string Label { get; set; }
 
-        /// <summary>The module (data) the view shows; the views get it as OwnerModuleToken.</summary>
+        /// <summary>
+        /// The module (data) the view shows; the views get it as OwnerModuleToken.
+        /// </summary>
         public string LinkedKey { get; set; }
 
-        /// <summary>The kind of view (a ModuleContainerToken).</summary>
+        /// <summary>
+        /// The kind of view (a ModuleContainerToken).
+        /// </summary>
         public string ModuleKey { get; set; }
 
-        /// <summary>The view's type, when it is a FrameworkElement.</summary>
+        /// <summary>
+        /// The view's type, when it is a FrameworkElement.
+        /// </summary>
         public Type ViewType { get; set; }
 
         public object AnalysisInfo { get; set; }
@@ -66,7 +84,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
         }
     }
 
-    /// <summary>The kinds of module views; a ModuleContainer named container_&lt;token&gt; hosts its kind.</summary>
+    /// <summary>
+    /// The kinds of module views; a ModuleContainer named container_&lt;token&gt; hosts its kind.
+    /// </summary>
     public static class ModuleContainerToken
     {
         public const string GridView = "GridView";
@@ -76,7 +96,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
         public const string Registry = "Registry";
     }
 
-    /// <summary>Only aliased (RawScanViewModel); the Flow's own ModuleLinkedToken holds the tokens.</summary>
+    /// <summary>
+    /// Only aliased (RawScanViewModel); the Flow's own ModuleLinkedToken holds the tokens.
+    /// </summary>
     public static class ModuleLinkedToken
     {
     }
@@ -97,7 +119,9 @@ namespace DORREVEX.DF.Presentation.Image
 
 namespace DORREVEX.DF.Presentation.LogicObject
 {
-    /// <summary>The columns and the entity type of a module's table.</summary>
+    /// <summary>
+    /// The columns and the entity type of a module's table.
+    /// </summary>
     public class Form
     {
         public GridViewColumnBase[] Columns { get; set; }

@@ -13,7 +13,9 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>A MultiView view showing its case tree nodes as PresentableTreeNodes, made on expand.</summary>
+    /// <summary>
+    /// A MultiView view showing its case tree nodes as PresentableTreeNodes, made on expand.
+    /// </summary>
     public class DFTreeView : UserControl, IViewControl
     {
         private readonly TreeView tree = new TreeView();
@@ -26,7 +28,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             SimpleIoc.Default.Register<IResidenceBusiness, ResidenceBusiness>();
         }
 
-        /// <summary>The commands of the case views (the view has no XAML of its own).</summary>
+        /// <summary>
+        /// The commands of the case views (the view has no XAML of its own).
+        /// </summary>
         public CommandStore CommandStore
         {
             get { return CommandStore.Default; }
@@ -82,7 +86,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             }
         }
 
-        /// <summary>A business service (IResidenceBusiness...) from the service locator.</summary>
+        /// <summary>
+        /// A business service (IResidenceBusiness...) from the service locator.
+        /// </summary>
         public T GetBusiness<T>()
         {
             return SimpleIoc.Default.GetInstance<T>();
@@ -95,13 +101,17 @@ namespace DORREVEX.DF.Presentation.ViewControl
             Content = tree;
         }
 
-        /// <summary>The tree node that shows the case node; null leaves it out.</summary>
+        /// <summary>
+        /// The tree node that shows the case node; null leaves it out.
+        /// </summary>
         protected virtual PresentableTreeNode OnCreatePresentableTreeNode(DFTreeNode node)
         {
             return OnCreateNewPresentableTreeNode(node, null);
         }
 
-        /// <summary>The given tree node, or a plain one for the case node when none is given.</summary>
+        /// <summary>
+        /// The given tree node, or a plain one for the case node when none is given.
+        /// </summary>
         protected PresentableTreeNode OnCreateNewPresentableTreeNode(DFTreeNode node, PresentableTreeNode presentable)
         {
             return presentable ?? new PresentableTreeNode(node);
@@ -144,12 +154,16 @@ namespace DORREVEX.DF.Presentation.ViewControl
         }
     }
 
-    /// <summary>The commands of the case views.</summary>
+    /// <summary>
+    /// The commands of the case views.
+    /// </summary>
     public class CommandStore
     {
         public static CommandStore Default { get; } = new CommandStore();
 
-        /// <summary>Saves the current case (off until a case view is shown).</summary>
+        /// <summary>
+        /// Saves the current case (off until a case view is shown).
+        /// </summary>
         public StoreCommand SaveCurrentCaseResult { get; } = new StoreCommand(() => GlobalView.CurrentCase?.Save());
     }
 

@@ -6,7 +6,9 @@ using System.Windows.Controls;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>Hosts the views of one kind: a container named container_&lt;token&gt; gets them from a MultiView of its window.</summary>
+    /// <summary>
+    /// Hosts the views of one kind: a container named container_&lt;token&gt; gets them from a MultiView of its window.
+    /// </summary>
     public class ModuleContainer : UserControl
     {
         private const string Prefix = "container_";
@@ -23,7 +25,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             get { return Name.StartsWith(Prefix) ? Name.Substring(Prefix.Length) : Name; }
         }
 
-        /// <summary>Empties the containers of these kinds, freeing the views they hold.</summary>
+        /// <summary>
+        /// Empties the containers of these kinds, freeing the views they hold.
+        /// </summary>
         public static void ClearModuleContainer(string[] tokens)
         {
             foreach (var container in Live().Where(c => tokens.Contains(c.Token)))

@@ -14,7 +14,9 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>The views of the DataContext's TreeMulitiViewViewModelBase, in tabs or their ModuleContainers.</summary>
+    /// <summary>
+    /// The views of the DataContext's TreeMulitiViewViewModelBase, in tabs or their ModuleContainers.
+    /// </summary>
     public class MultiView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(MultiView),
@@ -43,7 +45,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             };
         }
 
-        /// <summary>Makes the view of an info whose ViewType is not a view (set by the host).</summary>
+        /// <summary>
+        /// Makes the view of an info whose ViewType is not a view (set by the host).
+        /// </summary>
         public static Func<MultiViewInfo, FrameworkElement> ViewFactory { get; set; }
 
         public IEnumerable ItemsSource
@@ -72,10 +76,14 @@ namespace DORREVEX.DF.Presentation.ViewControl
             }
         }
 
-        /// <summary>The tree of the TreeMulitiView that this MultiView belongs to.</summary>
+        /// <summary>
+        /// The tree of the TreeMulitiView that this MultiView belongs to.
+        /// </summary>
         public TreeView OwnerTreeView { get; set; }
 
-        /// <summary>The node whose items the views list.</summary>
+        /// <summary>
+        /// The node whose items the views list.
+        /// </summary>
         public object CurrentSelectedValue
         {
             get { return _CurrentSelectedValue; }
@@ -96,7 +104,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             }
         }
 
-        /// <summary>Selects the item in every view (a view calls it when its own selection changes).</summary>
+        /// <summary>
+        /// Selects the item in every view (a view calls it when its own selection changes).
+        /// </summary>
         public void SetSyncSelected(object obj)
         {
             if (syncing)

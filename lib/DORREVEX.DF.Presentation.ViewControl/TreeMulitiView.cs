@@ -11,7 +11,9 @@ using TreeView = DORREVEX.XDD.Control.TreeView;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>The DataContext's tree beside a MultiView of the selected node; the check column's template comes from the resources.</summary>
+    /// <summary>
+    /// The DataContext's tree beside a MultiView of the selected node; the check column's template comes from the resources.
+    /// </summary>
     public class TreeMulitiView : UserControl
     {
         private static readonly string[] CheckTemplateKeys = { "NodeCheckTemplate", "SelectCellTemplate", "CheckCellTemplate", "cbSelectTemplate", "checked_data_template" };
@@ -67,7 +69,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             }
         }
 
-        /// <summary>The node selected in the tree.</summary>
+        /// <summary>
+        /// The node selected in the tree.
+        /// </summary>
         public object SelectedItem
         {
             get { return tree.SelectedItem; }

@@ -8,7 +8,9 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>View model of a TreeMulitiView: the tree's nodes, the views' items and columns, and the views.</summary>
+    /// <summary>
+    /// View model of a TreeMulitiView: the tree's nodes, the views' items and columns, and the views.
+    /// </summary>
     public class TreeMulitiViewViewModelBase : DFPageViewModelBase
     {
         private IEnumerable _TreeViewItemsSource;
@@ -25,7 +27,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
         {
         }
 
-        /// <summary>The module this view model shows; its own views are not created from ViewType.</summary>
+        /// <summary>
+        /// The module this view model shows; its own views are not created from ViewType.
+        /// </summary>
         public string LinkedKey { get; set; }
 
         public string ModuleKey { get; set; }
@@ -34,7 +38,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         public Type ViewType { get; set; }
 
-        /// <summary>The table of the module: its columns (used when no MultiViewColumnSource is set) and entity type.</summary>
+        /// <summary>
+        /// The table of the module: its columns (used when no MultiViewColumnSource is set) and entity type.
+        /// </summary>
         public Form Form { get; } = new Form();
 
         public List<MultiViewInfo> MultiViews { get; } = new List<MultiViewInfo>();
@@ -69,7 +75,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             }
         }
 
-        /// <summary>Table columns by container kind.</summary>
+        /// <summary>
+        /// Table columns by container kind.
+        /// </summary>
         protected virtual Dictionary<string, GridViewColumn> TableColumnNameDictionary
         {
             get { return null; }
@@ -85,12 +93,16 @@ namespace DORREVEX.DF.Presentation.ViewControl
             get { return null; }
         }
 
-        /// <summary>Called each time the views are shown: binds the current data of the case.</summary>
+        /// <summary>
+        /// Called each time the views are shown: binds the current data of the case.
+        /// </summary>
         public virtual void OnActivate()
         {
         }
 
-        /// <summary>Frees the data shown.</summary>
+        /// <summary>
+        /// Frees the data shown.
+        /// </summary>
         public virtual void DeleteDatas()
         {
             TreeViewItemsSource = null;
@@ -105,7 +117,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
         {
         }
 
-        /// <summary>MultiViews, or when it is empty a list and a thumbnail view of this module.</summary>
+        /// <summary>
+        /// MultiViews, or when it is empty a list and a thumbnail view of this module.
+        /// </summary>
         protected virtual List<MultiViewInfo> GetMultiViewInfo()
         {
             if (MultiViews.Count > 0)
@@ -124,7 +138,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
             return null;
         }
 
-        /// <summary>Describes the analysis a view shows: this view model (case, tree and items).</summary>
+        /// <summary>
+        /// Describes the analysis a view shows: this view model (case, tree and items).
+        /// </summary>
         protected virtual object _CreateAnalysisInfo()
         {
             return this;

@@ -7,7 +7,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Presentation.ViewControl
 {
-    /// <summary>Ticking in trees of any item type.</summary>
+    /// <summary>
+    /// Ticking in trees of any item type.
+    /// </summary>
     public class ViewControlLogic
     {
         private ViewControlLogic()
@@ -16,7 +18,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
 
         public static ViewControlLogic Single { get; } = new ViewControlLogic();
 
-        /// <summary>Ticks the item and all below it, then sets each ancestor from its children.</summary>
+        /// <summary>
+        /// Ticks the item and all below it, then sets each ancestor from its children.
+        /// </summary>
         public void SetChecked<T>(T item, bool? value, Action<T, bool?> action, Func<T, bool?> predicate, Func<T, IEnumerable<T>> childrenKey, Func<T, T> parentKey) where T : class
         {
             new[] { item }.SetValueEx(childrenKey, i => action(i, value));
@@ -27,7 +31,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
         }
     }
 
-    /// <summary>Moves the selected rows of a grid's items.</summary>
+    /// <summary>
+    /// Moves the selected rows of a grid's items.
+    /// </summary>
     public static class GridViewItemsSourceMoveHelper
     {
         public static void MoveUp<T>(ObservableCollection<T> source, IList selectedItems)

@@ -10,7 +10,9 @@ namespace DORREVEX.Presentation.Core
 {
     public static class DFGridViewHelper
     {
-        /// <summary>A column per property with a DisplayAttribute, in ColumnIndex order, less ignoreFields.</summary>
+        /// <summary>
+        /// A column per property with a DisplayAttribute, in ColumnIndex order, less ignoreFields.
+        /// </summary>
         public static List<IGridViewColumn> GetColumns(Type type, IEnumerable<string> ignoreFields = null)
         {
             return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)

@@ -19,7 +19,9 @@ namespace DORREVEX.Presentation.Core
         private bool _IsShowLoading;
         private string _LoadingContent;
 
-        /// <summary>A page of the current case.</summary>
+        /// <summary>
+        /// A page of the current case.
+        /// </summary>
         public DFPageViewModelBase()
             : this(GlobalView.CurrentCase)
         {
@@ -54,7 +56,9 @@ namespace DORREVEX.Presentation.Core
             }
         }
 
-        /// <summary>True while the page's job runs.</summary>
+        /// <summary>
+        /// True while the page's job runs.
+        /// </summary>
         public bool IsOperating
         {
             get { return _IsOperating; }
@@ -65,7 +69,9 @@ namespace DORREVEX.Presentation.Core
             }
         }
 
-        /// <summary>True once the page's job has been started.</summary>
+        /// <summary>
+        /// True once the page's job has been started.
+        /// </summary>
         public bool IsAlreadyOperating
         {
             get { return _IsAlreadyOperating; }
@@ -120,19 +126,25 @@ namespace DORREVEX.Presentation.Core
         {
         }
 
-        /// <summary>Asked when the hosting window closes; false keeps it open.</summary>
+        /// <summary>
+        /// Asked when the hosting window closes; false keeps it open.
+        /// </summary>
         public virtual bool CloseingWindow()
         {
             return true;
         }
 
-        /// <summary>Asked when the view model's view closes; false keeps it open.</summary>
+        /// <summary>
+        /// Asked when the view model's view closes; false keeps it open.
+        /// </summary>
         public virtual bool ViewModelClosing()
         {
             return true;
         }
 
-        /// <summary>Completion callback of the page's job.</summary>
+        /// <summary>
+        /// Completion callback of the page's job.
+        /// </summary>
         protected virtual void _ProgressCompleted()
         {
         }

@@ -3,7 +3,9 @@ using DORREVEX.Presentation.Core;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>The main window, the open case, and the dialog windows that host the pages.</summary>
+    /// <summary>
+    /// The main window, the open case, and the dialog windows that host the pages.
+    /// </summary>
     public static class GlobalView
     {
         private static Style _CloseWindowStyle;
@@ -12,7 +14,9 @@ namespace DORREVEX.DF.Domain
 
         public static Case CurrentCase { get; set; }
 
-        /// <summary>A window with only a close button.</summary>
+        /// <summary>
+        /// A window with only a close button.
+        /// </summary>
         public static Style CloseWindowStyle
         {
             get

@@ -24,7 +24,9 @@ namespace DORREVEX.Presentation.Core
 
     public static class WindowShotHelper
     {
-        /// <summary>Saves a picture of the window (to the case temp folder by default) and logs it in the case.</summary>
+        /// <summary>
+        /// Saves a picture of the window (to the case temp folder by default) and logs it in the case.
+        /// </summary>
         public static void RecordShotLog(Window window, string title, string path = "")
         {
             try

@@ -3,7 +3,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.Presentation.Core
 {
-    /// <summary>A case tree node as a tree shows it: its text, icon and child nodes.</summary>
+    /// <summary>
+    /// A case tree node as a tree shows it: its text, icon and child nodes.
+    /// </summary>
     public class PresentableTreeNode
     {
         public PresentableTreeNode(DFTreeNode node)
@@ -36,7 +38,9 @@ namespace DORREVEX.Presentation.Core
 
     public interface IResidenceBusiness
     {
-        /// <summary>The node that shows the residence; null for none.</summary>
+        /// <summary>
+        /// The node that shows the residence; null for none.
+        /// </summary>
         PresentableTreeNode CreatePresentableResidence(Residence residence);
     }
 

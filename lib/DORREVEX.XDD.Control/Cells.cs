@@ -6,10 +6,14 @@ using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>The cells of GridView rows and TreeView nodes.</summary>
+    /// <summary>
+    /// The cells of GridView rows and TreeView nodes.
+    /// </summary>
     internal static class Cells
     {
-        /// <summary>The column's template (CellTemplate or TemplateKey resource) over an EditGridCellData, else the value as text.</summary>
+        /// <summary>
+        /// The column's template (CellTemplate or TemplateKey resource) over an EditGridCellData, else the value as text.
+        /// </summary>
         public static FrameworkElement Create(GridColumn column, object row, FrameworkElement owner)
         {
             var value = GetValue(row, column.FieldName);

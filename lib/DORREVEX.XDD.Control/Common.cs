@@ -6,13 +6,19 @@ using System.Threading;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>One value of an enum, for lists and combo boxes.</summary>
+    /// <summary>
+    /// One value of an enum, for lists and combo boxes.
+    /// </summary>
     public class EnumInfo
     {
-        /// <summary>The name of the enum member.</summary>
+        /// <summary>
+        /// The name of the enum member.
+        /// </summary>
         public string Name { get; set; }
 
-        /// <summary>The member's value as int.</summary>
+        /// <summary>
+        /// The member's value as int.
+        /// </summary>
         public int Value { get; set; }
 
         public static List<EnumInfo> GetEnumInfos(Type enumType)
@@ -26,7 +32,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>Runs the handler on a pool thread for the newest queued item only, until none is left.</summary>
+    /// <summary>
+    /// Runs the handler on a pool thread for the newest queued item only, until none is left.
+    /// </summary>
     public class ListControlAysnHelper
     {
         private readonly object _Lock = new object();
@@ -34,7 +42,9 @@ namespace DORREVEX.XDD.Control
         private bool _HasItem;
         private volatile bool _RunStatus;
 
-        /// <summary>True while the handler runs.</summary>
+        /// <summary>
+        /// True while the handler runs.
+        /// </summary>
         public bool RunStatus
         {
             get { return _RunStatus; }
@@ -80,13 +90,17 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>Makes a combo box's new text when a value is picked.</summary>
+    /// <summary>
+    /// Makes a combo box's new text when a value is picked.
+    /// </summary>
     public interface IUpdateDorrevexComboBoxText
     {
         string Update(string text, object oldValue, object newValue);
     }
 
-    /// <summary>Extra data handed to a page on navigation.</summary>
+    /// <summary>
+    /// Extra data handed to a page on navigation.
+    /// </summary>
     public class NavigationData
     {
         public object CaseInfo { get; set; }

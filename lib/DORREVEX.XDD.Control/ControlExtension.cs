@@ -11,13 +11,17 @@ namespace DORREVEX.XDD.Control
             return WpfExtension.GetViewModel<T>(control);
         }
 
-        /// <summary>Queues the action on the UI thread.</summary>
+        /// <summary>
+        /// Queues the action on the UI thread.
+        /// </summary>
         public static void BeginInvokeEx(Action action)
         {
             action.BeginInvokeEx();
         }
 
-        /// <summary>Runs the action on the UI thread and waits for it.</summary>
+        /// <summary>
+        /// Runs the action on the UI thread and waits for it.
+        /// </summary>
         public static void InvokeEx(Action action)
         {
             Application.Current.Dispatcher.Invoke(action);

@@ -9,7 +9,9 @@ namespace DORREVEX.XDD.Control
     {
     }
 
-    /// <summary>A text box that takes digits only.</summary>
+    /// <summary>
+    /// A text box that takes digits only.
+    /// </summary>
     public class DorrevexNumberTextBox : TextBox
     {
         public DorrevexNumberTextBox()

@@ -8,7 +8,9 @@ using System.Windows.Threading;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>One chat bubble: avatar, name and content, on the left or (DirectionValue Right) the right side.</summary>
+    /// <summary>
+    /// One chat bubble: avatar, name and content, on the left or (DirectionValue Right) the right side.
+    /// </summary>
     public class ConversationCtrol : ContentControl
     {
         public static readonly DependencyProperty AvatarProperty = DependencyProperty.Register("Avatar", typeof(ImageSource), typeof(ConversationCtrol));
@@ -61,7 +63,9 @@ namespace DORREVEX.XDD.Control
             UpdateSide();
         }
 
-        /// <summary>Own messages sit right on a blue bubble, the others' left on a grey one.</summary>
+        /// <summary>
+        /// Own messages sit right on a blue bubble, the others' left on a grey one.
+        /// </summary>
         private void UpdateSide()
         {
             bool right = DirectionValue == Direction.Right;
@@ -73,7 +77,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>The bubble body; its Background is the bubble colour.</summary>
+    /// <summary>
+    /// The bubble body; its Background is the bubble colour.
+    /// </summary>
     public class RichMessageCtrol : UserControl
     {
         public RichMessageCtrol()
@@ -82,7 +88,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>A sent file: type icon, name and length; Click when it is clicked.</summary>
+    /// <summary>
+    /// A sent file: type icon, name and length; Click when it is clicked.
+    /// </summary>
     public class FileTransferControl : UserControl
     {
         private readonly Image _Icon = new Image { Width = 32, Height = 32 };
@@ -118,7 +126,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>A video thumbnail with a play mark; Play when it is clicked.</summary>
+    /// <summary>
+    /// A video thumbnail with a play mark; Play when it is clicked.
+    /// </summary>
     public class VideoControl : UserControl
     {
         private readonly Image _Image = new Image { MaxWidth = 250, MaxHeight = 300, Stretch = Stretch.Uniform };
@@ -140,7 +150,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>An animated sticker (a tall image of square frames), played while in view of JudgmentParent.</summary>
+    /// <summary>
+    /// An animated sticker (a tall image of square frames), played while in view of JudgmentParent.
+    /// </summary>
     public class LongImageExpression : UserControl
     {
         private readonly Image _Image = new Image { Stretch = Stretch.Uniform, VerticalAlignment = VerticalAlignment.Top };
@@ -160,7 +172,9 @@ namespace DORREVEX.XDD.Control
 
         public string ImageFullPath { get; set; }
 
-        /// <summary>The scroll viewer that decides whether the sticker is in view.</summary>
+        /// <summary>
+        /// The scroll viewer that decides whether the sticker is in view.
+        /// </summary>
         public ScrollViewer JudgmentParent { get; set; }
 
         public int FrameSec { get; set; } = 30;

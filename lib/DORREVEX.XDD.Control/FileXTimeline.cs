@@ -9,7 +9,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>The files whose creation, last write or last access time falls on one day.</summary>
+    /// <summary>
+    /// The files whose creation, last write or last access time falls on one day.
+    /// </summary>
     public class FileXTimelineItem
     {
         public enum TimeKind
@@ -26,7 +28,9 @@ namespace DORREVEX.XDD.Control
         public List<FileX> Files { get; set; }
     }
 
-    /// <summary>The timeline items of the given files, by day and kind of time, oldest first.</summary>
+    /// <summary>
+    /// The timeline items of the given files, by day and kind of time, oldest first.
+    /// </summary>
     public class FileXTimelineItemCollection : List<FileXTimelineItem>
     {
         public FileXTimelineItemCollection(IEnumerable<FileX> files)
@@ -45,7 +49,9 @@ namespace DORREVEX.XDD.Control
         }
     }
 
-    /// <summary>Years, months and days; each day has a file-count button per kind of time that hands its files to OnTimelineItemClick.</summary>
+    /// <summary>
+    /// Years, months and days; each day has a file-count button per kind of time that hands its files to OnTimelineItemClick.
+    /// </summary>
     public class FileXTimelineControl : UserControl
     {
         private static readonly Brush[] KindBrushes = { Brushes.Firebrick, Brushes.DarkOrange, Brushes.SlateBlue };
@@ -85,7 +91,9 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>Expands or collapses all years and months.</summary>
+        /// <summary>
+        /// Expands or collapses all years and months.
+        /// </summary>
         public void ExpandAll(bool isExpanded)
         {
             foreach (var year in _Tree.Items.OfType<TreeViewItem>())

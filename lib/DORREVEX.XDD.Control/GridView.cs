@@ -9,7 +9,9 @@ using DevExpress.Xpf.Grid;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>Rows over a WPF DataGrid; columns from Columns and ColumnsSource, else ItemTemplate per row.</summary>
+    /// <summary>
+    /// Rows over a WPF DataGrid; columns from Columns and ColumnsSource, else ItemTemplate per row.
+    /// </summary>
     public class GridView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(GridView),
@@ -45,7 +47,9 @@ namespace DORREVEX.XDD.Control
 
         private object _LastSelected;
 
-        /// <summary>True while SearchText filters the rows.</summary>
+        /// <summary>
+        /// True while SearchText filters the rows.
+        /// </summary>
         public bool _isSearchSource;
 
         public GridView()
@@ -96,14 +100,18 @@ namespace DORREVEX.XDD.Control
             get { return _Grid.SelectedItems; }
         }
 
-        /// <summary>Shows only the rows with a column value containing this text.</summary>
+        /// <summary>
+        /// Shows only the rows with a column value containing this text.
+        /// </summary>
         public string SearchText
         {
             get { return (string)GetValue(SearchTextProperty); }
             set { SetValue(SearchTextProperty, value); }
         }
 
-        /// <summary>The menu of the rows; the control's own ContextMenu shows where it is null.</summary>
+        /// <summary>
+        /// The menu of the rows; the control's own ContextMenu shows where it is null.
+        /// </summary>
         public ContextMenu GridContextMenu
         {
             get { return (ContextMenu)GetValue(GridContextMenuProperty); }
@@ -116,7 +124,9 @@ namespace DORREVEX.XDD.Control
             set { SetValue(ItemTemplateProperty, value); }
         }
 
-        /// <summary>The column model; each column's VisibleIndex is its place, its Tag the IGridViewColumn it was made from.</summary>
+        /// <summary>
+        /// The column model; each column's VisibleIndex is its place, its Tag the IGridViewColumn it was made from.
+        /// </summary>
         public GridControl GetGridControl()
         {
             return _GridControl;
@@ -132,7 +142,9 @@ namespace DORREVEX.XDD.Control
             SelectedItem = value;
         }
 
-        /// <summary>Redraws the rows from the current values.</summary>
+        /// <summary>
+        /// Redraws the rows from the current values.
+        /// </summary>
         public void Refresh()
         {
             _Grid.Items.Refresh();
@@ -147,7 +159,9 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>Drops the search filter.</summary>
+        /// <summary>
+        /// Drops the search filter.
+        /// </summary>
         public void ClearPreSearchData()
         {
             SetCurrentValue(SearchTextProperty, string.Empty);
@@ -237,7 +251,9 @@ namespace DORREVEX.XDD.Control
             OnSelectedChanged?.Invoke(this, new SelectedItemChangedEventArgs(null, old, row));
         }
 
-        /// <summary>A column whose cells some function makes.</summary>
+        /// <summary>
+        /// A column whose cells some function makes.
+        /// </summary>
         private sealed class CellColumn : DataGridColumn
         {
             private readonly Func<object, FrameworkElement> _Create;

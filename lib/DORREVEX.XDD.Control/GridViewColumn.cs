@@ -2,7 +2,9 @@ using System.Windows;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>A column a GridView is given through ColumnsSource.</summary>
+    /// <summary>
+    /// A column a GridView is given through ColumnsSource.
+    /// </summary>
     public interface IGridViewColumn
     {
         string FieldName { get; set; }
@@ -13,7 +15,9 @@ namespace DORREVEX.XDD.Control
 
         GridViewColumnType Type { get; set; }
 
-        /// <summary>The cell DataTemplate, else the resource of TemplateKey.</summary>
+        /// <summary>
+        /// The cell DataTemplate, else the resource of TemplateKey.
+        /// </summary>
         DataTemplate Template { get; set; }
 
         string TemplateKey { get; set; }

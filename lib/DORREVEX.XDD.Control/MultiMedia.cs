@@ -5,7 +5,9 @@ using System.Windows.Media;
 
 namespace DORREVEX.XDD.Control.MultiMedia
 {
-    /// <summary>A voice message, clicked to play or stop; beginPlay is true while it plays.</summary>
+    /// <summary>
+    /// A voice message, clicked to play or stop; beginPlay is true while it plays.
+    /// </summary>
     public class VoiceControl : UserControl
     {
         private readonly TextBlock _Text = new TextBlock();
@@ -27,7 +29,9 @@ namespace DORREVEX.XDD.Control.MultiMedia
 
         public bool beginPlay { get; private set; }
 
-        /// <summary>Length in seconds, as shown.</summary>
+        /// <summary>
+        /// Length in seconds, as shown.
+        /// </summary>
         public string Length
         {
             get { return _Length; }
@@ -42,10 +46,14 @@ namespace DORREVEX.XDD.Control.MultiMedia
 
         public VoiceShowType ShowType { get; set; }
 
-        /// <summary>Turns the voice file into text.</summary>
+        /// <summary>
+        /// Turns the voice file into text.
+        /// </summary>
         public Func<string, string> TextTransfer { get; set; }
 
-        /// <summary>Playback has ended.</summary>
+        /// <summary>
+        /// Playback has ended.
+        /// </summary>
         public void Completed()
         {
             Dispatcher.BeginInvoke(new Action(() =>
@@ -61,7 +69,9 @@ namespace DORREVEX.XDD.Control.MultiMedia
         }
     }
 
-    /// <summary>Plays an audio file (Location) through WPF's MediaPlayer.</summary>
+    /// <summary>
+    /// Plays an audio file (Location) through WPF's MediaPlayer.
+    /// </summary>
     public class MediaPlayer : IDisposable
     {
         private readonly System.Windows.Media.MediaPlayer _Player = new System.Windows.Media.MediaPlayer();
@@ -78,7 +88,9 @@ namespace DORREVEX.XDD.Control.MultiMedia
 
         public MediaPlayerState State { get; private set; }
 
-        /// <summary>0 to 100.</summary>
+        /// <summary>
+        /// 0 to 100.
+        /// </summary>
         public int Volume
         {
             get { return (int)(_Player.Volume * 100); }

@@ -3,7 +3,9 @@ using Microsoft.Win32;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>File and folder dialogs: true and the path when the user confirmed.</summary>
+    /// <summary>
+    /// File and folder dialogs: true and the path when the user confirmed.
+    /// </summary>
     public static class ResourceBrowser
     {
         public static bool OpenFileDialog(ref string path, string filter)
@@ -34,7 +36,9 @@ namespace DORREVEX.XDD.Control
             return OpenDirectoryDialog(ref path, null);
         }
 
-        /// <summary>Starts in the given path when it is set; title keeps it apart from the out overload.</summary>
+        /// <summary>
+        /// Starts in the given path when it is set; title keeps it apart from the out overload.
+        /// </summary>
         public static bool OpenDirectoryDialog(ref string path, string title = null)
         {
             var dialog = new OpenFolderDialog { Title = title, InitialDirectory = path };
@@ -46,7 +50,9 @@ namespace DORREVEX.XDD.Control
             return true;
         }
 
-        /// <summary>Asks where to save; fileName is the suggested name.</summary>
+        /// <summary>
+        /// Asks where to save; fileName is the suggested name.
+        /// </summary>
         public static bool SaveFileDialog(ref string path, string fileName, string filter)
         {
             var dialog = new SaveFileDialog { FileName = fileName, Filter = ToFilter(filter) };

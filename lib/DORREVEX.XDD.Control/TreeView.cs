@@ -13,7 +13,9 @@ using DevExpress.Xpf.Grid.TreeList;
 
 namespace DORREVEX.XDD.Control
 {
-    /// <summary>A tree over a WPF TreeView whose nodes are made on first expand; children from ChildNodesSelector, else Nodes.</summary>
+    /// <summary>
+    /// A tree over a WPF TreeView whose nodes are made on first expand; children from ChildNodesSelector, else Nodes.
+    /// </summary>
     public class TreeView : UserControl
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(TreeView),
@@ -79,7 +81,9 @@ namespace DORREVEX.XDD.Control
 
         public event EventHandler<SelectedItemChangedEventArgs> OnSelectedChanged;
 
-        /// <summary>Raised with Add for each node made, with Expand when a node is first expanded; the handler may hide the node's expand button.</summary>
+        /// <summary>
+        /// Raised with Add for each node made, with Expand when a node is first expanded; the handler may hide the node's expand button.
+        /// </summary>
         public event EventHandler<TreeListNodeChangedEventArgs> OnNodeChanged;
 
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
@@ -113,7 +117,9 @@ namespace DORREVEX.XDD.Control
             return _Selected;
         }
 
-        /// <summary>Selects the node of the item, expanding its parents.</summary>
+        /// <summary>
+        /// Selects the node of the item, expanding its parents.
+        /// </summary>
         public void SetSelectedValue(object value)
         {
             var item = value == null ? null : Reveal(value);
@@ -128,7 +134,9 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>Expands the node of the item.</summary>
+        /// <summary>
+        /// Expands the node of the item.
+        /// </summary>
         public void Expand(object value)
         {
             var item = value == null ? null : Reveal(value);
@@ -138,7 +146,9 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>Expands the nodes down to the given depth (0: the root nodes).</summary>
+        /// <summary>
+        /// Expands the nodes down to the given depth (0: the root nodes).
+        /// </summary>
         public void Expand(int level)
         {
             ExpandLevels(_Tree.Items, level);
@@ -157,13 +167,17 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>Empties the tree.</summary>
+        /// <summary>
+        /// Empties the tree.
+        /// </summary>
         public void ClearTreeView()
         {
             SetCurrentValue(ItemsSourceProperty, null);
         }
 
-        /// <summary>Redraws the nodes from the current data, keeping what is expanded and selected.</summary>
+        /// <summary>
+        /// Redraws the nodes from the current data, keeping what is expanded and selected.
+        /// </summary>
         public void Refresh()
         {
             _Updating = true;
@@ -213,7 +227,9 @@ namespace DORREVEX.XDD.Control
             return Cells.GetValue(data, "Nodes") as IEnumerable;
         }
 
-        /// <summary>Makes the items list show the given children, reusing the nodes already made.</summary>
+        /// <summary>
+        /// Makes the items list show the given children, reusing the nodes already made.
+        /// </summary>
         private void Sync(ItemCollection items, IEnumerable children)
         {
             var old = new HashSet<TreeViewItem>(items.OfType<TreeViewItem>());
@@ -332,7 +348,9 @@ namespace DORREVEX.XDD.Control
             }
         }
 
-        /// <summary>The node of the item, made (by expanding its parents) if need be.</summary>
+        /// <summary>
+        /// The node of the item, made (by expanding its parents) if need be.
+        /// </summary>
         private TreeViewItem Reveal(object data)
         {
             if (!_Items.ContainsKey(data))
@@ -356,7 +374,9 @@ namespace DORREVEX.XDD.Control
             return item;
         }
 
-        /// <summary>The ancestors of the item from the top down: by its Parent chain, else by searching the tree.</summary>
+        /// <summary>
+        /// The ancestors of the item from the top down: by its Parent chain, else by searching the tree.
+        /// </summary>
         private List<object> FindPath(object data)
         {
             var path = new List<object>();

@@ -3,19 +3,27 @@ using System.Windows.Controls;
 
 namespace System.Wpf.Control
 {
-    /// <summary>Base of the module views.</summary>
+    /// <summary>
+    /// Base of the module views.
+    /// </summary>
     public class BaseUserControl : UserControl
     {
-        /// <summary>Drops the data the view shows; a view overrides it.</summary>
+        /// <summary>
+        /// Drops the data the view shows; a view overrides it.
+        /// </summary>
         public virtual void DeleteDatas()
         {
         }
     }
 
-    /// <summary>What a page view model reports through OnExecuteCompleted / OnExecuteError.</summary>
+    /// <summary>
+    /// What a page view model reports through OnExecuteCompleted / OnExecuteError.
+    /// </summary>
     public class DorrevexPageEventArgs : EventArgs
     {
-        /// <summary>The page's own behaviour enum value.</summary>
+        /// <summary>
+        /// The page's own behaviour enum value.
+        /// </summary>
         public object BehaviorType { get; set; }
 
         public Exception Error { get; set; }

@@ -4,7 +4,9 @@ using System.Windows.Controls;
 
 namespace System.Wpf.Control
 {
-    /// <summary>Chat bubbles page by page; scrolling to the end adds the next page.</summary>
+    /// <summary>
+    /// Chat bubbles page by page; scrolling to the end adds the next page.
+    /// </summary>
     public class ConversationModeContainer : StackPanel
     {
         private const int PageSize = 20;
@@ -23,14 +25,20 @@ namespace System.Wpf.Control
             };
         }
 
-        /// <summary>Number of data items in the whole source.</summary>
+        /// <summary>
+        /// Number of data items in the whole source.
+        /// </summary>
         public int TotalCount { get; set; }
 
 
-        /// <summary>Makes the elements shown for one data item.</summary>
+        /// <summary>
+        /// Makes the elements shown for one data item.
+        /// </summary>
         public event Func<object, IList<UIElement>> CreatUIFromData;
 
-        /// <summary>Gives the data items of a page (1-based index, page size).</summary>
+        /// <summary>
+        /// Gives the data items of a page (1-based index, page size).
+        /// </summary>
         public event Func<int, int, IEnumerable<object>> GetNextPageData;
 
         public static void SetHAlignment(FrameworkElement element, HorizontalAlignment alignment)

@@ -7,7 +7,9 @@ using System.Windows.Threading;
 
 namespace System.Windows
 {
-    /// <summary>Helpers the views call on WPF elements.</summary>
+    /// <summary>
+    /// Helpers the views call on WPF elements.
+    /// </summary>
     public static class WpfExtension
     {
         public static T GetViewModel<T>(this FrameworkElement element) where T : class
@@ -15,7 +17,9 @@ namespace System.Windows
             return element.DataContext as T;
         }
 
-        /// <summary>The first element of type T below the given one (visual tree, else logical tree).</summary>
+        /// <summary>
+        /// The first element of type T below the given one (visual tree, else logical tree).
+        /// </summary>
         public static T FindChildren<T>(this DependencyObject parent) where T : DependencyObject
         {
             var children = (parent is Visual || parent is Visual3D) && VisualTreeHelper.GetChildrenCount(parent) > 0
@@ -32,7 +36,9 @@ namespace System.Windows
             return null;
         }
 
-        /// <summary>The nearest element above the given one that is a T.</summary>
+        /// <summary>
+        /// The nearest element above the given one that is a T.
+        /// </summary>
         public static T GetAncestorByType<T>(this DependencyObject element) where T : class
         {
             for (var parent = GetParent(element); parent != null; parent = GetParent(parent))
@@ -50,7 +56,9 @@ namespace System.Windows
             return (element is Visual ? VisualTreeHelper.GetParent(element) : null) ?? LogicalTreeHelper.GetParent(element);
         }
 
-        /// <summary>A window hosting the element, owned by the active window; enTitle becomes its Uid.</summary>
+        /// <summary>
+        /// A window hosting the element, owned by the active window; enTitle becomes its Uid.
+        /// </summary>
         public static Window GetWindow(this FrameworkElement content, string title, string enTitle, double width, double height)
         {
             var owner = Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current?.MainWindow;
@@ -72,7 +80,9 @@ namespace System.Windows
             SetMenuItemsEnabled(menu.Items, enabledTags);
         }
 
-        /// <summary>Enables the menu items whose Tag or Name is listed and disables the others.</summary>
+        /// <summary>
+        /// Enables the menu items whose Tag or Name is listed and disables the others.
+        /// </summary>
         public static void SetMenuItemsEnabled(ItemCollection items, IEnumerable<string> enabled)
         {
             var names = enabled.ToList();
@@ -82,7 +92,9 @@ namespace System.Windows
             }
         }
 
-        /// <summary>The item of the element's context menu whose Tag is the given text.</summary>
+        /// <summary>
+        /// The item of the element's context menu whose Tag is the given text.
+        /// </summary>
         public static MenuItem GetMenuItemByTag(this FrameworkElement element, string tag)
         {
             return element.ContextMenu?.Items.OfType<MenuItem>().FirstOrDefault(m => Equals(m.Tag, tag));
@@ -93,7 +105,9 @@ namespace System.Windows
             owner.Dispatcher.BeginInvoke(action);
         }
 
-        /// <summary>Queues the action on the application's UI thread.</summary>
+        /// <summary>
+        /// Queues the action on the application's UI thread.
+        /// </summary>
         public static void BeginInvokeEx(this Action action)
         {
             Application.Current.Dispatcher.BeginInvoke(action);

@@ -13,7 +13,9 @@ namespace System.Wpf.Control.XlyControls
         ShowResult
     }
 
-    /// <summary>A busy overlay, shown while IsShow is true.</summary>
+    /// <summary>
+    /// A busy overlay, shown while IsShow is true.
+    /// </summary>
     public class XlyLoading : UserControl
     {
         public static readonly DependencyProperty IsShowProperty = DependencyProperty.Register("IsShow", typeof(bool), typeof(XlyLoading),
@@ -36,7 +38,9 @@ namespace System.Wpf.Control.XlyControls
         }
     }
 
-    /// <summary>Groups ("GroupTemplate") on the left, the selected group's Items ("ItemTemplate") on the right.</summary>
+    /// <summary>
+    /// Groups ("GroupTemplate") on the left, the selected group's Items ("ItemTemplate") on the right.
+    /// </summary>
     public class XlyPageChooser : UserControl
     {
         public static readonly DependencyProperty GroupsSourceProperty = DependencyProperty.Register("GroupsSource", typeof(IEnumerable), typeof(XlyPageChooser));

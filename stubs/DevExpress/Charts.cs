@@ -11,7 +11,9 @@ using System.Windows.Media;
 
 namespace DevExpress.Xpf.Charts
 {
-    /// <summary>Shows its Diagram.</summary>
+    /// <summary>
+    /// Shows its Diagram.
+    /// </summary>
     public class ChartControl : ContentControl
     {
         public object Diagram
@@ -27,7 +29,9 @@ namespace DevExpress.Xpf.Charts
     {
     }
 
-    /// <summary>Shows its series on top of each other.</summary>
+    /// <summary>
+    /// Shows its series on top of each other.
+    /// </summary>
     public class SimpleDiagram2D : ItemsControl
     {
         public SimpleDiagram2D()
@@ -41,7 +45,9 @@ namespace DevExpress.Xpf.Charts
         }
     }
 
-    /// <summary>A wedge and a LegendTextPattern line ({A} argument, {V} value) per item of DataSource.</summary>
+    /// <summary>
+    /// A wedge and a LegendTextPattern line ({A} argument, {V} value) per item of DataSource.
+    /// </summary>
     public class PieSeries2D : Control
     {
         private static readonly Brush[] palette =

@@ -5,7 +5,9 @@ using System.Windows.Controls.Primitives;
 
 namespace DevExpress.Xpf.Docking
 {
-    /// <summary>Shows its LayoutRoot.</summary>
+    /// <summary>
+    /// Shows its LayoutRoot.
+    /// </summary>
     public class DockLayoutManager : ContentControl
     {
         public LayoutGroup LayoutRoot
@@ -15,7 +17,9 @@ namespace DevExpress.Xpf.Docking
         }
     }
 
-    /// <summary>Lays its items out side by side in equal columns.</summary>
+    /// <summary>
+    /// Lays its items out side by side in equal columns.
+    /// </summary>
     public class LayoutGroup : ItemsControl
     {
         public LayoutGroup()

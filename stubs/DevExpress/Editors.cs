@@ -5,7 +5,9 @@ using System.Windows.Input;
 
 namespace DevExpress.Xpf.Editors
 {
-    /// <summary>A text box whose EditValue (two-way by default) follows its text.</summary>
+    /// <summary>
+    /// A text box whose EditValue (two-way by default) follows its text.
+    /// </summary>
     public class TextEdit : TextBox
     {
         public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register(
@@ -50,7 +52,9 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
-    /// <summary>Edits a date as text; EditValue is the DateTime read from it, or null.</summary>
+    /// <summary>
+    /// Edits a date as text; EditValue is the DateTime read from it, or null.
+    /// </summary>
     public class DateEdit : TextEdit
     {
         public System.DateTime DateTime
@@ -64,7 +68,9 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
-    /// <summary>Edits a number as text; the Up and Down keys step it by one.</summary>
+    /// <summary>
+    /// Edits a number as text; the Up and Down keys step it by one.
+    /// </summary>
     public class SpinEdit : TextEdit
     {
         protected override object Parse(string text)

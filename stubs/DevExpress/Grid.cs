@@ -12,7 +12,9 @@ namespace DevExpress.Xpf.Grid
     {
     }
 
-    /// <summary>Holds the columns of a grid.</summary>
+    /// <summary>
+    /// Holds the columns of a grid.
+    /// </summary>
     public class GridControl : DataControlBase
     {
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
@@ -44,13 +46,17 @@ namespace DevExpress.Xpf.Grid
     {
     }
 
-    /// <summary>Gives a tree list the children of an item.</summary>
+    /// <summary>
+    /// Gives a tree list the children of an item.
+    /// </summary>
     public interface IChildNodesSelector
     {
         IEnumerable SelectChildren(object item);
     }
 
-    /// <summary>A column: the field of the row it shows, its header, width (NaN: not set), place, and the template of its cells.</summary>
+    /// <summary>
+    /// A column: the field of the row it shows, its header, width (NaN: not set), place, and the template of its cells.
+    /// </summary>
     public class GridColumn : FrameworkContentElement
     {
         public string FieldName { get; set; }
@@ -73,12 +79,16 @@ namespace DevExpress.Xpf.Grid
         public object Row { get; set; }
     }
 
-    /// <summary>The DataContext of a cell template.</summary>
+    /// <summary>
+    /// The DataContext of a cell template.
+    /// </summary>
     public class GridCellData
     {
         public RowData RowData { get; set; }
 
-        /// <summary>The value of the column's field in the row.</summary>
+        /// <summary>
+        /// The value of the column's field in the row.
+        /// </summary>
         public object Value { get; set; }
     }
 

@@ -5,7 +5,9 @@ namespace DORREVEX.DF.Domain
 {
     public static class BitLockerDllCore
     {
-        /// <summary>Status of a check that could not be made (neither ok nor a wrong key).</summary>
+        /// <summary>
+        /// Status of a check that could not be made (neither ok nor a wrong key).
+        /// </summary>
         public const int NotAvailable = -1;
 
         public static IntPtr LoadBitLockerPartition(IntPtr diskHandle, ulong sectorOffset, ulong totalSectors, byte deviceType, uint flags)

@@ -16,7 +16,9 @@ namespace DORREVEX.DF.Domain
             EndWithoutEngine(asyn);
         }
 
-        /// <summary>The result node (empty) that the caller adds to ThumbsAnalyzeResultTree.</summary>
+        /// <summary>
+        /// The result node (empty) that the caller adds to ThumbsAnalyzeResultTree.
+        /// </summary>
         public DFTreeNode ThumbFileAnalysis(bool isAll, FileX root, IAsynNotify asyn)
         {
             EndWithoutEngine(asyn);

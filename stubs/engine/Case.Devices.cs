@@ -11,7 +11,9 @@ namespace DORREVEX.DF.Domain
     {
         private const string NoEngineMessage = "The forensic engine is not available here.";
 
-        /// <summary>Ends a job whose engine is not here as failed, having found nothing.</summary>
+        /// <summary>
+        /// Ends a job whose engine is not here as failed, having found nothing.
+        /// </summary>
         private static void EndWithoutEngine(IAsynNotify asyn)
         {
             Task.Run(() =>
@@ -21,13 +23,17 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>The evidence node of an image file (same ID as its device).</summary>
+        /// <summary>
+        /// The evidence node of an image file (same ID as its device).
+        /// </summary>
         private static FileX MirrorNode(Mirror mirror)
         {
             return new FileX { ID = mirror.ID, Name = mirror.Name, FullPath = mirror.Path, Path = mirror.Path, Type = FileItemType.Device, NodeType = DFTreeNodeType.Folder, Size = (long)mirror.Size };
         }
 
-        /// <summary>The physical disks of this machine: none can be seen without the engine.</summary>
+        /// <summary>
+        /// The physical disks of this machine: none can be seen without the engine.
+        /// </summary>
         public List<Disk> GetAllDevice()
         {
             return new List<Disk>();
@@ -43,7 +49,9 @@ namespace DORREVEX.DF.Domain
             EndWithoutEngine(asyn);
         }
 
-        /// <summary>Adds each image file as a Mirror device of its real size; its partitions cannot be read here.</summary>
+        /// <summary>
+        /// Adds each image file as a Mirror device of its real size; its partitions cannot be read here.
+        /// </summary>
         public void AddMirrorDevices(IEnumerable<FileX> files, IAsynNotify asyn, Action<Partition, PhysicalDeviceType, string> bitLockerCallback)
         {
             var items = files.ToList();
@@ -84,7 +92,9 @@ namespace DORREVEX.DF.Domain
             EndWithoutEngine(asyn);
         }
 
-        /// <summary>No image was begun by the stand-in, so none can be continued.</summary>
+        /// <summary>
+        /// No image was begun by the stand-in, so none can be continued.
+        /// </summary>
         public bool IsContinueMirror(DDMirrorParas para)
         {
             return false;

@@ -11,7 +11,9 @@ namespace DORREVEX.DF.Domain
 {
     public partial class Case
     {
-        /// <summary>One group for the case's OSType holding the plug-ins of DORREVEX.DF.Plugin.&lt;OSType&gt;*.dll.</summary>
+        /// <summary>
+        /// One group for the case's OSType holding the plug-ins of DORREVEX.DF.Plugin.&lt;OSType&gt;*.dll.
+        /// </summary>
         public List<ExtractItem> GetAutoExtractItems()
         {
             var group = new ExtractItem { Name = OSType.ToString(), Items = new ObservableCollection<ExtractItem>() };

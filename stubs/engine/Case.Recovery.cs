@@ -8,14 +8,18 @@ namespace DORREVEX.DF.Domain
 {
     public partial class Case
     {
-        /// <summary>The signature types to carve, one node per known file kind under its class.</summary>
+        /// <summary>
+        /// The signature types to carve, one node per known file kind under its class.
+        /// </summary>
         public List<DFTreeNode> GetRawScanTypes()
         {
             return FileSignature.Kinds.Select(k => string.Join("/", k)).Distinct().GroupBy(k => FileSignature.Category(k.Split('/')[0]))
                 .Select(g => Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Folder }, g.Select(k => new DFTreeNode { NodeText = k, NodeType = DFTreeNodeType.Leaf }))).ToList();
         }
 
-        /// <summary>Copies the carved items whose data is at hand into targetPath; with none, ends without the engine.</summary>
+        /// <summary>
+        /// Copies the carved items whose data is at hand into targetPath; with none, ends without the engine.
+        /// </summary>
         public void RecoveryFile(string targetPath, List<FileRecoveryInfo> items, IAsynNotify asyn)
         {
             var found = items.Where(i => File.Exists(i.RecoveryPath)).ToList();

@@ -47,7 +47,9 @@ namespace DORREVEX.DF.Domain
             EndWithoutDuplicator(asyn);
         }
 
-        /// <summary>Pause: nothing runs on a duplicator here.</summary>
+        /// <summary>
+        /// Pause: nothing runs on a duplicator here.
+        /// </summary>
         public static void Parse(IAsynNotify asyn)
         {
         }

@@ -7,7 +7,9 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
     {
         public static QQLoginService Instance { get; } = new QQLoginService();
 
-        /// <summary>Returns false: login is unavailable and pictureCallback is not called.</summary>
+        /// <summary>
+        /// Returns false: login is unavailable and pictureCallback is not called.
+        /// </summary>
         public bool LoginByQRCode(Action<byte[]> pictureCallback, object page)
         {
             return false;

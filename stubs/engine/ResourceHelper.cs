@@ -3,7 +3,9 @@ namespace DORREVEX.DF.Utility
 {
     public static class ResourceHelper
     {
-        /// <summary>True when the installed edition allows the feature; never here.</summary>
+        /// <summary>
+        /// True when the installed edition allows the feature; never here.
+        /// </summary>
         public static bool CheckVersion()
         {
             return false;

@@ -4,7 +4,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Plugin.WindowsDataParse.VideoSecton
 {
-    /// <summary>The engine as the caller names it: VideoSecton.Single.VideoSection(...).</summary>
+    /// <summary>
+    /// The engine as the caller names it: VideoSecton.Single.VideoSection(...).
+    /// </summary>
     public static class Single
     {
         public static void VideoSection(Case @case, IEnumerable<FileX> files, VideoSectionParameter parameter, FrameProgress progress)

@@ -8,7 +8,9 @@ namespace DORREVEX.DF.Utility
 {
     public static class WechatHelper
     {
-        /// <summary>The folders below root that sit in a "WeChat Files" folder and hold a "Msg" folder.</summary>
+        /// <summary>
+        /// The folders below root that sit in a "WeChat Files" folder and hold a "Msg" folder.
+        /// </summary>
         public static List<FileX> GetAccounts(DFTreeNode root)
         {
             return root.GetSubNodes(n => n is FileX f && f.Type == FileItemType.Folder
@@ -16,7 +18,9 @@ namespace DORREVEX.DF.Utility
                 && f.Nodes.OfType<FileX>().Any(c => c.Type == FileItemType.Folder && c.Name == "Msg")).Cast<FileX>().ToList();
         }
 
-        /// <summary>The account id: the name of the account folder.</summary>
+        /// <summary>
+        /// The account id: the name of the account folder.
+        /// </summary>
         public static string GetAccountInfo(FileX account, bool isWxid)
         {
             return account.Name;

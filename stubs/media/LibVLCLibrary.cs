@@ -3,7 +3,9 @@ namespace DORREVEX.XDD.Control.MultiMedia
 {
     public class LibVLCLibrary
     {
-        /// <summary>The library in the given folder.</summary>
+        /// <summary>
+        /// The library in the given folder.
+        /// </summary>
         public static LibVLCLibrary Load(string directory)
         {
             return new LibVLCLibrary();

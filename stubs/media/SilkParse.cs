@@ -5,13 +5,17 @@ namespace DORREVEX.XDD.Control
     {
         public static SilkParse Instance { get; } = new SilkParse();
 
-        /// <summary>A playable file for the voice file: here the file itself.</summary>
+        /// <summary>
+        /// A playable file for the voice file: here the file itself.
+        /// </summary>
         public string Parse(string path)
         {
             return path;
         }
 
-        /// <summary>The spoken text of the voice file: none without the engine.</summary>
+        /// <summary>
+        /// The spoken text of the voice file: none without the engine.
+        /// </summary>
         public string Transfer2Text(string path)
         {
             return string.Empty;

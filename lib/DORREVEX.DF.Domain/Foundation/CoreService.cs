@@ -4,7 +4,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Core.Service
 {
-    /// <summary>Controls registered by name, so other code can reach them.</summary>
+    /// <summary>
+    /// Controls registered by name, so other code can reach them.
+    /// </summary>
     public class ServiceControlBus
     {
         private readonly Dictionary<string, object> _Controllers = new Dictionary<string, object>();
@@ -19,11 +21,15 @@ namespace DORREVEX.DF.Core.Service
 
     public static class FileViewerManager
     {
-        /// <summary>Messages waiting for the file viewer.</summary>
+        /// <summary>
+        /// Messages waiting for the file viewer.
+        /// </summary>
         public static List<FileViewerMessage> MessagePool { get; } = new List<FileViewerMessage>();
     }
 
-    /// <summary>Run after the case's devices change; no service needs reloading here, so it reports completion.</summary>
+    /// <summary>
+    /// Run after the case's devices change; no service needs reloading here, so it reports completion.
+    /// </summary>
     public class LoadService
     {
         public IAsynNotify Async { get; set; }

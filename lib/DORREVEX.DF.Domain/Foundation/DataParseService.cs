@@ -1,6 +1,8 @@
 namespace DORREVEX.DF.Core.DataParseService
 {
-    /// <summary>Base of the plugins that automatic forensics runs.</summary>
+    /// <summary>
+    /// Base of the plugins that automatic forensics runs.
+    /// </summary>
     public abstract class AutoForensicsPlugin
     {
     }

@@ -15,7 +15,9 @@ namespace DORREVEX.DF.DeviceService
         Normal
     }
 
-    /// <summary>A log entry of the hardware duplicator.</summary>
+    /// <summary>
+    /// A log entry of the hardware duplicator.
+    /// </summary>
     public class MFDeviceLog
     {
         public MFLogType Type { get; set; }
@@ -23,7 +25,9 @@ namespace DORREVEX.DF.DeviceService
         public string Content { get; set; }
     }
 
-    /// <summary>The duplicator's logs, kept in MFDeviceLogs.json beside the program.</summary>
+    /// <summary>
+    /// The duplicator's logs, kept in MFDeviceLogs.json beside the program.
+    /// </summary>
     public static class MFLogManager
     {
         private static readonly string _Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MFDeviceLogs.json");

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace DORREVEX.DF.Domain.CommonEnum
 {
-    /// <summary>A choice of a list: the text shown and the value it stands for.</summary>
+    /// <summary>
+    /// A choice of a list: the text shown and the value it stands for.
+    /// </summary>
     public class Code
     {
         public string Name { get; set; }
@@ -75,17 +77,23 @@ namespace DORREVEX.DF.Domain.ConversationInfoModels
 
 namespace DORREVEX.DF.Domain.Messages
 {
-    /// <summary>Sent when a device is removed from the case.</summary>
+    /// <summary>
+    /// Sent when a device is removed from the case.
+    /// </summary>
     public class RemoveDeviceMessage
     {
     }
 
-    /// <summary>Sent when the last device is gone, so the views reset their buttons.</summary>
+    /// <summary>
+    /// Sent when the last device is gone, so the views reset their buttons.
+    /// </summary>
     public class ResetEnableButton
     {
     }
 
-    /// <summary>Asks the views to show the files that a result came from.</summary>
+    /// <summary>
+    /// Asks the views to show the files that a result came from.
+    /// </summary>
     public class ShowAssociatedFileMessage
     {
         public List<string> Files { get; set; }
@@ -111,13 +119,17 @@ namespace DORREVEX.XDD.ForensicService
         Day
     }
 
-    /// <summary>A row of the timeline: a year, a month or a day.</summary>
+    /// <summary>
+    /// A row of the timeline: a year, a month or a day.
+    /// </summary>
     public class BaseTimelineItem
     {
         public EnumDateTime Type { get; set; }
     }
 
-    /// <summary>A file access record of the file access analysis.</summary>
+    /// <summary>
+    /// A file access record of the file access analysis.
+    /// </summary>
     public class FileAccessRecord
     {
     }
@@ -127,22 +139,30 @@ namespace DORREVEX.DF.Plugin.WindowsDataParse.VideoSecton
 {
     using System;
 
-    /// <summary>Reports how far the framing of the current video has come.</summary>
+    /// <summary>
+    /// Reports how far the framing of the current video has come.
+    /// </summary>
     public delegate void FrameProgress(double progress);
 
     public class VideoSectionParameter
     {
         public IAsynNotify Asyn { get; set; }
 
-        /// <summary>Extensions of the videos to frame, separated by ';'.</summary>
+        /// <summary>
+        /// Extensions of the videos to frame, separated by ';'.
+        /// </summary>
         public string OnlyExtendArray { get; set; }
 
-        /// <summary>Interval between two frames.</summary>
+        /// <summary>
+        /// Interval between two frames.
+        /// </summary>
         public int VideoInterval { get; set; }
 
         public string VideoSectionSavePath { get; set; }
 
-        /// <summary>Largest video to frame.</summary>
+        /// <summary>
+        /// Largest video to frame.
+        /// </summary>
         public int MaxSize { get; set; }
 
         public bool OnlyTheSelected { get; set; }

@@ -277,7 +277,9 @@ namespace DORREVEX.XDD.TaskFlow
 
 namespace DORREVEX.XDD.Analysis.Model.Table
 {
-    /// <summary>Field names of the file statistics table.</summary>
+    /// <summary>
+    /// Field names of the file statistics table.
+    /// </summary>
     public static class FSS_FileStatistics
     {
         public const string PROP_extension = "extension";

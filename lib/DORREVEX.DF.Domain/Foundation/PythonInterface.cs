@@ -11,7 +11,9 @@ namespace DORREVEX.DF.PythonInterface
     {
         private static readonly HttpClient _Client = new HttpClient();
 
-        /// <summary>Fetches the url; gives the body as a stream and its length in contentLength.</summary>
+        /// <summary>
+        /// Fetches the url; gives the body as a stream and its length in contentLength.
+        /// </summary>
         public static Stream SendSyncRequestToGetStream(string url, string data, EnumHttpMode mode, Encoding encoding,
             ref long contentLength, string cookie, string referer)
         {
@@ -35,10 +37,14 @@ namespace DORREVEX.DF.PythonInterface
         }
     }
 
-    /// <summary>Reads a mail (MIME) into an ExtMail tree.</summary>
+    /// <summary>
+    /// Reads a mail (MIME) into an ExtMail tree.
+    /// </summary>
     public class EmailReader
     {
-        /// <summary>Parses the mail; charset is the encoding for headers without one (null: UTF-8).</summary>
+        /// <summary>
+        /// Parses the mail; charset is the encoding for headers without one (null: UTF-8).
+        /// </summary>
         public DORREVEX.DF.Utility.ExtMail GetEmail(Stream stream, Encoding charset)
         {
             var options = new ParserOptions();

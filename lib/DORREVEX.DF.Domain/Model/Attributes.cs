@@ -2,7 +2,9 @@ using System;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Column of a grid for a property: header key, width, order.</summary>
+    /// <summary>
+    /// Column of a grid for a property: header key, width, order.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
     public class DisplayAttribute : Attribute
     {

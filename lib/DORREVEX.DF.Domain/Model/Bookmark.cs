@@ -3,7 +3,9 @@ using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>The callers name one kind several ways (AddBookMarkLogic knows File, Hash and Media only): files, result items, data blocks.</summary>
+    /// <summary>
+    /// The callers name one kind several ways (AddBookMarkLogic knows File, Hash and Media only): files, result items, data blocks.
+    /// </summary>
     public enum BookmarkType
     {
         New = File,
@@ -34,11 +36,15 @@ namespace DORREVEX.DF.Domain
 
         private string _RelatedPath;
 
-        /// <summary>What the bookmark points at (a FileX, a result node...).</summary>
+        /// <summary>
+        /// What the bookmark points at (a FileX, a result node...).
+        /// </summary>
         [JsonIgnore]
         public object RelatedData { get; set; }
 
-        /// <summary>The full path of the bookmarked file (saved with the case).</summary>
+        /// <summary>
+        /// The full path of the bookmarked file (saved with the case).
+        /// </summary>
         public string RelatedPath
         {
             get { return (RelatedData as FileX)?.FullPath ?? _RelatedPath; }
@@ -73,10 +79,14 @@ namespace DORREVEX.DF.FoundationService.Domain
     using System;
     using DORREVEX.DF.Domain;
 
-    /// <summary>Adds bookmarks to the current case's bookmark tree.</summary>
+    /// <summary>
+    /// Adds bookmarks to the current case's bookmark tree.
+    /// </summary>
     public class BookmarkManager
     {
-        /// <summary>Adds the bookmarks to the container (a bookmark folder); reports through asyn.</summary>
+        /// <summary>
+        /// Adds the bookmarks to the container (a bookmark folder); reports through asyn.
+        /// </summary>
         public void AddBookmark(Bookmark container, IAsynNotify asyn, params Bookmark[] bookmarks)
         {
             try

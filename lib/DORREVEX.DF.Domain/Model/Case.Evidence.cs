@@ -5,10 +5,14 @@ using System.Threading;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>File and folder evidence in FileSystemTree.</summary>
+    /// <summary>
+    /// File and folder evidence in FileSystemTree.
+    /// </summary>
     public partial class Case
     {
-        /// <summary>Walks the chosen files and folders into FileSystemTree, one node per item under the root.</summary>
+        /// <summary>
+        /// Walks the chosen files and folders into FileSystemTree, one node per item under the root.
+        /// </summary>
         public void AddFileFolderDevies(IEnumerable<FileX> files, IAsynNotify asyn)
         {
             var items = files.ToList();
@@ -53,19 +57,25 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The FileX nodes of the evidence that match.</summary>
+        /// <summary>
+        /// The FileX nodes of the evidence that match.
+        /// </summary>
         public ICollection<FileX> FindFiles(Func<FileX, bool> predicate)
         {
             return FileSystemTree.GetSubNodes(n => n is FileX f && predicate(f), true).Cast<FileX>().ToList();
         }
 
-        /// <summary>The evidence files: the ticked ones, or all.</summary>
+        /// <summary>
+        /// The evidence files: the ticked ones, or all.
+        /// </summary>
         public IEnumerable<FileX> FindCheckFiles(bool onlyTheSelected)
         {
             return FindFiles(f => f.Type == FileItemType.File && (!onlyTheSelected || f.Checked == true));
         }
 
-        /// <summary>Takes an evidence node (a child of the root) out of the case; the files stay where they are.</summary>
+        /// <summary>
+        /// Takes an evidence node (a child of the root) out of the case; the files stay where they are.
+        /// </summary>
         public void RemoveDevices(FileX device)
         {
             FileSystemTree.Nodes.Remove(device);
@@ -75,7 +85,9 @@ namespace DORREVEX.DF.Domain
             Changed("Remove evidence " + device.FullPath);
         }
 
-        /// <summary>Asks the job that reports through asyn to stop.</summary>
+        /// <summary>
+        /// Asks the job that reports through asyn to stop.
+        /// </summary>
         public void Stop(IAsynNotify asyn)
         {
             if (asyn != null)
@@ -84,7 +96,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The root folder of the keyword library.</summary>
+        /// <summary>
+        /// The root folder of the keyword library.
+        /// </summary>
         public SearchWord GetSearchWords()
         {
             return SearchWords;

@@ -8,24 +8,34 @@ using System.Text.Json.Nodes;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Case folder, project file (.xpj), case history and the operation log.</summary>
+    /// <summary>
+    /// Case folder, project file (.xpj), case history and the operation log.
+    /// </summary>
     public partial class Case
     {
         private static readonly JsonSerializerOptions _JsonOptions = new JsonSerializerOptions { WriteIndented = true };
 
-        /// <summary>The evidence that was added from files and folders (walked again on Open).</summary>
+        /// <summary>
+        /// The evidence that was added from files and folders (walked again on Open).
+        /// </summary>
         public List<FileX> Evidences { get; set; } = new List<FileX>();
 
-        /// <summary>The operation log.</summary>
+        /// <summary>
+        /// The operation log.
+        /// </summary>
         public List<string> Logs { get; set; } = new List<string>();
 
-        /// <summary>The case history that the case management list reads.</summary>
+        /// <summary>
+        /// The case history that the case management list reads.
+        /// </summary>
         public static string HistoryPath
         {
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "historyCaseMapping.json"); }
         }
 
-        /// <summary>Makes the case folder WorkSpace\Name with its project file and enters it in the history.</summary>
+        /// <summary>
+        /// Makes the case folder WorkSpace\Name with its project file and enters it in the history.
+        /// </summary>
         public void Create()
         {
             CasePath = Path.Combine(WorkSpace, Name);
@@ -36,7 +46,9 @@ namespace DORREVEX.DF.Domain
             AddToHistory();
         }
 
-        /// <summary>Writes the case data into its project file.</summary>
+        /// <summary>
+        /// Writes the case data into its project file.
+        /// </summary>
         public void Save()
         {
             CaseTempPath = Path.Combine(CasePath, "Temp");
@@ -51,7 +63,9 @@ namespace DORREVEX.DF.Domain
             FileRecovery.SavaMappingPath();
         }
 
-        /// <summary>Loads a case from its project file; the file and folder evidence is walked again.</summary>
+        /// <summary>
+        /// Loads a case from its project file; the file and folder evidence is walked again.
+        /// </summary>
         public static Case Open(string xpjPath)
         {
             var @case = JsonSerializer.Deserialize<Case>(File.ReadAllText(xpjPath, Encoding.UTF8), _JsonOptions);
@@ -89,7 +103,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>Appends a line to the operation log.</summary>
+        /// <summary>
+        /// Appends a line to the operation log.
+        /// </summary>
         public void WriteLog(string text)
         {
             lock (Logs)
@@ -100,7 +116,9 @@ namespace DORREVEX.DF.Domain
 
         private static readonly object _HistoryLock = new object();
 
-        /// <summary>Enters the case in the history (the keys of the Flow's HistoryCaseModel), once.</summary>
+        /// <summary>
+        /// Enters the case in the history (the keys of the Flow's HistoryCaseModel), once.
+        /// </summary>
         private void AddToHistory()
         {
             lock (_HistoryLock)

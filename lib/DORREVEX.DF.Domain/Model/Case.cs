@@ -4,7 +4,9 @@ using System.Text.Json.Serialization;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>A case: details, evidence and result trees; operations in Case.*.cs and stubs/engine.</summary>
+    /// <summary>
+    /// A case: details, evidence and result trees; operations in Case.*.cs and stubs/engine.
+    /// </summary>
     public partial class Case : ModelBase
     {
         public Case()
@@ -32,7 +34,9 @@ namespace DORREVEX.DF.Domain
 
         public string CaseType { get; set; }
 
-        /// <summary>Folder under which the case folder is made.</summary>
+        /// <summary>
+        /// Folder under which the case folder is made.
+        /// </summary>
         public string WorkSpace { get; set; }
 
         public string CensorshipPeople { get; set; }
@@ -49,24 +53,34 @@ namespace DORREVEX.DF.Domain
 
         public EnumOSType OSType { get; set; }
 
-        /// <summary>The case runs on the hardware duplicator.</summary>
+        /// <summary>
+        /// The case runs on the hardware duplicator.
+        /// </summary>
         public bool IsMFSystem { get; set; }
 
-        /// <summary>The case folder (WorkSpace\Name).</summary>
+        /// <summary>
+        /// The case folder (WorkSpace\Name).
+        /// </summary>
         [JsonIgnore]
         public string CasePath { get; set; }
 
-        /// <summary>Folder for the case's temporary files (screenshots, recovered files...).</summary>
+        /// <summary>
+        /// Folder for the case's temporary files (screenshots, recovered files...).
+        /// </summary>
         [JsonIgnore]
         public string CaseTempPath { get; set; }
 
-        /// <summary>The grid-column service that the presentation layer hands in.</summary>
+        /// <summary>
+        /// The grid-column service that the presentation layer hands in.
+        /// </summary>
         [JsonIgnore]
         public dynamic XddService { get; set; }
 
         public List<Device> Devices { get; set; }
 
-        /// <summary>Root of the evidence files (FileX nodes).</summary>
+        /// <summary>
+        /// Root of the evidence files (FileX nodes).
+        /// </summary>
         [JsonIgnore]
         public DFTreeNode FileSystemTree { get; set; }
 
@@ -75,7 +89,9 @@ namespace DORREVEX.DF.Domain
 
         public Bookmark BookmarkTree { get; set; }
 
-        /// <summary>Root folder of the keyword library (see GetSearchWords).</summary>
+        /// <summary>
+        /// Root folder of the keyword library (see GetSearchWords).
+        /// </summary>
         public SearchWord SearchWords { get; set; }
 
         [JsonIgnore]

@@ -18,7 +18,9 @@ namespace DORREVEX.DF.Domain
         Unallocated
     }
 
-    /// <summary>A node of the case trees (files, results, bookmarks, search words...).</summary>
+    /// <summary>
+    /// A node of the case trees (files, results, bookmarks, search words...).
+    /// </summary>
     [JsonPolymorphic(UnknownDerivedTypeHandling = JsonUnknownDerivedTypeHandling.FallBackToNearestAncestor)]
     [JsonDerivedType(typeof(Bookmark), "Bookmark")]
     [JsonDerivedType(typeof(SearchWord), "SearchWord")]
@@ -41,7 +43,9 @@ namespace DORREVEX.DF.Domain
 
         public DFTreeNodeType NodeType { get; set; }
 
-        /// <summary>Type of the data items below (columns of the grid).</summary>
+        /// <summary>
+        /// Type of the data items below (columns of the grid).
+        /// </summary>
         [JsonIgnore]
         public Type ItemType { get; set; }
 
@@ -96,7 +100,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>Number of leaf items below (a leaf counts itself); set by SetNodeCount.</summary>
+        /// <summary>
+        /// Number of leaf items below (a leaf counts itself); set by SetNodeCount.
+        /// </summary>
         [JsonIgnore]
         public int TotalDesc
         {
@@ -108,7 +114,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>This node and the nodes below that match; deep false stops at a match.</summary>
+        /// <summary>
+        /// This node and the nodes below that match; deep false stops at a match.
+        /// </summary>
         public IEnumerable<DFTreeNode> GetNodes(Func<DFTreeNode, bool> predicate, bool deep)
         {
             if (predicate(this))
@@ -125,7 +133,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The nodes below (not this one) that match; deep false stops at a match.</summary>
+        /// <summary>
+        /// The nodes below (not this one) that match; deep false stops at a match.
+        /// </summary>
         public IEnumerable<DFTreeNode> GetSubNodes(Func<DFTreeNode, bool> predicate, bool deep = true)
         {
             return Nodes == null ? Enumerable.Empty<DFTreeNode>() : Nodes.GetNodes(predicate, deep);
@@ -141,7 +151,9 @@ namespace DORREVEX.DF.Domain
             return GetSubNodes(predicate, true).Count();
         }
 
-        /// <summary>Sets TotalDesc on this node and every node below.</summary>
+        /// <summary>
+        /// Sets TotalDesc on this node and every node below.
+        /// </summary>
         public int SetNodeCount()
         {
             if (Nodes == null || Nodes.Count == 0)
@@ -155,7 +167,9 @@ namespace DORREVEX.DF.Domain
             return TotalDesc;
         }
 
-        /// <summary>Ticks this node and all below, then brings the ancestors' state up to date.</summary>
+        /// <summary>
+        /// Ticks this node and all below, then brings the ancestors' state up to date.
+        /// </summary>
         public void SetChecked(bool? value)
         {
             foreach (var node in GetNodes(n => true, true))
@@ -165,7 +179,9 @@ namespace DORREVEX.DF.Domain
             UpdateParentChecked();
         }
 
-        /// <summary>Sets each ancestor to true, false or null (mixed) from its children.</summary>
+        /// <summary>
+        /// Sets each ancestor to true, false or null (mixed) from its children.
+        /// </summary>
         public void UpdateParentChecked()
         {
             for (var parent = Parent; parent != null; parent = parent.Parent)
@@ -182,7 +198,9 @@ namespace DORREVEX.DF.Domain
 
     public class NodeCollection : ObservableCollection<DFTreeNode>
     {
-        /// <summary>The node that owns this collection; its children get it as Parent.</summary>
+        /// <summary>
+        /// The node that owns this collection; its children get it as Parent.
+        /// </summary>
         internal DFTreeNode Owner { get; set; }
 
         public void AddRange(IEnumerable<DFTreeNode> nodes)
@@ -212,7 +230,9 @@ namespace DORREVEX.DF.Domain
         }
     }
 
-    /// <summary>Walks of trees given by a children selector.</summary>
+    /// <summary>
+    /// Walks of trees given by a children selector.
+    /// </summary>
     public static class TreeExtension
     {
         private static IEnumerable<T> Flatten<T>(IEnumerable<T> source, Func<T, IEnumerable<T>> children)
@@ -264,7 +284,9 @@ namespace DORREVEX.DF.Domain
             SetValueEx(new[] { source }, children, action);
         }
 
-        /// <summary>True when all items are true, false when all are false, otherwise null.</summary>
+        /// <summary>
+        /// True when all items are true, false when all are false, otherwise null.
+        /// </summary>
         public static bool? GetNodeState<T>(this IEnumerable<T> source, Func<T, bool?> state)
         {
             var states = source.Select(state).Distinct().ToList();

@@ -55,7 +55,9 @@ namespace DORREVEX.DF.Domain
         Sector4096 = 4096
     }
 
-    /// <summary>A device of the evidence: a disk, partition, image file or RAID set.</summary>
+    /// <summary>
+    /// A device of the evidence: a disk, partition, image file or RAID set.
+    /// </summary>
     [JsonDerivedType(typeof(Device), "Device")]
     [JsonDerivedType(typeof(Disk), "Disk")]
     [JsonDerivedType(typeof(Partition), "Partition")]
@@ -75,7 +77,9 @@ namespace DORREVEX.DF.Domain
 
         public string Icon { get; set; }
 
-        /// <summary>Kind of evidence (Device, Partition, Layer, Array, File, Folder...).</summary>
+        /// <summary>
+        /// Kind of evidence (Device, Partition, Layer, Array, File, Folder...).
+        /// </summary>
         public FileItemType FileItemType { get; set; }
 
         public bool? Checked { get; set; }
@@ -102,7 +106,9 @@ namespace DORREVEX.DF.Domain
             get { return FileX.GetSizeDesc((long)FreeSize); }
         }
 
-        /// <summary>Handle of the opened device (engine).</summary>
+        /// <summary>
+        /// Handle of the opened device (engine).
+        /// </summary>
         [JsonIgnore]
         public IntPtr OpenHandle { get; set; }
     }
@@ -111,7 +117,9 @@ namespace DORREVEX.DF.Domain
     {
         public int DiskNumber { get; set; }
 
-        /// <summary>A disk of this machine (not of the duplicator).</summary>
+        /// <summary>
+        /// A disk of this machine (not of the duplicator).
+        /// </summary>
         public bool IsLocalDisk { get; set; }
 
         public List<Partition> Partitions { get; set; }
@@ -132,7 +140,9 @@ namespace DORREVEX.DF.Domain
         public Device Parent { get; set; }
     }
 
-    /// <summary>An image file (DD, E01, AFF...).</summary>
+    /// <summary>
+    /// An image file (DD, E01, AFF...).
+    /// </summary>
     public class Mirror : Device
     {
         public string Path { get; set; }

@@ -5,15 +5,21 @@ using System.Text.Json;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Gives the data of evidence files, and keeps where recovered copies were written.</summary>
+    /// <summary>
+    /// Gives the data of evidence files, and keeps where recovered copies were written.
+    /// </summary>
     public class FileRecovery
     {
         private static readonly ConcurrentDictionary<string, string> _Mapping = new ConcurrentDictionary<string, string>();
 
-        /// <summary>The case's file of recovered paths (set when a case is created or opened).</summary>
+        /// <summary>
+        /// The case's file of recovered paths (set when a case is created or opened).
+        /// </summary>
         public static string MappingPath { get; set; }
 
-        /// <summary>A local path with the file's data, or null when it cannot be had.</summary>
+        /// <summary>
+        /// A local path with the file's data, or null when it cannot be had.
+        /// </summary>
         public static string RecoveryFile(FileX fileX)
         {
             if (File.Exists(fileX.FullPath))
@@ -27,7 +33,9 @@ namespace DORREVEX.DF.Domain
             return File.Exists(fileX.RecoveryPath) ? fileX.RecoveryPath : null;
         }
 
-        /// <summary>Remembers where a file's data was written.</summary>
+        /// <summary>
+        /// Remembers where a file's data was written.
+        /// </summary>
         public static void AddMapping(FileX fileX, string recoveryPath)
         {
             fileX.RecoveryPath = recoveryPath;
@@ -40,7 +48,9 @@ namespace DORREVEX.DF.Domain
             return path == null ? null : File.ReadAllBytes(path);
         }
 
-        /// <summary>Writes the recovered paths into the case's mapping file.</summary>
+        /// <summary>
+        /// Writes the recovered paths into the case's mapping file.
+        /// </summary>
         public static void SavaMappingPath()
         {
             if (!string.IsNullOrEmpty(MappingPath))
@@ -49,7 +59,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>Reads the case's mapping file back.</summary>
+        /// <summary>
+        /// Reads the case's mapping file back.
+        /// </summary>
         public static void LoadMappingPath(string mappingPath)
         {
             MappingPath = mappingPath;

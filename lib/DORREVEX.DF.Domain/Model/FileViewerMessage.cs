@@ -4,7 +4,9 @@ using DORREVEX.XDD.Control;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Asks the file viewer to show a file, a buffer or a stream.</summary>
+    /// <summary>
+    /// Asks the file viewer to show a file, a buffer or a stream.
+    /// </summary>
     public class FileViewerMessage
     {
         public FileViewerArgsType Type { get; set; }

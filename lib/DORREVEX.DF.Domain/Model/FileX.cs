@@ -41,7 +41,9 @@ namespace DORREVEX.DF.Domain
         long Size { get; set; }
     }
 
-    /// <summary>A file or folder of the evidence, as a node of Case.FileSystemTree.</summary>
+    /// <summary>
+    /// A file or folder of the evidence, as a node of Case.FileSystemTree.
+    /// </summary>
     public class FileX : DFTreeNode, IFileX
     {
         private string _Name;
@@ -60,7 +62,9 @@ namespace DORREVEX.DF.Domain
 
         public string Alias { get; set; }
 
-        /// <summary>The name that the tree shows; the Name when none is set.</summary>
+        /// <summary>
+        /// The name that the tree shows; the Name when none is set.
+        /// </summary>
         public string DisplayName { get; set; }
 
         public override string NodeText
@@ -69,12 +73,16 @@ namespace DORREVEX.DF.Domain
             set { base.NodeText = value; }
         }
 
-        /// <summary>Path of the file inside the evidence (from the device root).</summary>
+        /// <summary>
+        /// Path of the file inside the evidence (from the device root).
+        /// </summary>
         public string Path { get; set; }
 
         private string _DisplayPath;
 
-        /// <summary>Path shown to the user.</summary>
+        /// <summary>
+        /// Path shown to the user.
+        /// </summary>
         [Display(ColumnIndex = 8, Width = 300)]
         public string DisplayPath
         {
@@ -82,7 +90,9 @@ namespace DORREVEX.DF.Domain
             set { _DisplayPath = value; }
         }
 
-        /// <summary>Where the file is on this machine.</summary>
+        /// <summary>
+        /// Where the file is on this machine.
+        /// </summary>
         public string FullPath { get; set; }
 
         [Display(ColumnIndex = 3, Width = 80)]
@@ -121,7 +131,9 @@ namespace DORREVEX.DF.Domain
         [JsonIgnore]
         public Dictionary<string, string> ExifInfoDic { get; set; }
 
-        /// <summary>Shown flat (all nested files in one list).</summary>
+        /// <summary>
+        /// Shown flat (all nested files in one list).
+        /// </summary>
         [JsonIgnore]
         public bool IsFlat
         {
@@ -133,17 +145,23 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The data is not on this machine's file system and has to be recovered first.</summary>
+        /// <summary>
+        /// The data is not on this machine's file system and has to be recovered first.
+        /// </summary>
         [JsonIgnore]
         public bool IsNeedRecovery
         {
             get { return Type == FileItemType.File && !File.Exists(FullPath); }
         }
 
-        /// <summary>Where a recovered copy of the file was written.</summary>
+        /// <summary>
+        /// Where a recovered copy of the file was written.
+        /// </summary>
         public string RecoveryPath { get; set; }
 
-        /// <summary>Builds the node of a file, or of a folder with everything below it, from the disk.</summary>
+        /// <summary>
+        /// Builds the node of a file, or of a folder with everything below it, from the disk.
+        /// </summary>
         public static FileX FromPath(string path, string name = null)
         {
             FileSystemInfo info = System.IO.Directory.Exists(path) ? new DirectoryInfo(path) : new FileInfo(path);
@@ -188,7 +206,9 @@ namespace DORREVEX.DF.Domain
             return System.Utility.Helper.File.GetFileSize(size, "0.##");
         }
 
-        /// <summary>Adds every node below (not this one) that matches to the list.</summary>
+        /// <summary>
+        /// Adds every node below (not this one) that matches to the list.
+        /// </summary>
         public void FindAll(Func<DFTreeNode, bool> predicate, IList<DFTreeNode> result)
         {
             foreach (var node in GetSubNodes(predicate, true))
@@ -215,7 +235,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>True when this FileX is an ancestor of the given one.</summary>
+        /// <summary>
+        /// True when this FileX is an ancestor of the given one.
+        /// </summary>
         public bool IsParentFileX(FileX fileX)
         {
             for (var node = fileX?.Parent; node != null; node = node.Parent)
@@ -228,7 +250,9 @@ namespace DORREVEX.DF.Domain
             return false;
         }
 
-        /// <summary>Reads the EXIF tags of an image file on this machine.</summary>
+        /// <summary>
+        /// Reads the EXIF tags of an image file on this machine.
+        /// </summary>
         public bool TryReadExifInfo(ref Dictionary<string, string> exifInfo)
         {
             if (!Constants.ImageExtensions.Contains(Extension, StringComparer.OrdinalIgnoreCase) || !File.Exists(FullPath))
@@ -248,13 +272,17 @@ namespace DORREVEX.DF.Domain
         }
     }
 
-    /// <summary>A result node that stands for a file of the evidence.</summary>
+    /// <summary>
+    /// A result node that stands for a file of the evidence.
+    /// </summary>
     public class FileEntity : FileX
     {
         public FileX ProxyFileX { get; set; }
     }
 
-    /// <summary>A file whose content does not match its extension.</summary>
+    /// <summary>
+    /// A file whose content does not match its extension.
+    /// </summary>
     public class FileExtensionModifiedInfo : FileX
     {
         public FileX ProxyFileX { get; set; }

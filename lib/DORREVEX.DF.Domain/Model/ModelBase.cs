@@ -2,7 +2,9 @@ using System.ComponentModel;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Base of the bindable domain objects.</summary>
+    /// <summary>
+    /// Base of the bindable domain objects.
+    /// </summary>
     public class ModelBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;

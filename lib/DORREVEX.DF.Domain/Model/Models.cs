@@ -37,7 +37,9 @@ namespace DORREVEX.DF.Domain
         kBitLockerStatus_error_key
     }
 
-    /// <summary>An item that the automatic forensics can extract.</summary>
+    /// <summary>
+    /// An item that the automatic forensics can extract.
+    /// </summary>
     public class ExtractItem : ModelBase
     {
         private bool? _Checked = false;
@@ -55,7 +57,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The items below (a group's; a leaf has none); each gets this item as Parent when added.</summary>
+        /// <summary>
+        /// The items below (a group's; a leaf has none); each gets this item as Parent when added.
+        /// </summary>
         public ObservableCollection<ExtractItem> Items
         {
             get { return _Items; }
@@ -82,7 +86,9 @@ namespace DORREVEX.DF.Domain
         }
     }
 
-    /// <summary>A node of an extraction policy.</summary>
+    /// <summary>
+    /// A node of an extraction policy.
+    /// </summary>
     public class PolicyNode : ModelBase
     {
         public PolicyNode()
@@ -102,7 +108,9 @@ namespace DORREVEX.DF.Domain
         public bool IsChecked { get; set; }
     }
 
-    /// <summary>A node of the timeline: a time span, or a file in it.</summary>
+    /// <summary>
+    /// A node of the timeline: a time span, or a file in it.
+    /// </summary>
     public class TimeLineData : DFTreeNode
     {
         public TimeLineTypeToken Type { get; set; }
@@ -124,7 +132,9 @@ namespace DORREVEX.DF.Domain
         public string ImagePath { get; set; }
     }
 
-    /// <summary>A record of the recycle bin.</summary>
+    /// <summary>
+    /// A record of the recycle bin.
+    /// </summary>
     public class RecycleFileInfo : DFTreeNode
     {
         public string SourcePath { get; set; }
@@ -136,7 +146,9 @@ namespace DORREVEX.DF.Domain
         public DateTime? RecycleTime { get; set; }
     }
 
-    /// <summary>The case's evidence summary node of the forensics result tree.</summary>
+    /// <summary>
+    /// The case's evidence summary node of the forensics result tree.
+    /// </summary>
     public class CaseBaseInformation : DFTreeNode
     {
         public List<Device> Devices { get; set; }
@@ -176,7 +188,9 @@ namespace DORREVEX.DF.Domain
         public static readonly string[] ImageExtensions = { "jpg", "jpeg", "png", "bmp", "gif", "tif", "tiff", "ico" };
     }
 
-    /// <summary>A chat of the forensics results.</summary>
+    /// <summary>
+    /// A chat of the forensics results.
+    /// </summary>
     public interface IConversation
     {
         string NickName { get; }

@@ -31,12 +31,16 @@ namespace DORREVEX.DF.Domain
         Mac
     }
 
-    /// <summary>Options of an analysis over the evidence's files.</summary>
+    /// <summary>
+    /// Options of an analysis over the evidence's files.
+    /// </summary>
     public class FileAnalysis
     {
         public IAsynNotify Asyn { get; set; }
 
-        /// <summary>Only the ticked files, else all files.</summary>
+        /// <summary>
+        /// Only the ticked files, else all files.
+        /// </summary>
         public bool OnlyTheSelected { get; set; }
     }
 
@@ -53,7 +57,9 @@ namespace DORREVEX.DF.Domain
     {
     }
 
-    /// <summary>A file-name search.</summary>
+    /// <summary>
+    /// A file-name search.
+    /// </summary>
     public class FileQuery : FileAnalysis
     {
         public string[] Keywords { get; set; }
@@ -63,7 +69,9 @@ namespace DORREVEX.DF.Domain
         public bool SynonymEnable { get; set; }
     }
 
-    /// <summary>A keyword search in the files' content.</summary>
+    /// <summary>
+    /// A keyword search in the files' content.
+    /// </summary>
     public class SearchParameter : FileAnalysis
     {
         public IEnumerable<SearchWord> SearchWords { get; set; }
@@ -99,7 +107,9 @@ namespace DORREVEX.DF.Domain
         public string NotExtendArray { get; set; }
     }
 
-    /// <summary>A sector range of a device to search.</summary>
+    /// <summary>
+    /// A sector range of a device to search.
+    /// </summary>
     public class DiskParams
     {
         public Device Device { get; set; }
@@ -109,7 +119,9 @@ namespace DORREVEX.DF.Domain
         public ulong End_Sec { get; set; }
     }
 
-    /// <summary>A keyword search over device sectors.</summary>
+    /// <summary>
+    /// A keyword search over device sectors.
+    /// </summary>
     public class DeepSearchParameter
     {
         public IAsynNotify Asyn { get; set; }
@@ -161,7 +173,9 @@ namespace DORREVEX.DF.Domain
         public uint IntervalSector { get; set; }
     }
 
-    /// <summary>Case details written into an E01 image.</summary>
+    /// <summary>
+    /// Case details written into an E01 image.
+    /// </summary>
     public class PEWF_CASE_INFO
     {
         public byte[] case_num;
@@ -170,7 +184,9 @@ namespace DORREVEX.DF.Domain
         public byte[] description;
     }
 
-    /// <summary>What to image, where and how.</summary>
+    /// <summary>
+    /// What to image, where and how.
+    /// </summary>
     public class DDMirrorParas
     {
         public IEnumerable<Disk> diskInfo;

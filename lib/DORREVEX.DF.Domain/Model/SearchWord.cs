@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>A keyword (or a folder of keywords) of the case's keyword library.</summary>
+    /// <summary>
+    /// A keyword (or a folder of keywords) of the case's keyword library.
+    /// </summary>
     public class SearchWord : DFTreeNode
     {
         public string Key { get; set; }
@@ -24,7 +26,9 @@ namespace DORREVEX.DF.Domain
         }
     }
 
-    /// <summary>A hit of a keyword search.</summary>
+    /// <summary>
+    /// A hit of a keyword search.
+    /// </summary>
     public class SearchResult : DFTreeNode
     {
         [Display(ColumnIndex = 1, Width = 150)]

@@ -5,7 +5,9 @@ using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Bookmark folders, comments and the bookmark report.</summary>
+    /// <summary>
+    /// Bookmark folders, comments and the bookmark report.
+    /// </summary>
     public partial class Case
     {
         public void AddBookmarkFolder(DFTreeNode parent, string name, string comment)
@@ -37,7 +39,9 @@ namespace DORREVEX.DF.Domain
             Changed("Delete bookmarks " + string.Join(", ", bookmarks.Select(b => b.NodeText)));
         }
 
-        /// <summary>Writes the bookmark report into the case's temporary folder and gives its path.</summary>
+        /// <summary>
+        /// Writes the bookmark report into the case's temporary folder and gives its path.
+        /// </summary>
         public string CreateBookmarkReport()
         {
             string path = Path.Combine(CaseTempPath, "BookmarkReport.html");
@@ -45,7 +49,9 @@ namespace DORREVEX.DF.Domain
             return path;
         }
 
-        /// <summary>Writes the bookmark report into the report folder beside path, where the screen opens it.</summary>
+        /// <summary>
+        /// Writes the bookmark report into the report folder beside path, where the screen opens it.
+        /// </summary>
         public void SaveBookmarkReport(string path, IAsynNotify asyn)
         {
             RunJob(asyn, "Export bookmark report " + path, _ =>

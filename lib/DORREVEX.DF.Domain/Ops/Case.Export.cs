@@ -8,10 +8,14 @@ using DORREVEX.DF.Utility;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Copying evidence files out (with an MD5 log) and exporting result data.</summary>
+    /// <summary>
+    /// Copying evidence files out (with an MD5 log) and exporting result data.
+    /// </summary>
     public partial class Case
     {
-        /// <summary>Copies the files (a folder: all below) into path, by structure or by file class; FileExportLog.html gives their MD5.</summary>
+        /// <summary>
+        /// Copies the files (a folder: all below) into path, by structure or by file class; FileExportLog.html gives their MD5.
+        /// </summary>
         public void ExportFiles(string path, bool isAll, bool keepStructure, List<FileX> files, IAsynNotify asyn)
         {
             RunJob(asyn, "Export files to " + path, _ =>
@@ -44,13 +48,17 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>Copies the files at these paths (found in the evidence, else taken from the disk as they are).</summary>
+        /// <summary>
+        /// Copies the files at these paths (found in the evidence, else taken from the disk as they are).
+        /// </summary>
         public void ExportFiles(string path, bool isAll, bool keepStructure, List<string> paths, IAsynNotify asyn)
         {
             ExportFiles(path, isAll, keepStructure, paths.Select(p => FindFiles(f => f.FullPath == p).FirstOrDefault() ?? FileX.FromPath(p)).ToList(), asyn);
         }
 
-        /// <summary>Writes the items of the nodes into ExportData.html in path, under their tree or one table per item type.</summary>
+        /// <summary>
+        /// Writes the items of the nodes into ExportData.html in path, under their tree or one table per item type.
+        /// </summary>
         public void ExportDatas(string path, bool isAll, bool keepStructure, List<DFTreeNode> nodes, IAsynNotify asyn)
         {
             RunJob(asyn, "Export data to " + path, _ =>
@@ -60,7 +68,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>Copies an evidence file ("*" before its path marks a logical node) into the case's folder; RecoveryPath gives the copy.</summary>
+        /// <summary>
+        /// Copies an evidence file ("*" before its path marks a logical node) into the case's folder; RecoveryPath gives the copy.
+        /// </summary>
         public DFTreeNode ExportFileToCasePath(FileX file, bool overwrite)
         {
             string path = file.FullPath.TrimStart('*');
@@ -79,7 +89,9 @@ namespace DORREVEX.DF.Domain
             return found;
         }
 
-        /// <summary>True when the data of the file (a FileX or a FileRecoveryInfo) is at hand on this machine; RecoveryPath then names it.</summary>
+        /// <summary>
+        /// True when the data of the file (a FileX or a FileRecoveryInfo) is at hand on this machine; RecoveryPath then names it.
+        /// </summary>
         public bool RecoveryFile(DFTreeNode file)
         {
             if (file is FileX fileX)
@@ -90,7 +102,9 @@ namespace DORREVEX.DF.Domain
             return File.Exists((file as FileRecoveryInfo)?.RecoveryPath);
         }
 
-        /// <summary>The names from the outermost chosen item down to the file.</summary>
+        /// <summary>
+        /// The names from the outermost chosen item down to the file.
+        /// </summary>
         private static string RelativePath(FileX file, ISet<DFTreeNode> chosen)
         {
             var names = new List<string>();

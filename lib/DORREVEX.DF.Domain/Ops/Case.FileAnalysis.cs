@@ -6,10 +6,14 @@ using System.Linq;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>File filter, classification by type, disguised extensions and the timeline of file times.</summary>
+    /// <summary>
+    /// File filter, classification by type, disguised extensions and the timeline of file times.
+    /// </summary>
     public partial class Case
     {
-        /// <summary>FileFilterResult: the files under root whose name holds (or matches) a ';' term, within the bounds switched on.</summary>
+        /// <summary>
+        /// FileFilterResult: the files under root whose name holds (or matches) a ';' term, within the bounds switched on.
+        /// </summary>
         public void FilesFilter(DFTreeNode root, FileFilterParameter filter, IAsynNotify asyn)
         {
             RunJob(asyn, "File filter " + filter.FileName, context =>
@@ -27,7 +31,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>ClassificationFiles: a final node per class, by extension in fast mode, else by signature.</summary>
+        /// <summary>
+        /// ClassificationFiles: a final node per class, by extension in fast mode, else by signature.
+        /// </summary>
         public void FileClassificationAnalysis(FileClassification args)
         {
             RunJob(args.Asyn, "File classification", context =>
@@ -44,7 +50,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>Files whose signature shows a kind that their extension does not name, under a node per real extension.</summary>
+        /// <summary>
+        /// Files whose signature shows a kind that their extension does not name, under a node per real extension.
+        /// </summary>
         public void SuspiciousFileAnalysis(bool onlyTheSelected, IAsynNotify asyn)
         {
             RunJob(asyn, "Suspicious file analysis", context =>
@@ -67,7 +75,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>TimeLineTree: years, months and days (final) holding the files created, modified or accessed that day.</summary>
+        /// <summary>
+        /// TimeLineTree: years, months and days (final) holding the files created, modified or accessed that day.
+        /// </summary>
         public void TimeLineAnalysis(Case @case, TimeLineArgs args, IAsynNotify asyn)
         {
             @case.RunJob(asyn, "Timeline analysis", context =>
@@ -89,7 +99,9 @@ namespace DORREVEX.DF.Domain
             return Group(new TimeLineData { NodeText = text, Type = TimeLineTypeToken.TimeLine_TreeNode, NodeType = isDay ? DFTreeNodeType.Final : DFTreeNodeType.Folder }, items);
         }
 
-        /// <summary>The extensions of the kind that the file's data shows, or null.</summary>
+        /// <summary>
+        /// The extensions of the kind that the file's data shows, or null.
+        /// </summary>
         private static string[] Signature(FileX file)
         {
             string path = FileRecovery.RecoveryFile(file);

@@ -5,10 +5,14 @@ using System.Threading.Tasks;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>How the case's operations run: on a worker, through the caller's IAsynNotify.</summary>
+    /// <summary>
+    /// How the case's operations run: on a worker, through the caller's IAsynNotify.
+    /// </summary>
     public partial class Case
     {
-        /// <summary>Runs work on a worker; it gets the caller's context to hand results to the screen. Ends through asyn.</summary>
+        /// <summary>
+        /// Runs work on a worker; it gets the caller's context to hand results to the screen. Ends through asyn.
+        /// </summary>
         private void RunJob(IAsynNotify asyn, string log, Action<SynchronizationContext> work)
         {
             var context = SynchronizationContext.Current;
@@ -29,7 +33,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>The items one by one, reporting progress, until asyn is asked to stop.</summary>
+        /// <summary>
+        /// The items one by one, reporting progress, until asyn is asked to stop.
+        /// </summary>
         private static IEnumerable<T> Progress<T>(IList<T> items, IAsynNotify asyn, Func<T, string> text)
         {
             for (int i = 0; i < items.Count && !asyn.IsStop; i++)
@@ -39,7 +45,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>Puts the results in place of the old ones, on the caller's context.</summary>
+        /// <summary>
+        /// Puts the results in place of the old ones, on the caller's context.
+        /// </summary>
         private static void Publish(SynchronizationContext context, NodeCollection target, IEnumerable<DFTreeNode> results)
         {
             Post(context, () =>
@@ -49,7 +57,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>Logs a change of the case's own data and saves it when the case saves by itself.</summary>
+        /// <summary>
+        /// Logs a change of the case's own data and saves it when the case saves by itself.
+        /// </summary>
         private void Changed(string log)
         {
             WriteLog(log);
@@ -64,7 +74,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>A result group (a new ID) holding the items.</summary>
+        /// <summary>
+        /// A result group (a new ID) holding the items.
+        /// </summary>
         private static T Group<T>(T node, IEnumerable<DFTreeNode> items) where T : DFTreeNode
         {
             node.ID = Guid.NewGuid().ToString();
@@ -72,7 +84,9 @@ namespace DORREVEX.DF.Domain
             return node;
         }
 
-        /// <summary>A result node (FileEntity, FileExtensionModifiedInfo...) that shows a file of the evidence.</summary>
+        /// <summary>
+        /// A result node (FileEntity, FileExtensionModifiedInfo...) that shows a file of the evidence.
+        /// </summary>
         private static T Proxy<T>(FileX file) where T : FileX, new()
         {
             return new T

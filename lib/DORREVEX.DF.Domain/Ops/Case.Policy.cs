@@ -4,7 +4,9 @@ using System.Text.Json;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>The extraction policies (PolicyNode tree: policies, then the names of their extract items), kept as JSON in the program folder.</summary>
+    /// <summary>
+    /// The extraction policies (PolicyNode tree: policies, then the names of their extract items), kept as JSON in the program folder.
+    /// </summary>
     public partial class Case
     {
         private static string PolicyConfigPath
@@ -18,7 +20,9 @@ namespace DORREVEX.DF.Domain
             WriteLog("Save extraction policies");
         }
 
-        /// <summary>The policies of the policy file; none before one is saved.</summary>
+        /// <summary>
+        /// The policies of the policy file; none before one is saved.
+        /// </summary>
         public PolicyNode ReadDefaultPolicyConfigFile()
         {
             return File.Exists(PolicyConfigPath) ? JsonSerializer.Deserialize<PolicyNode>(File.ReadAllText(PolicyConfigPath)) : new PolicyNode { NodeLevel = PolicyNodeLevelEnum.Type1 };

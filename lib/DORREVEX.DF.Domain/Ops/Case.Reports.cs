@@ -4,10 +4,14 @@ using System.Linq;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>The HTML reports: operation log, forensics results, per-module analysis.</summary>
+    /// <summary>
+    /// The HTML reports: operation log, forensics results, per-module analysis.
+    /// </summary>
     public partial class Case
     {
-        /// <summary>The operation log as an HTML page.</summary>
+        /// <summary>
+        /// The operation log as an HTML page.
+        /// </summary>
         public string CreateLogReport()
         {
             string[][] lines;
@@ -23,13 +27,17 @@ namespace DORREVEX.DF.Domain
             RunJob(asyn, "Export log report " + reportPath, _ => File.WriteAllText(reportPath, CreateLogReport()));
         }
 
-        /// <summary>Writes index.html of the forensics results (all, or the ticked ones) into the folder.</summary>
+        /// <summary>
+        /// Writes index.html of the forensics results (all, or the ticked ones) into the folder.
+        /// </summary>
         public void ForensicsReportExport(string reportPath, ForensicsReportExportEnum exportEnum, IAsynNotify asyn)
         {
             WriteTreeReport(reportPath, "Forensics results", ForensicsResultTree, exportEnum == ForensicsReportExportEnum.Autoforensics, asyn);
         }
 
-        /// <summary>Writes index.html of a module's result node (all, or the ticked items) into the folder.</summary>
+        /// <summary>
+        /// Writes index.html of a module's result node (all, or the ticked items) into the folder.
+        /// </summary>
         public void ExportFileAnalysisTreeReport(Case @case, DFTreeNode node, string reportPath, DefaultReportExportEnum exportEnum, IAsynNotify asyn)
         {
             @case.WriteTreeReport(reportPath, node.NodeText, node, exportEnum == DefaultReportExportEnum.ALL, asyn);
@@ -44,7 +52,9 @@ namespace DORREVEX.DF.Domain
             });
         }
 
-        /// <summary>A report page headed by the case's details.</summary>
+        /// <summary>
+        /// A report page headed by the case's details.
+        /// </summary>
         private string Report(string title, string body)
         {
             return HtmlReport.Page(title, HtmlReport.Table(new[] { "Case", "Type", "Examiner", "Examined", "Incident", "Remarks" },

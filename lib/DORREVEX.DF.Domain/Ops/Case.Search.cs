@@ -8,7 +8,9 @@ using System.Text.RegularExpressions;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>File-name search and keyword search in the files' content, into SearchResultTree.</summary>
+    /// <summary>
+    /// File-name search and keyword search in the files' content, into SearchResultTree.
+    /// </summary>
     public partial class Case
     {
         static Case()
@@ -16,7 +18,9 @@ namespace DORREVEX.DF.Domain
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
 
-        /// <summary>Files whose name is a keyword (exact: the whole name, or the name less its extension) or holds one; any case.</summary>
+        /// <summary>
+        /// Files whose name is a keyword (exact: the whole name, or the name less its extension) or holds one; any case.
+        /// </summary>
         public void FastFileSearch(FileQuery query)
         {
             RunJob(query.Asyn, "File name search " + string.Join(" ", query.Keywords), context =>
@@ -113,7 +117,9 @@ namespace DORREVEX.DF.Domain
             return enabled ? new HashSet<string>(list.Split(new[] { ';', ',', ' ', '|' }, StringSplitOptions.RemoveEmptyEntries).Select(e => e.TrimStart('*', '.')), StringComparer.OrdinalIgnoreCase) : null;
         }
 
-        /// <summary>True when the value is known and lies within the bounds (both included; a null bound is open).</summary>
+        /// <summary>
+        /// True when the value is known and lies within the bounds (both included; a null bound is open).
+        /// </summary>
         private static bool Within<T>(T? value, T? start, T? end) where T : struct, IComparable<T>
         {
             return value.HasValue && (start == null || value.Value.CompareTo(start.Value) >= 0) && (end == null || value.Value.CompareTo(end.Value) <= 0);
@@ -127,7 +133,9 @@ namespace DORREVEX.DF.Domain
             return new SearchResult { ID = Guid.NewGuid().ToString(), NodeText = entry == null ? file.Name : Path.Combine(file.Name, entry), Word = word, Offset = offset, FileFullPath = entry == null ? file.FullPath : Path.Combine(file.FullPath, entry), SourcePath = file.FullPath, RelateFilex = file, NodeType = DFTreeNodeType.Leaf };
         }
 
-        /// <summary>One node per word that was found (a final node), holding a hit per file (or archive entry).</summary>
+        /// <summary>
+        /// One node per word that was found (a final node), holding a hit per file (or archive entry).
+        /// </summary>
         private void PublishHits(System.Threading.SynchronizationContext context, List<(string Word, List<SearchResult> Hits)> hits)
         {
             Publish(context, SearchResultTree.Nodes, hits.Where(h => h.Hits.Count > 0)

@@ -4,7 +4,9 @@ using System.Linq;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>The keyword library: folders and words under GetSearchWords().</summary>
+    /// <summary>
+    /// The keyword library: folders and words under GetSearchWords().
+    /// </summary>
     public partial class Case
     {
         public SearchWord AddSearchWordFolder(SearchWord parent, string name)
@@ -41,7 +43,9 @@ namespace DORREVEX.DF.Domain
             Changed("Keyword " + key);
         }
 
-        /// <summary>Takes the words (or folders, with what is in them) out of the library.</summary>
+        /// <summary>
+        /// Takes the words (or folders, with what is in them) out of the library.
+        /// </summary>
         public void DeleteSearchWord(params SearchWord[] words)
         {
             foreach (var word in words)
@@ -51,7 +55,9 @@ namespace DORREVEX.DF.Domain
             Changed("Delete keywords " + string.Join(", ", words.Select(w => w.Key)));
         }
 
-        /// <summary>Clears the results of the searches.</summary>
+        /// <summary>
+        /// Clears the results of the searches.
+        /// </summary>
         public void ClearSearchWord()
         {
             SearchResultTree.Nodes.Clear();

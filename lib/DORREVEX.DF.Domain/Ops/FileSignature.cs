@@ -5,7 +5,9 @@ using System.Linq;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>File kinds known by their leading bytes, and the class (Image, Document...) of an extension.</summary>
+    /// <summary>
+    /// File kinds known by their leading bytes, and the class (Image, Document...) of an extension.
+    /// </summary>
     internal static class FileSignature
     {
         private static readonly (int Offset, byte[] Magic, string[] Extensions)[] _Signatures =
@@ -54,7 +56,9 @@ namespace DORREVEX.DF.Domain
             return (offset, Convert.FromHexString(hex), extensions.Split(' '));
         }
 
-        /// <summary>The extensions of the kind that the file's first bytes show, or null when none is known.</summary>
+        /// <summary>
+        /// The extensions of the kind that the file's first bytes show, or null when none is known.
+        /// </summary>
         public static string[] Detect(string path)
         {
             var head = new byte[16];
@@ -67,13 +71,17 @@ namespace DORREVEX.DF.Domain
                 && head.AsSpan(s.Offset, s.Magic.Length).SequenceEqual(s.Magic)).Extensions;
         }
 
-        /// <summary>The extensions of each known signature.</summary>
+        /// <summary>
+        /// The extensions of each known signature.
+        /// </summary>
         public static IEnumerable<string[]> Kinds
         {
             get { return _Signatures.Select(s => s.Extensions); }
         }
 
-        /// <summary>The class of an extension; "Other" when it is not known.</summary>
+        /// <summary>
+        /// The class of an extension; "Other" when it is not known.
+        /// </summary>
         public static string Category(string extension)
         {
             return _Categories.TryGetValue(extension ?? string.Empty, out string category) ? category : "Other";

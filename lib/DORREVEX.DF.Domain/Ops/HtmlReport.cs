@@ -9,7 +9,9 @@ using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF.Domain
 {
-    /// <summary>Plain HTML pages and tables for the case's reports.</summary>
+    /// <summary>
+    /// Plain HTML pages and tables for the case's reports.
+    /// </summary>
     internal static class HtmlReport
     {
         public static string Page(string title, string body)
@@ -34,7 +36,9 @@ namespace DORREVEX.DF.Domain
             return "<tr>" + string.Concat(values.Select(v => "<td>" + Encode(Text(v)) + "</td>")) + "</tr>";
         }
 
-        /// <summary>The leaves that pass take: one table per parent (with its path), or per item type.</summary>
+        /// <summary>
+        /// The leaves that pass take: one table per parent (with its path), or per item type.
+        /// </summary>
         public static string Tree(IEnumerable<DFTreeNode> roots, Func<DFTreeNode, bool> take, bool keepStructure = true)
         {
             var sb = new StringBuilder();
@@ -73,7 +77,9 @@ namespace DORREVEX.DF.Domain
             }
         }
 
-        /// <summary>The properties shown for an item type: those marked [Display], else the plain ones its own classes add.</summary>
+        /// <summary>
+        /// The properties shown for an item type: those marked [Display], else the plain ones its own classes add.
+        /// </summary>
         private static List<PropertyInfo> Columns(Type type)
         {
             var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0 && p.Name != "NodeText").ToList();

@@ -6,7 +6,9 @@ using System.Windows.Data;
 
 namespace DORREVEX.Presentation.Core.Control
 {
-    /// <summary>Chooses the highlighted item or the checked items; follows the DataContext's properties of the same names.</summary>
+    /// <summary>
+    /// Chooses the highlighted item or the checked items; follows the DataContext's properties of the same names.
+    /// </summary>
     public class HighlightOrChecked : UserControl
     {
         public static readonly DependencyProperty IsHighlightSelectedProperty = DependencyProperty.Register("IsHighlightSelected", typeof(bool), typeof(HighlightOrChecked),
@@ -75,7 +77,9 @@ namespace DORREVEX.Presentation.Core.Control
         }
     }
 
-    /// <summary>Chooses between all files and the checked files (the DataContext's IsAllFileChecked).</summary>
+    /// <summary>
+    /// Chooses between all files and the checked files (the DataContext's IsAllFileChecked).
+    /// </summary>
     public class AllFileOrCheckedFile : UserControl
     {
         public AllFileOrCheckedFile()

@@ -7,16 +7,22 @@ namespace DORREVEX.DF.FoundationService.Localization
 {
     public static class LocResource
     {
-        /// <summary>Path of system.config beside the program.</summary>
+        /// <summary>
+        /// Path of system.config beside the program.
+        /// </summary>
         public static readonly string system = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "system.config");
     }
 
-    /// <summary>Texts of the language file (KEY=text lines) that the "language" setting names, read once.</summary>
+    /// <summary>
+    /// Texts of the language file (KEY=text lines) that the "language" setting names, read once.
+    /// </summary>
     public static class Language
     {
         private static readonly Lazy<Dictionary<string, string>> _Texts = new Lazy<Dictionary<string, string>>(Read);
 
-        /// <summary>The text of the key, or the key itself when the file has no entry for it.</summary>
+        /// <summary>
+        /// The text of the key, or the key itself when the file has no entry for it.
+        /// </summary>
         public static string Get(string key)
         {
             return key != null && _Texts.Value.TryGetValue(key, out var text) ? text : key;

@@ -4,7 +4,9 @@ namespace System
 {
     public delegate void AsynNotifyAdvanceEventHandler(double work, string message);
 
-    /// <summary>Progress and completion of a job that runs on another thread.</summary>
+    /// <summary>
+    /// Progress and completion of a job that runs on another thread.
+    /// </summary>
     public interface IAsynNotify
     {
         bool IsSuccess { get; set; }
@@ -13,17 +15,23 @@ namespace System
 
         double Percent { get; set; }
 
-        /// <summary>Set by Stop; a running job ends when it sees it.</summary>
+        /// <summary>
+        /// Set by Stop; a running job ends when it sees it.
+        /// </summary>
         bool IsStop { get; set; }
 
         Action OnCompleted { get; set; }
 
         AsynNotifyAdvanceEventHandler OnAdvance { get; set; }
 
-        /// <summary>Sets Percent and Message and raises OnAdvance.</summary>
+        /// <summary>
+        /// Sets Percent and Message and raises OnAdvance.
+        /// </summary>
         void Advance(double percent, string message);
 
-        /// <summary>Sets IsSuccess and Message and raises OnCompleted.</summary>
+        /// <summary>
+        /// Sets IsSuccess and Message and raises OnCompleted.
+        /// </summary>
         void Completed(bool isSuccess, string message);
     }
 

@@ -2,7 +2,9 @@ using System.IO;
 
 namespace System
 {
-    /// <summary>Appends to Log/yyyy-MM-dd.log beside the program.</summary>
+    /// <summary>
+    /// Appends to Log/yyyy-MM-dd.log beside the program.
+    /// </summary>
     public static class LogHelper
     {
         private static readonly object _Lock = new object();

@@ -7,17 +7,23 @@ using DORREVEX.DF.FoundationService.Localization;
 
 namespace DORREVEX.DF
 {
-    /// <summary>The settings of system.config (XML: Appsetting/Add Key Value, Languages/Language Name Value).</summary>
+    /// <summary>
+    /// The settings of system.config (XML: Appsetting/Add Key Value, Languages/Language Name Value).
+    /// </summary>
     public class SystemConfig
     {
         [XmlArrayItem("Add")]
         public List<AppsettingItem> Appsetting { get; set; } = new List<AppsettingItem>();
 
-        /// <summary>Languages to choose from; Value is what the "language" setting holds for it.</summary>
+        /// <summary>
+        /// Languages to choose from; Value is what the "language" setting holds for it.
+        /// </summary>
         [XmlArrayItem("Language")]
         public List<LanguageItem> Languages { get; set; } = new List<LanguageItem>();
 
-        /// <summary>The value of an Appsetting key, null if none; setting a new key adds it.</summary>
+        /// <summary>
+        /// The value of an Appsetting key, null if none; setting a new key adds it.
+        /// </summary>
         public string this[string key]
         {
             get { return Appsetting.FirstOrDefault(a => a.Key == key)?.Value; }
@@ -61,13 +67,17 @@ namespace System
     {
         private static readonly XmlSerializer _Serializer = new XmlSerializer(typeof(DORREVEX.DF.SystemConfig));
 
-        /// <summary>The settings of system.config beside the program (empty if there is no such file).</summary>
+        /// <summary>
+        /// The settings of system.config beside the program (empty if there is no such file).
+        /// </summary>
         public static DORREVEX.DF.SystemConfig Config => _Config.Value;
 
         private static readonly Lazy<DORREVEX.DF.SystemConfig> _Config = new Lazy<DORREVEX.DF.SystemConfig>(
             () => File.Exists(LocResource.system) ? Load(LocResource.system) : new DORREVEX.DF.SystemConfig());
 
-        /// <summary>Reads a settings file; a relative path is taken from the program's folder.</summary>
+        /// <summary>
+        /// Reads a settings file; a relative path is taken from the program's folder.
+        /// </summary>
         public static DORREVEX.DF.SystemConfig Load(string path)
         {
             using (var stream = File.OpenRead(FullPath(path)))

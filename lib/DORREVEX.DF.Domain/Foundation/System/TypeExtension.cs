@@ -17,7 +17,9 @@ namespace System
             return string.IsNullOrWhiteSpace(value);
         }
 
-        /// <summary>Null or without items (an empty string too).</summary>
+        /// <summary>
+        /// Null or without items (an empty string too).
+        /// </summary>
         public static bool IsInvalid(this IEnumerable source)
         {
             return source == null || !source.GetEnumerator().MoveNext();
@@ -56,7 +58,9 @@ namespace System
             }
         }
 
-        /// <summary>Copies the bytes into an array of the given length, cut or padded with zeros.</summary>
+        /// <summary>
+        /// Copies the bytes into an array of the given length, cut or padded with zeros.
+        /// </summary>
         public static byte[] LenthTo(this byte[] bytes, int length)
         {
             var result = new byte[length];
@@ -64,14 +68,18 @@ namespace System
             return result;
         }
 
-        /// <summary>Copies the source, from its position on, to the end of the target.</summary>
+        /// <summary>
+        /// Copies the source, from its position on, to the end of the target.
+        /// </summary>
         public static void Append(this Stream target, Stream source)
         {
             target.Seek(0, SeekOrigin.End);
             source.CopyTo(target);
         }
 
-        /// <summary>Removes the given ending once, if the text ends with it.</summary>
+        /// <summary>
+        /// Removes the given ending once, if the text ends with it.
+        /// </summary>
         public static string TrimEnd(this string value, string end, StringComparison comparison)
         {
             return value.EndsWith(end, comparison) ? value.Substring(0, value.Length - end.Length) : value;

@@ -60,7 +60,9 @@ namespace DORREVEX.DF.Utility
         public string FileSource { get; set; }
     }
 
-    /// <summary>Where a mail body lies in its file, from StartOffset through EndOffset.</summary>
+    /// <summary>
+    /// Where a mail body lies in its file, from StartOffset through EndOffset.
+    /// </summary>
     public class BodyPosition
     {
         public int StartOffset { get; set; }
@@ -88,7 +90,9 @@ namespace DORREVEX.DF.Utility
         public bool HasHtmlBody => HtmlBodyStream != null;
     }
 
-    /// <summary>A MIME entity: a part with its decoded content, or a container of entities.</summary>
+    /// <summary>
+    /// A MIME entity: a part with its decoded content, or a container of entities.
+    /// </summary>
     public class ExtMail
     {
         public MemoryStream ContentStream { get; set; }

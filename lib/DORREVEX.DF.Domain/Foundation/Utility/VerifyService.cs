@@ -7,7 +7,9 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Utility
 {
-    /// <summary>Hash of a file (MD5, the one kind the callers ask for) as upper-case hex.</summary>
+    /// <summary>
+    /// Hash of a file (MD5, the one kind the callers ask for) as upper-case hex.
+    /// </summary>
     public class VerifyService
     {
         public VerifyService(EnumVerifyType type)
@@ -23,10 +25,14 @@ namespace DORREVEX.DF.Utility
         }
     }
 
-    /// <summary>The HTML log of an export of files.</summary>
+    /// <summary>
+    /// The HTML log of an export of files.
+    /// </summary>
     public class FileExportReport
     {
-        /// <summary>Writes FileExportLog.html into the folder: the rows given (an open div and table), closed, in a page.</summary>
+        /// <summary>
+        /// Writes FileExportLog.html into the folder: the rows given (an open div and table), closed, in a page.
+        /// </summary>
         public void FileExportReportExport(string folder, StringBuilder rows)
         {
             Directory.CreateDirectory(folder);

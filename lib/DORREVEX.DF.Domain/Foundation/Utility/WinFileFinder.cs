@@ -5,12 +5,16 @@ using DORREVEX.DF.Domain;
 
 namespace DORREVEX.DF.Utility
 {
-    /// <summary>Finds the files below a folder, as a flat list.</summary>
+    /// <summary>
+    /// Finds the files below a folder, as a flat list.
+    /// </summary>
     public class WinFileFinder
     {
         private readonly EnumerationOptions _Options;
 
-        /// <summary>Hidden and system files are skipped unless asked for.</summary>
+        /// <summary>
+        /// Hidden and system files are skipped unless asked for.
+        /// </summary>
         public WinFileFinder(bool findHidden, bool findSystem)
         {
             _Options = new EnumerationOptions
