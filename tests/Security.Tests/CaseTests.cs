@@ -87,12 +87,16 @@ namespace Security.Tests
             var @case = TestCase.WithEvidence("Case1", folder);
             new BookmarkManager().AddBookmark(@case.BookmarkTree, null, new Bookmark { RelatedData = @case.FindFiles(f => f.Name == "a.txt").Single() });
             @case.WriteLog("Looked at a.txt");
+            string image = Path.Combine(TestCase.NewFolder(), "disk1.dd");
+            File.WriteAllBytes(image, new byte[512]);
+            TestCase.Run(a => @case.AddMirrorDevices(new[] { new FileX { Name = "disk1.dd", FullPath = image, Alias = "Suspect" } }, a, null));
             @case.Save();
 
             var opened = Case.Open(Path.Combine(@case.CasePath, "Case1.xpj"));
             Assert.False(opened.IsAutoSave);
             Assert.Equal("a.txt", Assert.IsType<FileX>(Assert.IsType<Bookmark>(Assert.Single(opened.BookmarkTree.Nodes)).RelatedData).Name);
             Assert.Contains(opened.Logs, l => l.EndsWith("Looked at a.txt"));
+            Assert.Contains(opened.FileSystemTree.Nodes, n => n.NodeText == "disk1.dd (Suspect)");
         }
 
         [Fact]
