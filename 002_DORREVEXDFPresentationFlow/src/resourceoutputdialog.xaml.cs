@@ -169,7 +169,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 			if (FileInfo.Type == FileItemType.File)
 			{
-				Star_CopyFile(FileInfo.FullPath, this.txtPath.Text.Trim());
+				Star_CopyFile(FileInfo.FullPath, Path.Combine(this.txtPath.Text.Trim(), FileInfo.Name));
 				return;
 			}
 
@@ -316,8 +316,8 @@ namespace DORREVEX.DF.Presentation.Flow
 				}
 
 				// The file name is trimmed from the target path so the report lands in the chosen
-				// folder, since BrowseButton_Click appends the highlighted name to the folder
-				// path.
+				// folder, since the plain branch of the export appends the highlighted name to the
+				// folder path.
 				BuidExportFileLog(targetPath.TrimEnd(this.FileInfo.Name, StringComparison.Ordinal));
 				_Continue = false;
 				Action finalAction = new Action(
@@ -696,15 +696,15 @@ namespace DORREVEX.DF.Presentation.Flow
 				return;
 			}
 			string path = null;
-			// The highlighted item's name is appended to the chosen folder: a single highlighted
-			// file is copied to that name, anything else goes into that subfolder.
+			// A single highlighted file exports straight into the chosen folder. For anything
+			// else, the highlighted item's name is appended as a subfolder.
 			if (FileInfo.Type == FileItemType.File && highlight.IsHighlightSelected)
 			{
 				if (!ResourceBrowser.OpenDirectoryDialog(ref path))
 				{
 					return;
 				}
-				this.txtPath.Text = Path.Combine(path, FileInfo.Name);
+				this.txtPath.Text = path;
 				return;
 			}
 			else

@@ -147,13 +147,25 @@ namespace Security.Tests
             {
                 writer.Write("a hidden treasure, a hidden treasure");
             }
+            var sealedZip = new MemoryStream();
+            using (var zip = new ZipArchive(sealedZip, ZipArchiveMode.Create, true))
+            using (var writer = new StreamWriter(zip.CreateEntry("treasure.txt").Open()))
+            {
+                writer.Write("treasure");
+            }
+            // An encrypted entry: flag bit 0 set in its local and central headers, and data that, like ciphertext, does not inflate.
+            byte[] bytes = sealedZip.ToArray();
+            bytes[6] |= 1;
+            bytes[Encoding.ASCII.GetString(bytes).LastIndexOf("PK\u0001\u0002") + 8] |= 1;
+            bytes[30 + bytes[26] + bytes[28]] = 0xFF;
+            File.WriteAllBytes(Path.Combine(folder, "locked.zip"), bytes);
             var @case = TestCase.WithEvidence("Zip", folder);
             var words = new[] { new SearchWord { Key = "treasure", Encodings = new[] { "utf-8" } } };
 
             TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, Asyn = a }));
-            Assert.Empty(@case.SearchResultTree.Nodes);
+            Assert.Equal(new[] { "locked.zip" }, Hits(@case)["treasure"]);
             TestCase.Run(a => @case.DeepFileSearch(new SearchParameter { SearchWords = words, IsFindCompress = true, Asyn = a }));
-            Assert.Equal(new[] { Path.Combine("box.zip", "inner/letter.txt") }, Hits(@case)["treasure"]);
+            Assert.Equal(new[] { Path.Combine("box.zip", "inner/letter.txt"), "locked.zip" }, Hits(@case)["treasure"]);
         }
 
         [Fact]

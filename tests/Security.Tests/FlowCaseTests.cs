@@ -37,8 +37,13 @@ namespace Security.Tests
             @case.Create();
             string image = Path.Combine(TestCase.NewFolder(), "disk.dd");
             File.WriteAllBytes(image, new byte[512]);
-            TestCase.Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "A", FullPath = TestCase.NewFolder() }, new FileX { Name = "B", FullPath = TestCase.NewFolder() } }, a));
+            string a5 = TestCase.NewFolder(), b1 = TestCase.NewFolder();
+            File.WriteAllBytes(Path.Combine(a5, "five.bin"), new byte[5]);
+            File.WriteAllBytes(Path.Combine(b1, "one.bin"), new byte[1]);
+            TestCase.Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "A", FullPath = a5 }, new FileX { Name = "B", FullPath = b1 } }, a));
             TestCase.Run(a => @case.AddMirrorDevices(new[] { new FileX { Name = "disk.dd", FullPath = image } }, a, null));
+            @case.Save();
+            @case = Case.Open(Path.Combine(@case.CasePath, "History2.xpj"));
 
             new CaseManagementViewModel().Save(@case);
             var overview = new CaseProfileViewModel(@case);
@@ -46,6 +51,7 @@ namespace Security.Tests
 
             HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
             Assert.Equal(new[] { "disk.dd", "A", "B" }, entry.Materials.Select(m => m.Name));
+            Assert.Equal(new[] { FileX.GetSizeDesc(5), FileX.GetSizeDesc(1) }, entry.Materials.Skip(1).Select(m => m.Size));
             Assert.Equal(new[] { "disk.dd", "A", "B" }, overview.Materials.Select(m => m.Node.NodeText));
         }
 

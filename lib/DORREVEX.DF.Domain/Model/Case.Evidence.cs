@@ -22,7 +22,7 @@ namespace DORREVEX.DF.Domain
                 {
                     var node = FileX.FromPath(item.FullPath, item.Name);
                     Post(context, () => FileSystemTree.Nodes.Add(node));
-                    Evidences.Add(new FileX { ID = node.ID, Name = node.Name, FullPath = node.FullPath, Type = node.Type });
+                    Evidences.Add(new FileX { ID = node.ID, Name = node.Name, FullPath = node.FullPath, Type = node.Type, Size = node.Size });
                     WriteLog("Add evidence " + item.FullPath);
                 }
                 Post(context, () => FileSystemTree.SetNodeCount());
@@ -42,7 +42,7 @@ namespace DORREVEX.DF.Domain
                 info = new CaseBaseInformation { NodeText = Name };
                 ForensicsResultTree.Nodes.Add(info);
             }
-            info.Devices = Devices.Concat(Evidences.Select(e => new Device { ID = e.ID, Name = e.Name, Discription = e.FullPath, FileItemType = e.Type })).ToList();
+            info.Devices = Devices.Concat(Evidences.Select(e => new Device { ID = e.ID, Name = e.Name, Discription = e.FullPath, FileItemType = e.Type, Size = (ulong)e.Size })).ToList();
         }
 
         private static void Post(SynchronizationContext context, Action action)

@@ -75,23 +75,38 @@ namespace DORREVEX.DF.Domain
                     Search(file, data, null);
                     if (parameter.IsFindCompress && data != null && file.Extension.Equals("zip", StringComparison.OrdinalIgnoreCase))
                     {
-                        using (var zip = new ZipArchive(new MemoryStream(data)))
+                        // Each file entry (not a folder) is read, then searched as a file of its own. An archive
+                        // whose entries cannot be read (an encrypted one) is searched by its raw bytes only.
+                        List<(string Name, byte[] Data)> entries;
+                        try
                         {
-                            // Each file entry (not a folder) is searched as a file of its own.
-                            foreach (var entry in zip.Entries.Where(e => e.Name.Length > 0))
+                            using (var zip = new ZipArchive(new MemoryStream(data)))
                             {
-                                using (var stream = entry.Open())
-                                {
-                                    var content = new MemoryStream();
-                                    stream.CopyTo(content);
-                                    Search(file, content.ToArray(), entry.FullName);
-                                }
+                                entries = zip.Entries.Where(e => e.Name.Length > 0).Select(e => (e.FullName, Read(e))).ToList();
                             }
+                        }
+                        catch (InvalidDataException)
+                        {
+                            continue;
+                        }
+                        foreach (var entry in entries)
+                        {
+                            Search(file, entry.Data, entry.Name);
                         }
                     }
                 }
                 PublishHits(context, hits);
             });
+        }
+
+        private static byte[] Read(ZipArchiveEntry entry)
+        {
+            using (var stream = entry.Open())
+            {
+                var content = new MemoryStream();
+                stream.CopyTo(content);
+                return content.ToArray();
+            }
         }
 
         private static Match Find(SearchWord word, string text)
