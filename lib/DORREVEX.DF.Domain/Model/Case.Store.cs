@@ -85,21 +85,21 @@ namespace DORREVEX.DF.Domain
                 node.DisplayName = mirror.Alias.IsValid() ? mirror.Name + " (" + mirror.Alias + ")" : mirror.Name;
                 @case.FileSystemTree.Nodes.Add(node);
             }
-            @case.ResolveBookmarks(@case.BookmarkTree);
+            ResolveBookmarks(@case.BookmarkTree, @case.FindFiles(f => true).ToLookup(f => f.FullPath));
             @case.UpdateCaseBaseInformation();
             @case.WriteLog("Open case " + @case.Name);
             return @case;
         }
 
-        private void ResolveBookmarks(DFTreeNode node)
+        private static void ResolveBookmarks(DFTreeNode node, ILookup<string, FileX> files)
         {
             foreach (var bookmark in node.Nodes.OfType<Bookmark>())
             {
                 if (bookmark.RelatedData == null && bookmark.RelatedPath != null)
                 {
-                    bookmark.RelatedData = FindFiles(f => f.FullPath == bookmark.RelatedPath).FirstOrDefault();
+                    bookmark.RelatedData = files[bookmark.RelatedPath].FirstOrDefault();
                 }
-                ResolveBookmarks(bookmark);
+                ResolveBookmarks(bookmark, files);
             }
         }
 

@@ -53,7 +53,8 @@ namespace DORREVEX.DF.Domain
         /// </summary>
         public void ExportFiles(string path, bool isAll, bool keepStructure, List<string> paths, IAsynNotify asyn)
         {
-            ExportFiles(path, isAll, keepStructure, paths.Select(p => FindFiles(f => f.FullPath == p).FirstOrDefault() ?? FileX.FromPath(p)).ToList(), asyn);
+            var byPath = FindFiles(f => true).ToLookup(f => f.FullPath);
+            ExportFiles(path, isAll, keepStructure, paths.Select(p => byPath[p].FirstOrDefault() ?? FileX.FromPath(p)).ToList(), asyn);
         }
 
         /// <summary>
@@ -96,8 +97,9 @@ namespace DORREVEX.DF.Domain
         {
             if (file is FileX fileX)
             {
-                fileX.RecoveryPath = FileRecovery.RecoveryFile(fileX) ?? fileX.RecoveryPath;
-                return File.Exists(fileX.RecoveryPath);
+                string path = FileRecovery.RecoveryFile(fileX);
+                fileX.RecoveryPath = path ?? fileX.RecoveryPath;
+                return path != null;
             }
             return File.Exists((file as FileRecoveryInfo)?.RecoveryPath);
         }

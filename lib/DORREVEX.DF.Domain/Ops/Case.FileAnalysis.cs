@@ -26,7 +26,7 @@ namespace DORREVEX.DF.Domain
                     && (!filter.IsCreationDate || Within(f.CreationDate, filter.CreationDateStart, filter.CreationDateEnd))
                     && (!filter.IsLastWriteDate || Within(f.LastWriteDate, filter.LastWriteDateStart, filter.LastWriteDateEnd))
                     && (!filter.IsLastAccessDate || Within(f.LastAccessDate, filter.LastAccessDateStart, filter.LastAccessDateEnd)))
-                    .Select(f => { var e = Proxy<FileEntity>(f); e.ProxyFileX = f; return e; }).ToList();
+                    .Select(Entity).ToList();
                 Publish(context, FileFilterResult, found);
             });
         }
@@ -46,7 +46,7 @@ namespace DORREVEX.DF.Domain
                     classes.Add((FileSignature.Category(kind == null || kind.Contains(file.Extension, StringComparer.OrdinalIgnoreCase) ? file.Extension : kind[0]), file));
                 }
                 Publish(context, ClassificationFiles, classes.GroupBy(c => c.Category).OrderBy(g => g.Key).Select(g =>
-                    Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Final }, g.Select(c => { var e = Proxy<FileEntity>(c.File); e.ProxyFileX = c.File; return e; }))).ToList());
+                    Group(new DFTreeNode { NodeText = g.Key, NodeType = DFTreeNodeType.Final }, g.Select(c => Entity(c.File)))).ToList());
             });
         }
 

@@ -104,5 +104,12 @@ namespace DORREVEX.DF.Domain
                 NodeType = DFTreeNodeType.Leaf
             };
         }
+
+        private static FileEntity Entity(FileX file)
+        {
+            var entity = Proxy<FileEntity>(file);
+            entity.ProxyFileX = file;
+            return entity;
+        }
     }
 }

@@ -70,8 +70,7 @@ namespace DORREVEX.DF.Domain
                 }
                 foreach (var file in Progress(files, parameter.Asyn, f => f.Name))
                 {
-                    string path = FileRecovery.RecoveryFile(file);
-                    byte[] data = path == null ? null : File.ReadAllBytes(path);
+                    byte[] data = FileRecovery.ReadFileBytes(file);
                     Search(file, data, null);
                     if (parameter.IsFindCompress && data != null && file.Extension.Equals("zip", StringComparison.OrdinalIgnoreCase))
                     {
