@@ -58,11 +58,7 @@ namespace Security.Tests
         public void AnalysisReportScreenWritesTheModuleResults()
         {
             var @case = NewCase();
-            var analysis = new DefaultAsynNotify();
-            var analysed = new ManualResetEventSlim();
-            analysis.OnCompleted = analysed.Set;
-            @case.SuspiciousFileAnalysis(false, analysis);
-            Assert.True(analysed.Wait(TimeSpan.FromSeconds(30)));
+            TestCase.Run(a => @case.SuspiciousFileAnalysis(false, a));
             var root = new DFTreeNode { NodeText = "Suspicious" };
             root.Nodes.Add(@case.FileExtensionModifdTree);
             string folder = Path.Combine(TestCase.NewFolder(), "report");

@@ -18,19 +18,6 @@ namespace Security.Tests
     public class FlowCaseTests
     {
         [Fact]
-        public void CaseHistoryListsASavedCaseAgain()
-        {
-            var @case = new Case { Name = "History1", WorkSpace = TestCase.NewFolder() };
-            @case.Create();
-
-            new CaseManagementViewModel().Save(@case);
-
-            HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
-            Assert.Equal("History1", entry.CaseName);
-            Assert.NotNull(entry.OpenLocalCaseCommand);
-        }
-
-        [Fact]
         public void HistoryAndOverviewListTheEvidenceBeforeAnyForensics()
         {
             var @case = new Case { Name = "History2", WorkSpace = TestCase.NewFolder() };
@@ -50,6 +37,8 @@ namespace Security.Tests
             overview.LoadCaseProfile();
 
             HistoryCaseModel entry = new CaseManagementViewModel().HistoryCaseList.Single(h => h.CasePath == @case.CasePath);
+            Assert.Equal("History2", entry.CaseName);
+            Assert.NotNull(entry.OpenLocalCaseCommand);
             Assert.Equal(new[] { "disk.dd", "A", "B" }, entry.Materials.Select(m => m.Name));
             Assert.Equal(new[] { FileX.GetSizeDesc(5), FileX.GetSizeDesc(1) }, entry.Materials.Skip(1).Select(m => m.Size));
             Assert.Equal(new[] { "disk.dd", "A", "B" }, overview.Materials.Select(m => m.Node.NodeText));

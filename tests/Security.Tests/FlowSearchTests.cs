@@ -11,12 +11,11 @@ namespace Security.Tests
     /// <summary>The search group of the Flow: its screens' view models running the case's jobs.</summary>
     public class FlowSearchTests
     {
-        /// <summary>A case whose evidence is a folder holding notes.txt and photo.jpg.</summary>
+        /// <summary>A case whose evidence is a folder holding notes.txt.</summary>
         private static Case NewCase()
         {
             string folder = TestCase.NewFolder();
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "Hello Secret World");
-            File.WriteAllBytes(Path.Combine(folder, "photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 });
             return TestCase.WithEvidence("Search", folder);
         }
 
