@@ -68,10 +68,16 @@ namespace DORREVEX.DF.Presentation.ViewControl
             set
             {
                 _Case = value;
-                ForViews(v => v.Case = value);
-                foreach (var view in views.OfType<IView>())
+                foreach (var view in views)
                 {
-                    view.Case = value;
+                    if (view is IViewControl control)
+                    {
+                        control.Case = value;
+                    }
+                    else if (view is IView plain)
+                    {
+                        plain.Case = value;
+                    }
                 }
             }
         }
@@ -215,7 +221,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
                 grid.OnItemsSourceChanged += (s, e) =>
                 {
                     // A module that sets no columns gets those of the type of the items listed.
-                    var type = e.NewItemsSource?.Cast<object>().FirstOrDefault()?.GetType();
+                    var type = e.NewItemsSource.GetFirstItemType();
                     if (ColumnsSource == null && type != null && type != shown)
                     {
                         shown = type;

@@ -46,6 +46,7 @@ namespace DORREVEX.XDD.Control
         private readonly GridControl _GridControl = new GridControl();
 
         private object _LastSelected;
+        private bool _ColumnsSourceChanging;
 
         /// <summary>
         /// True while SearchText filters the rows.
@@ -62,7 +63,13 @@ namespace DORREVEX.XDD.Control
                     OnRowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs());
                 }
             };
-            Columns.CollectionChanged += (s, e) => BuildColumns();
+            Columns.CollectionChanged += (s, e) =>
+            {
+                if (!_ColumnsSourceChanging)
+                {
+                    BuildColumns();
+                }
+            };
             Content = _Grid;
         }
 
@@ -181,6 +188,8 @@ namespace DORREVEX.XDD.Control
 
         private void OnColumnsSourceChanged()
         {
+            // The columns are built once, after all of them are swapped.
+            _ColumnsSourceChanging = true;
             foreach (var column in Columns.Where(c => c.Tag is IGridViewColumn).ToList())
             {
                 Columns.Remove(column);
@@ -189,6 +198,8 @@ namespace DORREVEX.XDD.Control
             {
                 Columns.Add(new GridColumn { FieldName = source.FieldName, Header = source.Header, Width = source.Width, CellTemplate = source.Template, Tag = source });
             }
+            _ColumnsSourceChanging = false;
+            BuildColumns();
         }
 
         private void BuildColumns()
