@@ -286,10 +286,12 @@ namespace DORREVEX.DF.Presentation.Flow
                     {
                         bookmark.RelatedData = this.Data;
                     }
-                    // This return comes after Start and Cancel are disabled, so both stay
-                    // disabled.
+                    // This return comes after Start and Cancel are disabled, so both are
+                    // enabled again first.
                     if (bookmark.RelatedData == null)
                     {
+                        this.IsStartEnabled = true;
+                        this.IsCanceEnabled = true;
                         DorrevexMessageBox.ShowInfo(Language.Get("LANGKEY_MeiYouJiaRuShuQianDeShuJu_02906"), true, true);
                         return;
                     }
