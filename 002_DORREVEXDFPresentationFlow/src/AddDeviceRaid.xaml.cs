@@ -13,6 +13,8 @@ namespace DORREVEX.DF.Presentation.Flow
 {
 	public partial class AddDeviceRaid : UserControl
 	{
+		private bool applyingAllOffset;
+
 		private void grid_OnSelectedChanged(object sender, SelectedItemChangedEventArgs e)
 		{
 			bool flag;
@@ -97,22 +99,34 @@ namespace DORREVEX.DF.Presentation.Flow
 				}
 				else
 				{
-					foreach (DeviceInfo deviceInfo2 in this.GetViewModel<AddDeviceViewModel>().RaidDeviceItemsSource)
+					if (this.applyingAllOffset)
 					{
-						string totalSection2 = deviceInfo2.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= totalSection2.Length)
+						return;
+					}
+					this.applyingAllOffset = true;
+					string typedText = dorrevexNumberTextBox.Text;
+					try
+					{
+						foreach (DeviceInfo deviceInfo2 in this.GetViewModel<AddDeviceViewModel>().RaidDeviceItemsSource)
 						{
-							// Writing Text here raises TextChanged again on the same box; the
-							// second pass sees the clamped value and takes the same branch, so the
-							// recursion stops after one extra call.
-							dorrevexNumberTextBox.Text = deviceInfo2.TotalSection.ToString();
-							deviceInfo2.RaidOffset = deviceInfo2.TotalSection;
+							string totalSection2 = deviceInfo2.TotalSection.ToString();
+							if (typedText.Length >= totalSection2.Length)
+							{
+								// Writing Text here raises TextChanged again on the same box; that
+								// nested call returns at once while applyingAllOffset is set.
+								dorrevexNumberTextBox.Text = deviceInfo2.TotalSection.ToString();
+								deviceInfo2.RaidOffset = deviceInfo2.TotalSection;
+							}
+							else
+							{
+								ulong result = ulong.Parse(typedText);
+								deviceInfo2.RaidOffset = result;
+							}
 						}
-						else
-						{
-							ulong result = ulong.Parse(dorrevexNumberTextBox.Text);
-							deviceInfo2.RaidOffset = result;
-						}
+					}
+					finally
+					{
+						this.applyingAllOffset = false;
 					}
 				}
 				this.grid.Refresh();
@@ -152,19 +166,32 @@ namespace DORREVEX.DF.Presentation.Flow
 				}
 				else
 				{
-					foreach (AddDeviceInfo addDeviceInfo2 in this.GetViewModel<AddDeviceViewModel>().MirrorRaidDeviceItemsSource)
+					if (this.applyingAllOffset)
 					{
-						string text2 = addDeviceInfo2.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= text2.Length)
+						return;
+					}
+					this.applyingAllOffset = true;
+					string typedText = dorrevexNumberTextBox.Text;
+					try
+					{
+						foreach (AddDeviceInfo addDeviceInfo2 in this.GetViewModel<AddDeviceViewModel>().MirrorRaidDeviceItemsSource)
 						{
-							dorrevexNumberTextBox.Text = addDeviceInfo2.TotalSection.ToString();
-							addDeviceInfo2.RaidOffset = addDeviceInfo2.TotalSection;
+							string text2 = addDeviceInfo2.TotalSection.ToString();
+							if (typedText.Length >= text2.Length)
+							{
+								dorrevexNumberTextBox.Text = addDeviceInfo2.TotalSection.ToString();
+								addDeviceInfo2.RaidOffset = addDeviceInfo2.TotalSection;
+							}
+							else
+							{
+								ulong num = ulong.Parse(typedText);
+								addDeviceInfo2.RaidOffset = num;
+							}
 						}
-						else
-						{
-							ulong num = ulong.Parse(dorrevexNumberTextBox.Text);
-							addDeviceInfo2.RaidOffset = num;
-						}
+					}
+					finally
+					{
+						this.applyingAllOffset = false;
 					}
 				}
 				this.MirrorGrid.Refresh();
