@@ -284,7 +284,7 @@ namespace DORREVEX.DF.Presentation.Flow
                             // FrameSec sets its frame rate.
                             ScrollViewer _parentScrollViewer = this.FindChildren<ScrollViewer>();
                             var longImgCtrl = new LongImageExpression() { ImageFullPath = longImgMessage.ImgPath, JudgmentParent = _parentScrollViewer, FrameSec = 30 };
-                            if (longImgMessage != null)
+                            if (longImgMessage.ImageWidth.HasValue)
                             {
                                 longImgCtrl.Width = longImgMessage.ImageWidth.Value;
                             }
@@ -595,7 +595,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             Hyperlink _this = sender as Hyperlink;
             if (_this == null) return;
-            string url = _this.Tag.ToString();
+            string url = _this.Tag?.ToString();
             if (url == null) return;
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
