@@ -191,9 +191,14 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             catch (Exception ex)
             {
-                // Failures are only logged here, so the Start button stays disabled and the page
-                // flow is not told.
+                // Failures are logged, the Start button is re-enabled and the page flow is told.
                 LogHelper.Error(Language.Get("LANGKEY_DaoChuQuZhengBaoGaoShiChuCuo_02850"), ex);
+                this.IsStarButtonEnabled = true;
+                DorrevexPageEventArgs args = new DorrevexPageEventArgs();
+                args.View = this.View;
+                args.BehaviorType = AutoForensicsReportBehavior.Fail;
+                args.Error = ex;
+                this.Error(args);
             }
         }
 
