@@ -50,9 +50,8 @@ namespace DORREVEX.DF.Presentation.Flow
             BookMarkManagerViewModel vm = this.GetViewModel<BookMarkManagerViewModel>();
             //增加这一句的原因是防止列表刷新的时候出现标记丢失的bug
             vm.MultiViewItemsSource = null;
-            // Only nodes whose Category is not 0 are shown on this refresh, while a new selection
-            // shows every child node.
-            vm.MultiViewItemsSource = selectNode.Nodes.Where(n => ((Bookmark)n).Category != 0).Select(n => (Bookmark)n);
+            // Every child node is shown on this refresh, the same as on a new selection.
+            vm.MultiViewItemsSource = selectNode.Nodes.Select(n => (Bookmark)n);
         }
 
         private void treeMulitiView_OnTreeViewSelectedChanged(object sender, DevExpress.Xpf.Grid.SelectedItemChangedEventArgs e)
