@@ -160,6 +160,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 if (String.IsNullOrEmpty(file) || !File.Exists(file))
                 {
                     DorrevexMessageBox.ShowError(Language.Get("LANGKEY_OpenCaseFailed_2"), true);
+                    return;
                 }
                 // The last-open time is set before the main window handles the file.
                 history.LastTime = DateTime.Now;
@@ -194,6 +195,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 if (String.IsNullOrEmpty(file) || !File.Exists(file))
                 {
                     DorrevexMessageBox.ShowError(Language.Get("LANGKEY_ExportCaseFailed_2"), true);
+                    return;
                 }
                 // targetFolder is passed by ref and receives the chosen folder only when the
                 // dialog returns true.
@@ -206,6 +208,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // The copy runs on a worker task behind the loading window, so the UI thread
                     // stays responsive; the window is closed through InvokeEx because it belongs
                     // to the UI thread.
+                    bool copySucceeded = false;
                     DorrevexMessageBox.ShowLoading(Language.Get("LANGKEY_DaoChuCaseZhong_1"), true, delegate(Window window)
                     {
                         Task.Factory.StartNew(delegate
@@ -216,6 +219,7 @@ namespace DORREVEX.DF.Presentation.Flow
                                 // A failed copy is reported and logged here, since exceptions
                                 // inside the task never reach the outer catch.
                                 CopyCaseFiles(path, targetFolder);
+                                copySucceeded = true;
                             }
                             catch (Exception ex)
                             {
@@ -233,7 +237,7 @@ namespace DORREVEX.DF.Presentation.Flow
                             ControlExtension.InvokeEx(action);
                         });
                     });
-                    if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03655"), Language.Get("LANGKEY_ChaKan_03656"), Language.Get("LANGKEY_GuanBi_03657"), true))
+                    if (copySucceeded && DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03655"), Language.Get("LANGKEY_ChaKan_03656"), Language.Get("LANGKEY_GuanBi_03657"), true))
                     {
                        Shell.Open(targetFolder);
                     }
