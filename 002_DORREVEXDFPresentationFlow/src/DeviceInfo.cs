@@ -931,6 +931,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (isConvertPartition)
             {
                 List<DeviceInfo> childrens = new List<DeviceInfo>();
+                if (disk.Partitions != null)
                 foreach (Partition item in disk.Partitions)
                 {
                     DeviceInfo childInfo = Convert(item);
@@ -1208,6 +1209,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 DeviceInfo partitionInfo = Convert(p);
                 //创建设备的DeviceInfo对象
                 Disk disk = p.Parent as Disk;
+                // Partitions of a mirror or RAID set are listed under that set's own row.
+                if (disk == null)
+                {
+                    continue;
+                }
                 // A partition whose disk is not a case device gets a disk row of its own, built
                 // without its other partitions, so only the partitions listed in the case appear
                 // under it.
