@@ -341,20 +341,20 @@ namespace DORREVEX.DF.Presentation.Flow
                 }
                 // Each chosen hash must match the stored VerifyType. With no hash selected, any
                 // stored VerifyType is accepted.
-                if (IsMD5Verify && !info.VerifyType.Equals("MD5"))
+                if (IsMD5Verify && !"MD5".Equals(info.VerifyType))
                 {
                     return false;
                 }
                 if (this.IsSha1Verify)
                 {
-                    if (!info.VerifyType.Equals("SHA1"))
+                    if (!"SHA1".Equals(info.VerifyType))
                     {
                         return false;
                     }
                 }
                 if (this.IsSha2Verify)
                 {
-                    if (!info.VerifyType.Equals("SHA2"))
+                    if (!"SHA2".Equals(info.VerifyType))
                     {
                         return false;
                     }
