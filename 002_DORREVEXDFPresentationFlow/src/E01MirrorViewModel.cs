@@ -376,12 +376,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 para.mirrorType = MirrorType.Mirror;
                 para.caseInfo = new PEWF_CASE_INFO();
                 // Case fields are encoded as UTF-16, two bytes per character, so "AB" gives 4
-                // bytes before LenthTo. Encoding.GetBytes throws on a null string, so an empty
-                // case field ends in the catch below and reports a failure.
-                para.caseInfo.case_num = Encoding.Unicode.GetBytes(CaseNum).LenthTo(32);
-                para.caseInfo.evdience_num = Encoding.Unicode.GetBytes(EvdienceNum).LenthTo(32);
-                para.caseInfo.examiner_name = Encoding.Unicode.GetBytes(ExaminerName).LenthTo(32);
-                para.caseInfo.description = Encoding.Unicode.GetBytes(Description).LenthTo(1024);
+                // bytes before LenthTo. An empty (null) case field is encoded as an empty string.
+                para.caseInfo.case_num = Encoding.Unicode.GetBytes(CaseNum ?? string.Empty).LenthTo(32);
+                para.caseInfo.evdience_num = Encoding.Unicode.GetBytes(EvdienceNum ?? string.Empty).LenthTo(32);
+                para.caseInfo.examiner_name = Encoding.Unicode.GetBytes(ExaminerName ?? string.Empty).LenthTo(32);
+                para.caseInfo.description = Encoding.Unicode.GetBytes(Description ?? string.Empty).LenthTo(1024);
                 para.compressType = E01CompressSelectedItem.Value;
                
                 // Dsr is replaced before the job starts, so the completion callback and Stop both
