@@ -66,6 +66,8 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 // On failure the error goes to the page and false is returned, so the progress
                 // control does not start.
+                this.IsOperating = false;
+                this.IsEnterButtonEnabled = true;
                 args.Error = ex;
                 this.Error(args);
                 return false;
