@@ -63,9 +63,8 @@ namespace DORREVEX.DF.Presentation.Flow
             group_set.IsEnabled = true;
             group_tree.IsEnabled = true;
             var  vmodel  = this.GetViewModel<FileDepthSearchViewModel>();
-            // ItemsSource is cleared before Stop and before Exit, so the keyword tree shows no
-            // rows after the search halts until it is loaded again.
-            vmodel.ItemsSource.Clear();
+            // ItemsSource is kept on pause so the keyword tree stays editable; it is cleared only
+            // on Exit.
             vmodel.Stop();
         }
 
@@ -86,9 +85,8 @@ namespace DORREVEX.DF.Presentation.Flow
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
             var cb = sender as CheckBox;
-            // The node comes from the tree's selection, not from the clicked checkbox row; if
-            // nothing is selected the click changes no check state.
-            var node = tree.GetSelectedValue() as SearchWord;
+            // The node comes from the clicked checkbox row.
+            var node = (cb.DataContext as EditGridCellData).RowData.Row as SearchWord;
             if (node == null) return;
             DFTreeNodeLogic.Single.SetChecked(node, cb.IsChecked.GetValueOrDefault(false));
 
