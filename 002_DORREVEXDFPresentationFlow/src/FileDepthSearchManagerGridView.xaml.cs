@@ -169,9 +169,9 @@ namespace DORREVEX.DF.Presentation.Flow
 
             var file = item.RelateFilex as FileX;
 
-            // Recovery is attempted only for files flagged as needing it that have no recovered
-            // copy yet; otherwise the viewer opens the source path.
-            if (file != null && string.IsNullOrEmpty(file.RecoveryPath) && file.IsNeedRecovery)
+            // Files flagged as needing recovery are opened from a recovered copy, made once if
+            // missing; otherwise the viewer opens the source path.
+            if (file != null && file.IsNeedRecovery)
             {
                 // Files under the 60 MB limit are recovered and opened from the recovered path;
                 // larger ones are streamed from the device instead of being written out.
