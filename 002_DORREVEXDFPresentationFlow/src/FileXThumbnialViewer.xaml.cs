@@ -244,6 +244,10 @@ namespace DORREVEX.DF.Presentation.Flow
             FileX fx = null;
 
             //同步选择项・
+            if (OwnerMultiView == null)
+            {
+                return;
+            }
             if (OwnerMultiView.CurrentSelectedValue is FileEntity)
             {
                 fx = (OwnerMultiView.CurrentSelectedValue as FileEntity).ProxyFileX;
@@ -256,9 +260,9 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             else
             {
-                // Any value that is neither FileEntity nor SecretFile is cast straight to FileX. A
-                // null value passes the cast and clears the thumbnail selection.
-                fx = (FileX)OwnerMultiView.CurrentSelectedValue;
+                // Any value that is neither FileEntity nor SecretFile is taken as a FileX. A null
+                // value, or one of another type, clears the thumbnail selection.
+                fx = OwnerMultiView.CurrentSelectedValue as FileX;
                 thumbnail.SelectedItem = fx;
             }
         }
