@@ -176,6 +176,9 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             catch (Exception ex)
             {
+                IsEnterButtonEnabled = true;
+                IsOperating = false;
+                IsAlreadyOperating = false;
                 e.Error = ex;
                 Error(e);
                 return false;
