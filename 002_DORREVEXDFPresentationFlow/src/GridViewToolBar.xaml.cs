@@ -239,7 +239,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             // isDoChecked is false while UpdateChecked sets the box, so syncing the box does not
             // re-check or uncheck every item.
-            if (GridView != null && isDoChecked)
+            if (GridView != null && GridView.ItemsSource != null && isDoChecked)
             {
                 // Each item is cast to DFTreeNode, so a source holding any other type throws here.
                 foreach (DFTreeNode n in GridView.ItemsSource)
@@ -268,7 +268,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void cbAllCheck_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (GridView != null && isDoChecked)
+            if (GridView != null && GridView.ItemsSource != null && isDoChecked)
             {
                 foreach (DFTreeNode g in GridView.ItemsSource)
                 {
