@@ -38,8 +38,8 @@ namespace DORREVEX.DF.Presentation.Flow
         }
         
         /// <summary>
-        /// The flags are set before the analysis call, so a throw from it or the screenshot leaves
-        /// IsOperating true while returning false to the control.
+        /// The flags are set before the analysis call; a throw from it or the screenshot resets
+        /// them and returns false to the control.
         /// </summary>
         public override bool Star()
         {
@@ -63,6 +63,8 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             catch (Exception ex)
             {
+                IsOperating = false;
+                IsEnterButtonEnabled = true;
                 operationParams.Error = ex;
                 Error(operationParams);
                 return false;
