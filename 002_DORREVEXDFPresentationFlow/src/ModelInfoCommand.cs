@@ -264,7 +264,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 			if (File.Exists(entity.FileSource))
 			{
-				using (FileStream fileStream = new FileStream(entity.FileSource, FileMode.Open))
+				using (FileStream fileStream = new FileStream(entity.FileSource, FileMode.Open, FileAccess.Read))
 				{
 					var message = new MimeParser(fileStream, MimeFormat.Entity, false).ParseMessage(default(CancellationToken));
 					var htmlBody = message.HtmlBody;
