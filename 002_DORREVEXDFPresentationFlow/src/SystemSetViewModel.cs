@@ -61,8 +61,8 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void saveSet()
         {
-            // isSetChanged is overwritten by each panel's Save, so the restart prompt reflects
-            // only the last panel in root, not any panel.
+            // isSetChanged collects each panel's Save result, so the restart prompt appears
+            // when any panel in root reports a change.
             bool isSetChanged = false;
             SystemSet set = this.View as SystemSet;
             isSetChanged = false;
@@ -70,7 +70,9 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 if (child is ISystemSetView)
                 {
-                    ((child as FrameworkElement).DataContext as ISystemSet).Save(SystemConfigHelper.Config, out isSetChanged);
+                    bool panelChanged;
+                    ((child as FrameworkElement).DataContext as ISystemSet).Save(SystemConfigHelper.Config, out panelChanged);
+                    isSetChanged |= panelChanged;
                 }
             }
             // Every panel writes into the shared SystemConfigHelper.Config first, and the file is
