@@ -140,8 +140,8 @@ namespace DORREVEX.DF.Presentation.Flow
 
             DorrevexPageEventArgs p = null;
 
-            // A stopped or failed run leaves IsOperating and the page unchanged; only a successful
-            // one moves on.
+            // A stopped or failed run clears IsOperating and stays on the page; a failed one is
+            // reported through Error, and only a successful one moves on.
             if (this.Dsr != null && Dsr.IsSuccess)
             {
                 // 更新检查节点
@@ -158,6 +158,22 @@ namespace DORREVEX.DF.Presentation.Flow
                 this.IsOperating = false;
 
                 this.Completed(p);
+            }
+            else
+            {
+                // Stop already cleared IsOperating, so only a run that was still going has failed.
+                bool failed = this.IsOperating;
+                this.IsOperating = false;
+                if (failed)
+                {
+                    p = new DorrevexPageEventArgs()
+                    {
+                        BehaviorType = ThumbFileBehavior.Error,
+                        View = this.View,
+                        ErrorMessage = this.Dsr.Message,
+                    };
+                    this.Error(p);
+                }
             }
 
         }
