@@ -47,6 +47,7 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
         {
             get { return _qQLoginType; }
             set { _qQLoginType = value;
+            IsHaveQQLoginType = true;
             OnPropertyChanged("QQLoginType");
             }
         }
