@@ -44,7 +44,9 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
         public ICommand BtnOKClick => new RelayCommand(() =>
         {
             // Sends the chosen folder's path and node to any listener, then returns to the
-            // previous page; ChooseFolders must be set, which only happens through selection.
+            // previous page; nothing happens until ChooseFolders is set through selection.
+            if (ChooseFolders == null)
+                return;
             var msg = new ChoiceQQDBPathMessage { QQDBPath = ChooseFolders.FullPath, SelectFileX = ChooseFolders };
             Messenger.Default.Send(msg);
             if (NavigationService.CanGoBack)
