@@ -155,12 +155,14 @@ namespace DORREVEX.DF.Presentation.Flow
                 lstFiles = this.Case.FindCheckFiles(Parameter.OnlyTheSelected);
 
                 // _FrameProgress reports the engine's progress to ProgressValue.
+                this.IsOperating = true;
                 DORREVEX.DF.Plugin.WindowsDataParse.VideoSecton.Single.VideoSection(this.Case, lstFiles, Parameter, _FrameProgress);
 
                 return true;
             }
             catch (Exception ex)
             {
+                this.IsOperating = false;
                 LogHelper.Error("", ex);
                 DorrevexPageEventArgs arg = new DorrevexPageEventArgs(); arg.View = this.View; arg.Error = ex;
                 this.Error(arg);
