@@ -231,7 +231,7 @@ namespace DORREVEX.DF.Presentation.Flow
 				return;
 			}
 			MftFile data = this.gridView.GetSelectedValue() as MftFile;
-			if (!data.IsFile)
+			if (data != null && !data.IsFile)
 			{
 				this.OwnerTreeView.SetSelectedValue(data);
 			}
