@@ -405,21 +405,21 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             // The verify checks follow the same MD5, SHA-1, SHA2 order that Execute uses when it
             // writes VerifyType.
-            if (IsMD5Verify == true && !((String)info.VerifyType).Equals("MD5"))
+            if (IsMD5Verify == true && !"MD5".Equals(info.VerifyType))
             {
                 return false;
             }
-            if (IsSha1Verify == true && !((String)info.VerifyType).Equals("SHA1"))
+            if (IsSha1Verify == true && !"SHA1".Equals(info.VerifyType))
             {
                 return false;
             }
-            if (IsSha2Verify == true && !info.VerifyType.Equals("SHA2"))
+            if (IsSha2Verify == true && !"SHA2".Equals(info.VerifyType))
             {
                 return false;
             }
             // If no verify is selected now but the log recorded a hash type, the settings differ
             // and the copy is not treated as a resume.
-            if ((IsMD5Verify == false && IsSha2Verify == false && IsSha1Verify == false) && (((String)info.VerifyType).Equals("MD5") || ((String)info.VerifyType).Equals("SHA1") || info.VerifyType.Equals("SHA2")))
+            if ((IsMD5Verify == false && IsSha2Verify == false && IsSha1Verify == false) && ("MD5".Equals(info.VerifyType) || "SHA1".Equals(info.VerifyType) || "SHA2".Equals(info.VerifyType)))
             {
                 return false;
             }
