@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using DORREVEX.DF.Domain;
 using DORREVEX.DF.Presentation.Flow;
 using Xunit;
 
@@ -20,6 +22,38 @@ namespace Security.Tests
 
             DeviceManagerInfo.Delete(path);
             Assert.Null(DeviceManagerInfo.Load(path));
+        }
+
+        /// <summary>A resume log written without a hash is matched against the screen's hash choice (jobs 11, 14) instead of failing the start.</summary>
+        [Fact]
+        public void ResumeLogWithoutAHashIsComparedWithTheHashChoice()
+        {
+            Device source = new Disk { ID = "s", Discription = "source" };
+            Device target = new Disk { ID = "t", Discription = "target" };
+            var copyLog = new DeviceManagerInfo { Key = DeviceManagerInfo.GetKey(DeviceInfo.Convert(source)), TargetKey = DeviceManagerInfo.GetKey(DeviceInfo.Convert(target)) };
+            Assert.True(new DriveCopySlotViewModel { IsMD5Verify = false }._IsUiArgsEqulas(copyLog, source, target));
+
+            var mirror = new DriveMirrorSlotViewModel { Target = new DeviceInfo { Name = "E:" }, IsDDMirror = true, IsMD5Verify = true };
+            var mirrorLog = new DeviceManagerInfo { Key = copyLog.Key, MirrorPath = "E:\\", MirrorType = "DD" };
+            Assert.False(mirror._IsUiArgsEqulas(mirrorLog, source));
+        }
+
+        /// <summary>The device tree of deep recovery, carving and deep search holds a disk without partitions and an image's partition under the image alone.</summary>
+        [Fact]
+        public void CaseDeviceTreeTakesADiskWithoutPartitionsAndAnImagesPartition()
+        {
+            var disk = new Disk { ID = "d" };
+            var image = new Mirror { ID = "m", Partitions = new List<Partition>() };
+            var partition = new Partition { ID = "p", Parent = image };
+            image.Partitions.Add(partition);
+            var @case = new Case();
+            @case.Devices.AddRange(new Device[] { disk, partition, image });
+
+            List<DeviceInfo> rows = DeviceInfo.GetCaseDevice(@case);
+
+            Assert.Equal(new[] { "d", "m" }, rows.ConvertAll(r => r.ID));
+            Assert.Empty(rows[0].Items);
+            Assert.Equal("p", Assert.Single(rows[1].Items).ID);
         }
     }
 }
