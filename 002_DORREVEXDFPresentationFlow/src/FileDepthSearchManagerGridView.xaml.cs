@@ -134,7 +134,7 @@ namespace DORREVEX.DF.Presentation.Flow
             var n = gridView.GetSelectedValue() as SearchResult;
 
             // Hits under a final node are leaves of the result tree and are not selected there.
-            if (n.Parent != null && n.Parent.IsFinal) return;
+            if (n == null || (n.Parent != null && n.Parent.IsFinal)) return;
 
             OwnerTreeView.SetSelectedValue(gridView.GetSelectedValue());
         }

@@ -139,7 +139,7 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             var node = this.gridView.GetSelectedValue() as DFTreeNode;
             // Rows whose parent is final are not navigated into the tree.
-            if (node.Parent != null && node.Parent.IsFinal) return;
+            if (node == null || (node.Parent != null && node.Parent.IsFinal)) return;
             if (OwnerTreeView != null)
             {
                 // The parent is expanded first so the node is visible in the tree when it is
