@@ -1,4 +1,4 @@
-// Namespaces that the first commit's files import but use nothing from: one placeholder type each.
+// Namespaces that the screens' files import but use nothing from: one placeholder type each.
 
 namespace DORREVEX.Presentation.Core.Controls
 {

@@ -8,7 +8,7 @@ namespace Security.Tests
 {
     public class FlowDeviceTests
     {
-        /// <summary>The resume log of an interrupted image or copy (jobs 11, 14) comes back field by field, and Delete drops it.</summary>
+        /// <summary>The resume log of an interrupted image or copy comes back field by field, and Delete drops it.</summary>
         [Fact]
         public void ResumeLogRoundTrips()
         {
@@ -24,7 +24,7 @@ namespace Security.Tests
             Assert.Null(DeviceManagerInfo.Load(path));
         }
 
-        /// <summary>A resume log written without a hash is matched against the screen's hash choice (jobs 11, 14) instead of failing the start.</summary>
+        /// <summary>A resume log written without a hash is matched against the screen's hash choice instead of failing the start.</summary>
         [Fact]
         public void ResumeLogWithoutAHashIsComparedWithTheHashChoice()
         {
