@@ -39,7 +39,7 @@ namespace Security.Tests
             return TestCase.WithEvidence("Ops", folder);
         }
 
-        private static FileX File1(Case @case, string name)
+        private static FileX FileNamed(Case @case, string name)
         {
             return @case.FindFiles(f => f.Name == name).Single();
         }
@@ -77,8 +77,8 @@ namespace Security.Tests
             TestCase.Run(a => @case.FastFileSearch(new FileQuery { Keywords = new[] { "rep" }, Asyn = a }));
             var hit = (SearchResult)Assert.Single(Assert.Single(@case.SearchResultTree.Nodes).Nodes);
             Assert.True(hit.Parent.IsFinal);
-            Assert.Same(File1(@case, "report.docx"), hit.RelateFilex);
-            Assert.Equal(File1(@case, "report.docx").FullPath, hit.FileFullPath);
+            Assert.Same(FileNamed(@case, "report.docx"), hit.RelateFilex);
+            Assert.Equal(FileNamed(@case, "report.docx").FullPath, hit.FileFullPath);
         }
 
         [Fact]
@@ -231,7 +231,7 @@ namespace Security.Tests
             var @case = NewCase();
             @case.AddBookmarkFolder(@case.BookmarkTree, "Folder", "first");
             var folder = (Bookmark)Assert.Single(@case.BookmarkTree.Nodes);
-            var bookmark = new Bookmark { RelatedData = File1(@case, "notes.txt"), Category = BookmarkType.File };
+            var bookmark = new Bookmark { RelatedData = FileNamed(@case, "notes.txt"), Category = BookmarkType.File };
             new BookmarkManager().AddBookmark(folder, new DefaultAsynNotify(), bookmark);
 
             @case.ModifyBookmark(bookmark, "note");
@@ -239,7 +239,7 @@ namespace Security.Tests
             Assert.Equal(("Renamed", BookmarkType.Folder, "note"), (folder.NodeText, folder.Category, bookmark.Comment));
             string html = File.ReadAllText(@case.CreateBookmarkReport());
             Assert.Contains("Renamed", html);
-            Assert.Contains(File1(@case, "notes.txt").FullPath, html);
+            Assert.Contains(FileNamed(@case, "notes.txt").FullPath, html);
 
             string target = Path.Combine(TestCase.NewFolder(), "b.html");
             TestCase.Run(a => @case.SaveBookmarkReport(target, a));
@@ -253,26 +253,26 @@ namespace Security.Tests
         public void ExportCopiesFilesWithAnMd5Log()
         {
             var @case = NewCase();
-            var sub = File1(@case, "sub");
+            var sub = FileNamed(@case, "sub");
             string kept = TestCase.NewFolder(), classed = TestCase.NewFolder();
 
-            TestCase.Run(a => @case.ExportFiles(kept, false, true, new List<FileX> { sub, File1(@case, "gb.txt"), File1(@case, "notes.txt") }, a));
+            TestCase.Run(a => @case.ExportFiles(kept, false, true, new List<FileX> { sub, FileNamed(@case, "gb.txt"), FileNamed(@case, "notes.txt") }, a));
             Assert.True(File.Exists(Path.Combine(kept, "sub", "gb.txt")));
             Assert.True(File.Exists(Path.Combine(kept, "sub", "report.docx")));
             Assert.True(File.Exists(Path.Combine(kept, "notes.txt")));
             Assert.Contains(Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.ASCII.GetBytes("Hello Secret World 42"))),
                 File.ReadAllText(Path.Combine(kept, "FileExportLog.html")));
 
-            TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<string> { File1(@case, "photo.jpg").FullPath }, a));
+            TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<string> { FileNamed(@case, "photo.jpg").FullPath }, a));
             Assert.True(File.Exists(Path.Combine(classed, "Image", "photo.jpg")));
 
             var gone = TestCase.Run(a => @case.ExportFiles(classed, false, false, new List<FileX> { new FileX { Name = "gone.txt", FullPath = Path.Combine(kept, "gone.txt"), Type = FileItemType.File } }, a), false);
             Assert.Contains("gone.txt", gone.Message);
 
-            var copy = (FileX)@case.ExportFileToCasePath(new FileX { FullPath = "*" + File1(@case, "notes.txt").FullPath, Type = FileItemType.SelfFile }, false);
+            var copy = (FileX)@case.ExportFileToCasePath(new FileX { FullPath = "*" + FileNamed(@case, "notes.txt").FullPath, Type = FileItemType.SelfFile }, false);
             Assert.StartsWith(@case.CaseTempPath, copy.RecoveryPath);
             Assert.Equal("Hello Secret World 42", File.ReadAllText(copy.RecoveryPath));
-            var onDisk = File1(@case, "gb.txt");
+            var onDisk = FileNamed(@case, "gb.txt");
             Assert.True(@case.RecoveryFile(onDisk));
             Assert.Equal(onDisk.FullPath, onDisk.RecoveryPath);
             Assert.False(@case.RecoveryFile(new FileRecoveryInfo { Name = "carved.jpg" }));
