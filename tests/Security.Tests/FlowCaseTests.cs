@@ -24,10 +24,10 @@ namespace Security.Tests
             @case.Create();
             string image = Path.Combine(TestCase.NewFolder(), "disk.dd");
             File.WriteAllBytes(image, new byte[512]);
-            string a5 = TestCase.NewFolder(), b1 = TestCase.NewFolder();
-            File.WriteAllBytes(Path.Combine(a5, "five.bin"), new byte[5]);
-            File.WriteAllBytes(Path.Combine(b1, "one.bin"), new byte[1]);
-            TestCase.Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "A", FullPath = a5 }, new FileX { Name = "B", FullPath = b1 } }, a));
+            string folderA = TestCase.NewFolder(), folderB = TestCase.NewFolder();
+            File.WriteAllBytes(Path.Combine(folderA, "five.bin"), new byte[5]);
+            File.WriteAllBytes(Path.Combine(folderB, "one.bin"), new byte[1]);
+            TestCase.Run(a => @case.AddFileFolderDevies(new[] { new FileX { Name = "A", FullPath = folderA }, new FileX { Name = "B", FullPath = folderB } }, a));
             TestCase.Run(a => @case.AddMirrorDevices(new[] { new FileX { Name = "disk.dd", FullPath = image } }, a, null));
             @case.Save();
             @case = Case.Open(Path.Combine(@case.CasePath, "History2.xpj"));
