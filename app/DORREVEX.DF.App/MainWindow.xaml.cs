@@ -235,9 +235,9 @@ namespace DORREVEX.DF.App
         {
             vm.View = view;
             view.DataContext = vm;
-            if (view is IView)
+            if (view is IView caseView)
             {
-                ((IView)view).Case = GlobalView.CurrentCase;
+                caseView.Case = GlobalView.CurrentCase;
             }
             return view;
         }

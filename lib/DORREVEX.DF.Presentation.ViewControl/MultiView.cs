@@ -171,9 +171,9 @@ namespace DORREVEX.DF.Presentation.ViewControl
                     control.ColumnsSource = ColumnsSource;
                     control.ItemsSource = ItemsSource;
                 }
-                else if (view is IView)
+                else if (view is IView plain)
                 {
-                    ((IView)view).Case = Case;
+                    plain.Case = Case;
                 }
                 var container = ModuleContainer.Find(info.ModuleKey, this);
                 if (container != null)
