@@ -141,12 +141,12 @@ namespace DevExpress.Xpf.Charts
             {
                 string pattern = LegendTextPattern.StartsWith("{}") ? LegendTextPattern.Substring(2) : LegendTextPattern;
                 var typeface = new Typeface(FontFamily, FontStyle, FontWeight, FontStretch);
-                double dip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
+                double pixelsPerDip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
                 for (int k = 0; k < items.Count; k++)
                 {
                     string text = pattern.Replace("{A}", Convert.ToString(Member(items[k], ArgumentDataMember)))
                         .Replace("{V}", values[k].ToString(CultureInfo.CurrentCulture));
-                    var line = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, FontSize, Foreground, dip);
+                    var line = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, FontSize, Foreground, pixelsPerDip);
                     legend.Add(line);
                     legendWidth = Math.Max(legendWidth, line.Width + 18);
                 }
