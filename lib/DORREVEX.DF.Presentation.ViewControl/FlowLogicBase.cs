@@ -22,8 +22,7 @@ namespace DORREVEX.DF.Domain
         {
             get
             {
-                object value;
-                return values.TryGetValue(name, out value) ? value : null;
+                return values.TryGetValue(name, out var value) ? value : null;
             }
             set { values[name] = value; }
         }

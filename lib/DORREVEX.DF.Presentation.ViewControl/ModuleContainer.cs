@@ -47,8 +47,7 @@ namespace DORREVEX.DF.Presentation.ViewControl
             var live = new List<ModuleContainer>();
             foreach (var reference in containers)
             {
-                ModuleContainer container;
-                if (reference.TryGetTarget(out container))
+                if (reference.TryGetTarget(out var container))
                 {
                     live.Add(container);
                 }
