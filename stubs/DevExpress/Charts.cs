@@ -177,8 +177,8 @@ namespace DevExpress.Xpf.Charts
         {
             Point At(double radius, double angle)
             {
-                double a = angle * Math.PI / 180;
-                return new Point(center.X + radius * Math.Cos(a), center.Y + radius * Math.Sin(a));
+                double radians = angle * Math.PI / 180;
+                return new Point(center.X + radius * Math.Cos(radians), center.Y + radius * Math.Sin(radians));
             }
 
             bool large = sweep > 180;
