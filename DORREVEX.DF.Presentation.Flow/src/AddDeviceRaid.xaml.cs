@@ -17,48 +17,48 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void grid_OnSelectedChanged(object sender, SelectedItemChangedEventArgs e)
 		{
-			bool flag;
+			bool hasSelection;
 			if (this.grid.SelectedItems.Count > 0)
 			{
-				flag = true;
+				hasSelection = true;
 			}
 			else
 			{
-				flag = false;
+				hasSelection = false;
 			}
-			this.btDelete.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.grid, "miDelete").IsEnabled = flag;
-			this.btUp.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.grid, "miUp").IsEnabled = flag;
-			this.btDown.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.grid, "miDown").IsEnabled = flag;
-			this.btFirst.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.grid, "miFirst").IsEnabled = flag;
-			this.btLast.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.grid, "miLast").IsEnabled = flag;
+			this.btDelete.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.grid, "miDelete").IsEnabled = hasSelection;
+			this.btUp.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.grid, "miUp").IsEnabled = hasSelection;
+			this.btDown.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.grid, "miDown").IsEnabled = hasSelection;
+			this.btFirst.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.grid, "miFirst").IsEnabled = hasSelection;
+			this.btLast.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.grid, "miLast").IsEnabled = hasSelection;
 		}
 
 		private void MirrorGrid_OnSelectedChanged(object sender, SelectedItemChangedEventArgs e)
 		{
-			bool flag;
+			bool hasSelection;
 			if (this.MirrorGrid.SelectedItems.Count > 0)
 			{
-				flag = true;
+				hasSelection = true;
 			}
 			else
 			{
-				flag = false;
+				hasSelection = false;
 			}
-			this.btDelete.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miDelete").IsEnabled = flag;
-			this.btUp.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miUp").IsEnabled = flag;
-			this.btDown.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miDown").IsEnabled = flag;
-			this.btFirst.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miFirst").IsEnabled = flag;
-			this.btLast.IsEnabled = flag;
-			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miLast").IsEnabled = flag;
+			this.btDelete.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miDelete").IsEnabled = hasSelection;
+			this.btUp.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miUp").IsEnabled = hasSelection;
+			this.btDown.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miDown").IsEnabled = hasSelection;
+			this.btFirst.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miFirst").IsEnabled = hasSelection;
+			this.btLast.IsEnabled = hasSelection;
+			ContextMenuHelper.GetMenuItemByTag(this.MirrorGrid, "miLast").IsEnabled = hasSelection;
 		}
 
 		/// <summary>
@@ -84,16 +84,16 @@ namespace DORREVEX.DF.Presentation.Flow
 					DeviceInfo deviceInfo = (dorrevexNumberTextBox.DataContext as EditGridCellData).RowData.Row as DeviceInfo;
 					if (deviceInfo != null)
 					{
-						string totalSection = deviceInfo.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= totalSection.Length)
+						string totalSectionText = deviceInfo.TotalSection.ToString();
+						if (dorrevexNumberTextBox.Text.Length >= totalSectionText.Length)
 						{
 							dorrevexNumberTextBox.Text = deviceInfo.TotalSection.ToString();
 							deviceInfo.RaidOffset = deviceInfo.TotalSection;
 						}
 						else
 						{
-							ulong result = ulong.Parse(dorrevexNumberTextBox.Text);
-							deviceInfo.RaidOffset = result;
+							ulong offset = ulong.Parse(dorrevexNumberTextBox.Text);
+							deviceInfo.RaidOffset = offset;
 						}
 					}
 				}
@@ -107,20 +107,20 @@ namespace DORREVEX.DF.Presentation.Flow
 					string typedText = dorrevexNumberTextBox.Text;
 					try
 					{
-						foreach (DeviceInfo deviceInfo2 in this.GetViewModel<AddDeviceViewModel>().RaidDeviceItemsSource)
+						foreach (DeviceInfo raidRow in this.GetViewModel<AddDeviceViewModel>().RaidDeviceItemsSource)
 						{
-							string totalSection2 = deviceInfo2.TotalSection.ToString();
-							if (typedText.Length >= totalSection2.Length)
+							string totalSectionText = raidRow.TotalSection.ToString();
+							if (typedText.Length >= totalSectionText.Length)
 							{
 								// Writing Text here raises TextChanged again on the same box; that
 								// nested call returns at once while applyingAllOffset is set.
-								dorrevexNumberTextBox.Text = deviceInfo2.TotalSection.ToString();
-								deviceInfo2.RaidOffset = deviceInfo2.TotalSection;
+								dorrevexNumberTextBox.Text = raidRow.TotalSection.ToString();
+								raidRow.RaidOffset = raidRow.TotalSection;
 							}
 							else
 							{
-								ulong result = ulong.Parse(typedText);
-								deviceInfo2.RaidOffset = result;
+								ulong offset = ulong.Parse(typedText);
+								raidRow.RaidOffset = offset;
 							}
 						}
 					}
@@ -151,16 +151,16 @@ namespace DORREVEX.DF.Presentation.Flow
 					AddDeviceInfo addDeviceInfo = (dorrevexNumberTextBox.DataContext as EditGridCellData).RowData.Row as AddDeviceInfo;
 					if (addDeviceInfo != null)
 					{
-						string text = addDeviceInfo.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= text.Length)
+						string totalSectionText = addDeviceInfo.TotalSection.ToString();
+						if (dorrevexNumberTextBox.Text.Length >= totalSectionText.Length)
 						{
 							dorrevexNumberTextBox.Text = addDeviceInfo.TotalSection.ToString();
 							addDeviceInfo.RaidOffset = addDeviceInfo.TotalSection;
 						}
 						else
 						{
-							ulong num = ulong.Parse(dorrevexNumberTextBox.Text);
-							addDeviceInfo.RaidOffset = num;
+							ulong offset = ulong.Parse(dorrevexNumberTextBox.Text);
+							addDeviceInfo.RaidOffset = offset;
 						}
 					}
 				}
@@ -174,18 +174,18 @@ namespace DORREVEX.DF.Presentation.Flow
 					string typedText = dorrevexNumberTextBox.Text;
 					try
 					{
-						foreach (AddDeviceInfo addDeviceInfo2 in this.GetViewModel<AddDeviceViewModel>().MirrorRaidDeviceItemsSource)
+						foreach (AddDeviceInfo mirrorRow in this.GetViewModel<AddDeviceViewModel>().MirrorRaidDeviceItemsSource)
 						{
-							string text2 = addDeviceInfo2.TotalSection.ToString();
-							if (typedText.Length >= text2.Length)
+							string totalSectionText = mirrorRow.TotalSection.ToString();
+							if (typedText.Length >= totalSectionText.Length)
 							{
-								dorrevexNumberTextBox.Text = addDeviceInfo2.TotalSection.ToString();
-								addDeviceInfo2.RaidOffset = addDeviceInfo2.TotalSection;
+								dorrevexNumberTextBox.Text = mirrorRow.TotalSection.ToString();
+								mirrorRow.RaidOffset = mirrorRow.TotalSection;
 							}
 							else
 							{
-								ulong num = ulong.Parse(typedText);
-								addDeviceInfo2.RaidOffset = num;
+								ulong offset = ulong.Parse(typedText);
+								mirrorRow.RaidOffset = offset;
 							}
 						}
 					}
@@ -336,16 +336,16 @@ namespace DORREVEX.DF.Presentation.Flow
 						this.grid.Refresh();
 						return;
 					}
-					int count2 = viewModel.RaidDeviceItemsSource.Count<DeviceInfo>((DeviceInfo n) => n.IsRaidMissing);
-					bool isRaidMissing2 = deviceInfo.IsRaidMissing;
+					int count = viewModel.RaidDeviceItemsSource.Count<DeviceInfo>((DeviceInfo n) => n.IsRaidMissing);
+					bool isRaidMissing = deviceInfo.IsRaidMissing;
 					if (raidType == RaidType.Raid10 || raidType == RaidType.Raid01)
 					{
-						if (count2 == 0 || !isRaidMissing2)
+						if (count == 0 || !isRaidMissing)
 						{
 							return;
 						}
 					}
-					else if (count2 <= 1 || !isRaidMissing2)
+					else if (count <= 1 || !isRaidMissing)
 					{
 						return;
 					}
