@@ -27,30 +27,30 @@ namespace DORREVEX.DF.Presentation.Flow
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             try
             {
-                string str = sr.ReadToEnd();
+                string line = sr.ReadToEnd();
                 // A field containing '|' shifts every later field, since values are not escaped on
                 // save.
-                string[] array = str.Split('|');
+                string[] fields = line.Split('|');
                 DeviceManagerInfo info = new DeviceManagerInfo();
                 // Missing trailing fields stay null, so a file from a shorter layout still loads.
-                if (array.Length > 0)
-                    info.Key = array[0];
-                if (array.Length > 1)
-                    info.BeginTime = array[1];
-                if (array.Length > 2)
-                    info.MirrorPath = array[2];
+                if (fields.Length > 0)
+                    info.Key = fields[0];
+                if (fields.Length > 1)
+                    info.BeginTime = fields[1];
+                if (fields.Length > 2)
+                    info.MirrorPath = fields[2];
                 // Save writes MirrorType before VerifyType, the reverse of the property order;
                 // Load mirrors that order.
-                if (array.Length > 3)
-                    info.MirrorType = array[3];
-                if (array.Length > 4)
-                    info.VerifyType = array[4];
-                if (array.Length > 5)
-                    info.IsCopyFill = array[5];
-                if (array.Length > 6)
-                    info.CopyChar = array[6];
-                if (array.Length > 7)
-                    info.TargetKey = array[7];
+                if (fields.Length > 3)
+                    info.MirrorType = fields[3];
+                if (fields.Length > 4)
+                    info.VerifyType = fields[4];
+                if (fields.Length > 5)
+                    info.IsCopyFill = fields[5];
+                if (fields.Length > 6)
+                    info.CopyChar = fields[6];
+                if (fields.Length > 7)
+                    info.TargetKey = fields[7];
                 return info;
             }
             finally
@@ -65,10 +65,10 @@ namespace DORREVEX.DF.Presentation.Flow
             using (FileStream fs = new FileStream(path, FileMode.Create))
             {
                 // Null properties become empty fields, so they reload as "" rather than null.
-                string str = Key + "|" + BeginTime
+                string line = Key + "|" + BeginTime
                     + "|" + MirrorPath + "|" + MirrorType
                     + "|" + VerifyType + "|" + IsCopyFill + "|" + CopyChar + "|" + TargetKey;
-                Byte[] buffer = Encoding.UTF8.GetBytes(str);
+                Byte[] buffer = Encoding.UTF8.GetBytes(line);
                 fs.Write(buffer, 0, buffer.Length);
             }
         }
