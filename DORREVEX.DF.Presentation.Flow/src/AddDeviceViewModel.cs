@@ -1130,16 +1130,16 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void _DoDeleteMirrorCommand()
         {
-            List<AddDeviceInfo> list = new List<AddDeviceInfo>();
+            List<AddDeviceInfo> selectedRows = new List<AddDeviceInfo>();
             // The selection is copied first because removing rows changes the bound selection list
             // while it is being enumerated.
             foreach (var item in MirrorSelectedItems)
             {
                 var member = (AddDeviceInfo)item;
-                list.Add(member);
+                selectedRows.Add(member);
             }
 
-            foreach (AddDeviceInfo member in list)
+            foreach (AddDeviceInfo member in selectedRows)
             {
                 MirrorItemsSource.Remove(member);
             }
@@ -1318,14 +1318,14 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void _DoDeleteFileCommand()
         {
-            List<AddDeviceInfo> list = new List<AddDeviceInfo>();
+            List<AddDeviceInfo> selectedRows = new List<AddDeviceInfo>();
             foreach (var item in FileSelectedItems)
             {
                 var member = (AddDeviceInfo)item;
-                list.Add(member);
+                selectedRows.Add(member);
             }
 
-            foreach (AddDeviceInfo member in list)
+            foreach (AddDeviceInfo member in selectedRows)
             {
                 FileItemsSource.Remove(member);
             }
