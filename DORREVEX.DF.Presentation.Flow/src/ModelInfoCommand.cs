@@ -154,9 +154,9 @@ namespace DORREVEX.DF.Presentation.Flow
 				}
 			}
 
-			FileViewerMessage priviewMessage=CreateForensicsResultsPathMessage(fileAvaiable,extension);
+			FileViewerMessage previewMessage=CreateForensicsResultsPathMessage(fileAvaiable,extension);
 
-			Messenger.Default.Send<FileViewerMessage>(priviewMessage);
+			Messenger.Default.Send<FileViewerMessage>(previewMessage);
 		}
 
 		private static void AppendMailContent(ExtMail mail, MemoryStream bodyStream)
@@ -170,9 +170,9 @@ namespace DORREVEX.DF.Presentation.Flow
 				}
 				else if (mail.Entities.IsValid())
 				{
-					foreach (ExtMail mail2 in mail.Entities)
+					foreach (ExtMail part in mail.Entities)
 					{
-						AppendMailContent(mail2, bodyStream);
+						AppendMailContent(part, bodyStream);
 					}
 				}
 			}
@@ -182,10 +182,10 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 			// Extension arrives without a dot and may carry case or spaces, e.g. " JPG" becomes
 			// ".jpg".
-			var priviewMessage= CreateForensicsResultsPathMessage(fileX.FullPath, string.Format(".{0}", fileX.Extension.ToLower().Trim()));
+			var previewMessage= CreateForensicsResultsPathMessage(fileX.FullPath, string.Format(".{0}", fileX.Extension.ToLower().Trim()));
 
-			priviewMessage.DisplayPath = fileX.DisplayPath;
-			priviewMessage.FileX = fileX;
+			previewMessage.DisplayPath = fileX.DisplayPath;
+			previewMessage.FileX = fileX;
 
 			if (fileX.IsNeedRecovery)
 			{
@@ -199,17 +199,17 @@ namespace DORREVEX.DF.Presentation.Flow
 						FileRecovery.RecoveryFile(fileX);
 					}
 
-                    priviewMessage.Path = fileX.RecoveryPath;
+                    previewMessage.Path = fileX.RecoveryPath;
 
 				}else
 				{
-                	priviewMessage.Type = FileViewerArgsType.Icon; 
-                	priviewMessage.Stream = new SysStream(fileX);
+                	previewMessage.Type = FileViewerArgsType.Icon; 
+                	previewMessage.Stream = new SysStream(fileX);
 				}
 
 			}
 
-			Messenger.Default.Send(priviewMessage);
+			Messenger.Default.Send(previewMessage);
 
 		}
 
@@ -222,8 +222,8 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 			if (info.MacMessage != null)
 			{
-				string str = info.MacMessage.HtmlBody;
-                Messenger.Default.Send(CreateForensicsResultsBufferMessage(str, ".html"));
+				string htmlBody = info.MacMessage.HtmlBody;
+                Messenger.Default.Send(CreateForensicsResultsBufferMessage(htmlBody, ".html"));
 			}
 		}
 
@@ -389,23 +389,23 @@ namespace DORREVEX.DF.Presentation.Flow
 		/// </summary>
 		private static bool TryReadFileBytes(string path, int startOffset, int endOffset, out byte[] buffer)
 		{   
-			int num;
+			int span;
 
 			buffer = null;
 			if (File.Exists(path))
 			{
-				num = endOffset - startOffset;
+				span = endOffset - startOffset;
 			}else
 			{
 				return false;
 			}
-			if (num <= 0)
+			if (span <= 0)
 			{
 				return false;
 			}
 			// The buffer holds endOffset - startOffset + 1 bytes so the byte at endOffset is
 			// included.
-			buffer = new byte[num + 1];
+			buffer = new byte[span + 1];
 			using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				fileStream.Seek(startOffset, SeekOrigin.Begin);
