@@ -31,7 +31,7 @@ namespace DORREVEX.DF.Presentation.Flow
             }
         }
 
-        IEnumerable<Bookmark> tmpNode = null;
+        IEnumerable<Bookmark> cachedChildren = null;
 
         private void _DoBookMarkManagerRefreshTreeMessage(BookMarkManagerRefreshTreeMessage message)
         {
@@ -62,11 +62,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 return;
             }
             BookMarkManagerViewModel vm = this.GetViewModel<BookMarkManagerViewModel>();
-            List<Bookmark> tmpNode2 = selectNode.Nodes.Select(n => (Bookmark)n).ToList();
+            List<Bookmark> children = selectNode.Nodes.Select(n => (Bookmark)n).ToList();
             // This list is cached so that a checkbox click can put the grid back on the same items
             // as the current selection.
-            tmpNode = tmpNode2;
-            vm.MultiViewItemsSource = tmpNode2;
+            cachedChildren = children;
+            vm.MultiViewItemsSource = children;
         }
 
         private void cbSelect_Click(object sender, RoutedEventArgs e)
@@ -78,9 +78,9 @@ namespace DORREVEX.DF.Presentation.Flow
             // selected tree node.
             DFTreeNodeLogic.Single.SetChecked(bm, main.IsChecked.Value);
             treeMulitiView.GetTreeView().Refresh();
-            if (tmpNode != null && tmpNode.IsValid())
+            if (cachedChildren != null && cachedChildren.IsValid())
             {
-                this.GetViewModel<BookMarkManagerViewModel>().MultiViewItemsSource = tmpNode;
+                this.GetViewModel<BookMarkManagerViewModel>().MultiViewItemsSource = cachedChildren;
             }
             BookMarkManagerRefreshGridViewMessage message = new BookMarkManagerRefreshGridViewMessage();
             Messenger.Default.Send<BookMarkManagerRefreshGridViewMessage>(message);
@@ -113,12 +113,12 @@ namespace DORREVEX.DF.Presentation.Flow
                     hideMenus.Remove("Edit");
                     hideMenus.Remove("Delete");
                 }
-                int num = Case.BookmarkTree.GetSubNodeCount(n => n.Checked == true);
-                if (num == 0)
+                int checkedCount = Case.BookmarkTree.GetSubNodeCount(n => n.Checked == true);
+                if (checkedCount == 0)
                 {
                     hideMenus.Remove("DeleteChecked");
                 }
-                else if (num == 1 && Case.BookmarkTree.Checked == true)
+                else if (checkedCount == 1 && Case.BookmarkTree.Checked == true)
                 {
                     hideMenus.Remove("DeleteChecked");
                 }
