@@ -65,20 +65,20 @@ namespace DORREVEX.DF.Presentation.Flow
                 // branch returns before the File and Path cases.
                 if (ExportResultType == ResourceExportType.Data)
                 {
-                    IEnumerable<DFTreeNode> iterms;
+                    IEnumerable<DFTreeNode> nodes;
                     if (value)
                     {
-                        iterms = Items as IEnumerable<DFTreeNode>;
+                        nodes = Items as IEnumerable<DFTreeNode>;
                     }
                     else
                     {
-                        var list = new List<DFTreeNode>();
+                        var dataNodes = new List<DFTreeNode>();
                         // If Data is not a DFTreeNode, a null entry is added and handed to
                         // GetDetail.
-                        list.Add(Data as DFTreeNode);
-                        iterms = list;
+                        dataNodes.Add(Data as DFTreeNode);
+                        nodes = dataNodes;
                     }
-                    Detail = ResourceOutPutLogic.Single.GetDetail(iterms);
+                    Detail = ResourceOutPutLogic.Single.GetDetail(nodes);
                     return;
                 }
 
@@ -369,10 +369,10 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             try
             {
-                var d = new System.Wpf.Control.DorrevexPageEventArgs();
-                d.View = this.View;
-                d.BehaviorType = ResourceOutPutBehavior.None;
-                Completed(d);
+                var args = new System.Wpf.Control.DorrevexPageEventArgs();
+                args.View = this.View;
+                args.BehaviorType = ResourceOutPutBehavior.None;
+                Completed(args);
                 return true;
             }
             catch (Exception ex)
@@ -394,17 +394,17 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         protected void _SecretDocumentAnalysisCompleted()
         {
-            var p = new System.Wpf.Control.DorrevexPageEventArgs();
-            p.View = this.View;
+            var args = new System.Wpf.Control.DorrevexPageEventArgs();
+            args.View = this.View;
             if (dsr.IsSuccess)
             {
-                p.BehaviorType = ResourceOutPutBehavior.Success;
+                args.BehaviorType = ResourceOutPutBehavior.Success;
             }
             else {
-                p.BehaviorType = ResourceOutPutBehavior.Filed;
+                args.BehaviorType = ResourceOutPutBehavior.Filed;
             }
             this.IsOperating = false;
-            Completed(p);
+            Completed(args);
         }
         #endregion
 
