@@ -178,10 +178,10 @@ namespace DORREVEX.DF.Presentation.Flow
                 // log.
                 WindowShotHelper.RecordShotLog(Window.GetWindow((DependencyObject)View), Language.Get("LANGKEY_XinZengXiuGaiGuanJianCiJieMian_03402"), "");
               
-                var xpeaError = new DorrevexPageEventArgs();
-                xpeaError.BehaviorType = KeyWordBehavior.AddEnter;
-                xpeaError.View = View as UIElement;
-                Completed(xpeaError);
+                var xpea = new DorrevexPageEventArgs();
+                xpea.BehaviorType = KeyWordBehavior.AddEnter;
+                xpea.View = View as UIElement;
+                Completed(xpea);
             }
             catch (System.Exception ex)
             {
