@@ -115,7 +115,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         #endregion
 
-        private static void UpdateItemSource(FileXThumbnialViewer control, object obj)
+        private static void UpdateItemSource(FileXThumbnialViewer control, object newValue)
         {
             IEnumerable<FileX> allfiles = null;
 
@@ -126,7 +126,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // at once, so this does not re-enter UpdateItemSource.
             control.ItemsSource = null;
 
-            IEnumerable source = obj as IEnumerable;
+            IEnumerable source = newValue as IEnumerable;
 
             if (source == null)
             {
@@ -135,31 +135,29 @@ namespace DORREVEX.DF.Presentation.Flow
                 return;
             }
 
-            Type type = null;
-
-            type = source.GetFirstItemType();
+            Type type = source.GetFirstItemType();
             // The first item's type picks the branch for the whole source. In this branch every
             // later item is cast as FileEntity or else as SecretFile.
             if (typeof(FileEntity).Equals(type) || typeof(SecretFile).Equals(type))
             {
-                List<FileX> flist = new List<FileX>();
+                List<FileX> proxyFiles = new List<FileX>();
 
-                foreach (object fobj in source)
+                foreach (object item in source)
                 {
-                    FileX fx = null;
-                    if (fobj is FileEntity)
+                    FileX proxyFile = null;
+                    if (item is FileEntity)
                     {
-                        fx = (fobj as FileEntity).ProxyFileX;
+                        proxyFile = (item as FileEntity).ProxyFileX;
                     }
                     else
                     {
-                        fx = (fobj as SecretFile).ProxyFileX;
+                        proxyFile = (item as SecretFile).ProxyFileX;
                     }
-                    if (null == fx)
+                    if (null == proxyFile)
                         continue;
-                    flist.Add(fx);
+                    proxyFiles.Add(proxyFile);
                 }
-                allfiles = flist;
+                allfiles = proxyFiles;
 
                 // The list is built skipping null ProxyFileX entries, so it is empty when no item
                 // had one. An empty list clears the thumbnails and, unlike the other clearing
@@ -198,7 +196,7 @@ namespace DORREVEX.DF.Presentation.Flow
                      (Action)
                          (() =>
                          {
-                             var fileImages = allfiles.Where(ff => Constants.ImageExtensions.Contains(ff.Extension, Singleton<IgnoreCaseStringComparer>.GetInstance()));
+                             var fileImages = allfiles.Where(f => Constants.ImageExtensions.Contains(f.Extension, Singleton<IgnoreCaseStringComparer>.GetInstance()));
 
                              control.thumbnail.ItemsSource = fileImages;
                          })
