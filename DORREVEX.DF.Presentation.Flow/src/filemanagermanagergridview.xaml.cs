@@ -30,10 +30,10 @@ namespace DORREVEX.DF.Presentation.Flow
 				{
 					// The grid may hold either DFTreeNode or MftFile records; each type is tried
 					// in turn and an unrelated source is left alone.
-					List<DFTreeNode> list = gridView.ItemsSource as List<DFTreeNode>;
-					if (list != null)
+					List<DFTreeNode> nodes = gridView.ItemsSource as List<DFTreeNode>;
+					if (nodes != null)
 					{
-						list.Clear();
+						nodes.Clear();
 					}
 					else
 					{
@@ -64,7 +64,7 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 			this.InitializeComponent();
 			// Registered on this instance, so refresh messages reach every open grid of this type.
-			Messenger.Default.Register<FileAccessAnalysisRefreshGridViewMessage>(this, new Action<FileAccessAnalysisRefreshGridViewMessage>(_DoFileAccessAnalysisRefreshGridViewMessage));
+			Messenger.Default.Register<FileAccessAnalysisRefreshGridViewMessage>(this, _DoFileAccessAnalysisRefreshGridViewMessage);
 		}
 
 		private void _DoFileAccessAnalysisRefreshGridViewMessage(FileAccessAnalysisRefreshGridViewMessage message)
@@ -202,10 +202,10 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 			if (this.OwnerTreeView != null)
 			{
-				DFTreeNode dftreeNode = this.ItemsSourceOwner as DFTreeNode;
-				if (dftreeNode != null && dftreeNode.Parent != null)
+				DFTreeNode ownerNode = this.ItemsSourceOwner as DFTreeNode;
+				if (ownerNode != null && ownerNode.Parent != null)
 				{
-					this.OwnerTreeView.SetSelectedValue(dftreeNode.Parent);
+					this.OwnerTreeView.SetSelectedValue(ownerNode.Parent);
 				}
 			}
 		}
@@ -253,29 +253,29 @@ namespace DORREVEX.DF.Presentation.Flow
 			CheckBox checkBox = e.Source as CheckBox;
 			// Assumes the cell's data context is grid cell data whose row is a DFTreeNode; a row
 			// of another type gives null here.
-			DFTreeNode dftreeNode = ((RowData)((EditGridCellData)checkBox.DataContext).RowData).Row as DFTreeNode;
-			DFTreeNodeLogic.Single.SetChecked(dftreeNode, checkBox.IsChecked.Value);
+			DFTreeNode clickedNode = ((EditGridCellData)checkBox.DataContext).RowData.Row as DFTreeNode;
+			DFTreeNodeLogic.Single.SetChecked(clickedNode, checkBox.IsChecked.Value);
 			// Shift spreads the clicked box's new state, on or off, to every other selected row;
 			// the clicked node is skipped because it was already set above.
 			if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
 			{
-				foreach (object obj in this.gridView.SelectedItems)
+				foreach (object item in this.gridView.SelectedItems)
 				{
-					DFTreeNode dftreeNode2 = obj as DFTreeNode;
-					if (dftreeNode2 != dftreeNode)
+					DFTreeNode selectedNode = item as DFTreeNode;
+					if (selectedNode != clickedNode)
 					{
-						DFTreeNodeLogic.Single.SetChecked(dftreeNode2, checkBox.IsChecked.Value);
+						DFTreeNodeLogic.Single.SetChecked(selectedNode, checkBox.IsChecked.Value);
 					}
 				}
 			}
 			else if ((Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl)) && checkBox.IsChecked.Value)
 			{
-				foreach (object obj2 in this.gridView.SelectedItems)
+				foreach (object item in this.gridView.SelectedItems)
 				{
-					DFTreeNode dftreeNode3 = obj2 as DFTreeNode;
-					if (dftreeNode3 != dftreeNode)
+					DFTreeNode selectedNode = item as DFTreeNode;
+					if (selectedNode != clickedNode)
 					{
-						DFTreeNodeLogic.Single.SetChecked(dftreeNode3, checkBox.IsChecked.Value);
+						DFTreeNodeLogic.Single.SetChecked(selectedNode, checkBox.IsChecked.Value);
 					}
 				}
 			}
