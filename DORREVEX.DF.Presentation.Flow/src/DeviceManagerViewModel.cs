@@ -630,10 +630,10 @@ namespace DORREVEX.DF.Presentation.Flow
         private bool _DoMirrorCommandEx(bool isShowQuestion)
         {
             DeviceInfo checkedDevice = null;
-            DriveInfo dInfo = null;
+            DriveInfo targetDrive = null;
             DorrevexPageEventArgs arg = null;
             Disk disk = null;
-            Partition p = null;
+            Partition partition = null;
             DeviceManagerInfo info = null;
 
             if (this.MirrorPath.IsNullOrEmptyOrWhiteSpace())
@@ -649,7 +649,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
             // Free space is read from the root of the target path, for example "D:\" for
             // "D:\img\disk.DD".
-            dInfo = new DriveInfo(Path.GetPathRoot(this.MirrorPath));
+            targetDrive = new DriveInfo(Path.GetPathRoot(this.MirrorPath));
 
             //拿到当前选择的设备
             DevicekLogic.Single.Traversal(this.ItemsSource, d =>
@@ -667,7 +667,7 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             else if (checkedDevice.Data is Partition)
             {
-                p = checkedDevice.Data as Partition;
+                partition = checkedDevice.Data as Partition;
             }
             else
             {
@@ -675,9 +675,9 @@ namespace DORREVEX.DF.Presentation.Flow
             }
 
             //检查镜像保存的目标盘的容量是否大于镜像源盘
-            if ((ulong)dInfo.TotalFreeSpace < (p == null ? disk.Size : p.Size))
+            if ((ulong)targetDrive.TotalFreeSpace < (partition == null ? disk.Size : partition.Size))
             {
-                DorrevexMessageBox.ShowInfo(Language.Get(p == null ? "LANGKEY_CiPanKongJianBuZu_03185" : "LANGKEY_CiPanKongJianBuZu_03186"), true, true);
+                DorrevexMessageBox.ShowInfo(Language.Get(partition == null ? "LANGKEY_CiPanKongJianBuZu_03185" : "LANGKEY_CiPanKongJianBuZu_03186"), true, true);
                 return false;
             }
 
@@ -858,15 +858,15 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <summary>
         /// 更新镜像路径
         /// </summary>
-        /// <param name="NameSuffix"></param>
-        private void UpdatePath(string NameSuffix)
+        /// <param name="nameSuffix"></param>
+        private void UpdatePath(string nameSuffix)
         {
-            string Directroy, name;
+            string directory, name;
             if (this.MirrorPath.IsNullOrEmptyOrWhiteSpace())
                 return;
-            Directroy = Path.GetDirectoryName(this.MirrorPath); 
+            directory = Path.GetDirectoryName(this.MirrorPath); 
             name = Path.GetFileNameWithoutExtension(this.MirrorPath);
-            MirrorPath = Path.Combine(Directroy, name + NameSuffix);
+            MirrorPath = Path.Combine(directory, name + nameSuffix);
         }
 
         public bool _DoMirrorCommand()
@@ -946,8 +946,7 @@ namespace DORREVEX.DF.Presentation.Flow
         public RelayCommand DataClearCommand { get; set; }
         private void _DoDataClearCommand()
         {
-            DorrevexPageEventArgs arg;
-            arg = new DorrevexPageEventArgs();
+            DorrevexPageEventArgs arg = new DorrevexPageEventArgs();
             arg.View = this.View;
             arg.BehaviorType = DeviceManagerBehavior.DataClear;
             try
