@@ -88,10 +88,10 @@ namespace DORREVEX.DF.Presentation.Flow
 				GetOutFileInfo(FileInfo, ref _FileDirCount, ref _FileTotalSize, true);
 				BuildInfo();
 			}
-			var wd = Window.GetWindow(this);
-			if (wd != null)
+			var window = Window.GetWindow(this);
+			if (window != null)
 			{
-				wd.Closing += new System.ComponentModel.CancelEventHandler(window_Closing);
+				window.Closing += new System.ComponentModel.CancelEventHandler(window_Closing);
 			}
 
 
@@ -305,9 +305,9 @@ namespace DORREVEX.DF.Presentation.Flow
 		{
 			ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
 			{
-				var fileName_t = o as object[];
-				var fileName_o = fileName_t[0].ToSafeString();
-				var targetPath_o = fileName_t[1].ToSafeString();
+				var args = o as object[];
+				var fileName_o = args[0].ToSafeString();
+				var targetPath_o = args[1].ToSafeString();
 			
 				if (System.Utility.Helper.File.IsValid(fileName_o))
 				{
@@ -460,25 +460,25 @@ namespace DORREVEX.DF.Presentation.Flow
 			}
 			
 			DirectoryInfo dir = new DirectoryInfo(folderPath);
-			var subdirs= dir.GetFileSystemInfos();
+			var entries= dir.GetFileSystemInfos();
 
-			for (int i = 0; i < subdirs.Length; i++)
+			for (int i = 0; i < entries.Length; i++)
 			{
 				if (_Continue == false)
 				{
 					return;
 				}
-				var fileinfo = subdirs[i];
-				if ((fileinfo.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
+				var entry = entries[i];
+				if ((entry.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
 				{
-					CopyFolder(fileinfo.FullName, targetPathParent);
+					CopyFolder(entry.FullName, targetPathParent);
 					continue;
 				}
 				// targetPath is reassigned for files at this level only. Subfolders were already
 				// given targetPathParent.
-				targetPath = Path.Combine(targetPathParent, fileinfo.Name);
+				targetPath = Path.Combine(targetPathParent, entry.Name);
 
-				var file = (FileInfo)fileinfo;
+				var file = (FileInfo)entry;
 
 				_CopyFile(PushObject(file),targetPath);
 			}
@@ -497,9 +497,9 @@ namespace DORREVEX.DF.Presentation.Flow
 			// descendants are counted recursively.
 			if (file.Nodes.Count > 0)
 			{
-				foreach (FileX dfnode in file.Nodes)
+				foreach (FileX child in file.Nodes)
 				{
-					GetOutFileInfo(dfnode, ref filedircount, ref filetotalsize, ischecked);
+					GetOutFileInfo(child, ref filedircount, ref filetotalsize, ischecked);
 				}
 				filedircount += 1;
 				return;
@@ -536,10 +536,10 @@ namespace DORREVEX.DF.Presentation.Flow
 		/// <summary>
 		/// 计算文件信息描述，在弹出界面显示
 		/// </summary>
-		private void BuildInfo(bool hight = true)
+		private void BuildInfo(bool highlighted = true)
 		{
 			var sb = new StringBuilder();
-			if (hight)
+			if (highlighted)
 			{
 				// _FileDirCount starts at 1 in highlight mode. When the highlighted folder has
 				// children, GetOutFileInfo counts it again.
@@ -598,15 +598,15 @@ namespace DORREVEX.DF.Presentation.Flow
 		private void ProcessBarDeep(long filesize)
 		{
 
-			double per = 0;
+			double share = 0;
 			if (filesize > 0)
 			{
 				// Each file's share of the total is rounded to two decimals before scaling. With a
 				// 10 MB total, a 3 MB file adds 0.30 * 100 = 30, and a 40 KB file (0.0039) adds 0.
 				// If _FileTotalSize is 0 while filesize is positive, the ratio becomes infinity.
-				per = Convert.ToDouble(filesize) / Convert.ToDouble(_FileTotalSize);
+				share = Convert.ToDouble(filesize) / Convert.ToDouble(_FileTotalSize);
 			}
-			this.fileSaveProcess.ProgressValue += Convert.ToDouble(per.ToString("0.00")) * 100;
+			this.fileSaveProcess.ProgressValue += Convert.ToDouble(share.ToString("0.00")) * 100;
 		}
 
 		private void CreateLogInfo(string desPath)
@@ -685,8 +685,8 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void BuidExportFileLog(string desPath)
 		{
-			FileExportReport bev = new FileExportReport();
-			bev.FileExportReportExport(desPath, _fileInfolog);
+			FileExportReport report = new FileExportReport();
+			report.FileExportReportExport(desPath, _fileInfolog);
 		}
 
 		private void BrowseButton_Click(object sender, RoutedEventArgs e)
