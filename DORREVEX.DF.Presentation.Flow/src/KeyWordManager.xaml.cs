@@ -240,9 +240,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
 		private void gridMIAddKeyWord_Click(object sender, RoutedEventArgs e)
 		{
-			InvokeArgs pInvokeArgs = null;
-
-			pInvokeArgs = new InvokeArgs();
+			InvokeArgs pInvokeArgs = new InvokeArgs();
 
 			// The tree selection may be null here, unlike the tree menu's Add Keyword, which
 			// returns early; AddKeyWordLogic receives it as given.
@@ -301,7 +299,7 @@ namespace DORREVEX.DF.Presentation.Flow
 		private void _UpdateGrid()
 		{
 			var vm = this.GetViewModel<KeyWordManagerViewModel>();
-			var pItemSource = (IEnumerable)vm.GridViewItemsSource;
+			var pItemSource = vm.GridViewItemsSource;
 			var pSelectedValue = grid.GetSelectedValue();
 
 			// Setting the source to null and refreshing before restoring the same collection
