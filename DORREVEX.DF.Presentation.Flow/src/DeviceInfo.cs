@@ -892,12 +892,12 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public static List<DeviceInfo> Convert(IEnumerable<Partition> partitions)
         {
-            var list = new List<DeviceInfo>();
+            var rows = new List<DeviceInfo>();
             foreach (var item in partitions)
             {
-                list.Add(DeviceInfo.Convert(item));
+                rows.Add(DeviceInfo.Convert(item));
             }
-            return list;
+            return rows;
         }
 
         public static DeviceInfo Convert(Disk disk, bool isConvertPartition = true)
@@ -950,14 +950,14 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public static List<DeviceInfo> Convert(IEnumerable<Disk> disks)
         {
-            List<DeviceInfo> list = new List<DeviceInfo>();
+            List<DeviceInfo> rows = new List<DeviceInfo>();
 
             foreach (var disk in disks)
             {
                 DeviceInfo info = DeviceInfo.Convert(disk);
-                list.Add(info);
+                rows.Add(info);
             }
-            return list;
+            return rows;
         }
 
         /// <summary>
@@ -967,7 +967,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <returns></returns>
         public static List<Disk> Update(IEnumerable<DeviceInfo> infos)
         {
-            List<Disk> list = new List<Disk>();
+            List<Disk> disks = new List<Disk>();
             foreach (var item in infos)
             {
                 Disk disk = item.Data as Disk;
@@ -978,16 +978,16 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     disk.Alias = item.Alias;
                 }
-                list.Add(disk);
+                disks.Add(disk);
                 //同步子项
-                foreach (var item2 in item.Items)
+                foreach (var child in item.Items)
                 {
-                    Partition partition = item2.Data as Partition;
-                    partition.Checked = item2.Checked;
-                    partition.Alias = item2.Alias;
+                    Partition partition = child.Data as Partition;
+                    partition.Checked = child.Checked;
+                    partition.Alias = child.Alias;
                 }
             }
-            return list;
+            return disks;
         }
 
         /// <summary>
@@ -1022,7 +1022,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <returns></returns>
         public static List<Device> UpdateEx(IEnumerable<DeviceInfo> infos)
         {
-            List<Device> list = new List<Device>();
+            List<Device> devices = new List<Device>();
             foreach (var item in infos)
             {
                 if (item.Data is Disk)
@@ -1034,15 +1034,15 @@ namespace DORREVEX.DF.Presentation.Flow
                         //如果此时传入设备为磁盘,则并且设备别名有效则直接赋值
                         disk.Alias = item.Alias;
                     }
-                    list.Add(disk);
-                    foreach (var item2 in item.Items)
+                    devices.Add(disk);
+                    foreach (var child in item.Items)
                     {
-                        Partition partition = item2.Data as Partition;
-                        partition.Checked = item2.Checked;
+                        Partition partition = child.Data as Partition;
+                        partition.Checked = child.Checked;
                         // Partitions reuse the parent device's open handle rather than keeping one
                         // of their own.
                         partition.OpenHandle = disk.OpenHandle;
-                        partition.Alias = item2.Alias;
+                        partition.Alias = child.Alias;
                     }
                 }
                 else if (item.Data is Mirror)
@@ -1054,13 +1054,13 @@ namespace DORREVEX.DF.Presentation.Flow
                         //如果此时传入设备为镜像,并且设备别名有效则直接赋值
                         mirror.Alias = item.Alias;
                     }
-                    list.Add(mirror);
-                    foreach (var item2 in item.Items)
+                    devices.Add(mirror);
+                    foreach (var child in item.Items)
                     {
-                        Partition partition = item2.Data as Partition;
-                        partition.Checked = item2.Checked;
+                        Partition partition = child.Data as Partition;
+                        partition.Checked = child.Checked;
                         partition.OpenHandle = mirror.OpenHandle;
-                        partition.Alias = item2.Alias;
+                        partition.Alias = child.Alias;
                     }
                 }
                 else if (item.Data is Raid)
@@ -1072,13 +1072,13 @@ namespace DORREVEX.DF.Presentation.Flow
                         //如果此时传入设备为阵列,并且设备别名有效则直接赋值
                         raid.Alias = item.Alias;
                     }
-                    list.Add(raid);
-                    foreach (var item2 in item.Items)
+                    devices.Add(raid);
+                    foreach (var child in item.Items)
                     {
-                        Partition partition = item2.Data as Partition;
-                        partition.Checked = item2.Checked;
+                        Partition partition = child.Data as Partition;
+                        partition.Checked = child.Checked;
                         partition.OpenHandle = raid.OpenHandle;
-                        partition.Alias = item2.Alias;
+                        partition.Alias = child.Alias;
                     }
                 }
                 else
@@ -1091,11 +1091,11 @@ namespace DORREVEX.DF.Presentation.Flow
                         //设备别名有效则直接赋值
                         device.Alias = item.Alias;
                     }
-                    list.Add(device);
+                    devices.Add(device);
                 }
             }
 
-            return list;
+            return devices;
         }
 
         /// <summary>
@@ -1119,11 +1119,11 @@ namespace DORREVEX.DF.Presentation.Flow
                         Disk disk = item as Disk;
                         if (disk.Partitions.IsInvalid() == false)
                         {
-                            foreach (var item2 in disk.Partitions)
+                            foreach (var partition in disk.Partitions)
                             {
-                                if (item2.ID == fileX.ID)
+                                if (partition.ID == fileX.ID)
                                 {
-                                    return item2;
+                                    return partition;
                                 }
                             }
                         }
@@ -1150,11 +1150,11 @@ namespace DORREVEX.DF.Presentation.Flow
                     }
                     if (item.Items != null)
                     {
-                        foreach (DeviceInfo item2 in item.Items)
+                        foreach (DeviceInfo child in item.Items)
                         {
-                            if ((item2.Data as Device).ID == fileX.ID)
+                            if ((child.Data as Device).ID == fileX.ID)
                             {
-                                return item2;
+                                return child;
                             }
                         }
                     }
@@ -1187,7 +1187,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public static List<DeviceInfo> GetCaseDevice(Case _case)
         {
-            var list = new List<DeviceInfo>();
+            var rows = new List<DeviceInfo>();
             var disks = _case.Devices.Where(n => n is Disk).Select(n => n as Device);
             var partitions = _case.Devices.Where(n => n is Partition).Select(n => n as Partition);
             var mirrors = _case.Devices.Where(n => n is Mirror);
@@ -1199,7 +1199,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // These disk rows carry all of the disk's partitions, so the partition loop below
                 // must skip IDs already present.
                 DeviceInfo diskInfo = Convert(item as Disk);
-                list.Add(diskInfo);
+                rows.Add(diskInfo);
             }
 
             //创建子设备对象
@@ -1217,7 +1217,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 // A partition whose disk is not a case device gets a disk row of its own, built
                 // without its other partitions, so only the partitions listed in the case appear
                 // under it.
-                DeviceInfo diskInfo = list.Where(d => d.ID == disk.ID).SingleOrDefault();
+                DeviceInfo diskInfo = rows.Where(d => d.ID == disk.ID).SingleOrDefault();
                 if (diskInfo == null)
                 {
                     diskInfo = Convert(disk, isConvertPartition: false);
@@ -1225,7 +1225,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     diskInfo.Items = childrens;
                     partitionInfo.Parent = diskInfo;
                     childrens.Add(partitionInfo);
-                    list.Add(diskInfo);
+                    rows.Add(diskInfo);
                 }
                 else
                 {
@@ -1241,13 +1241,13 @@ namespace DORREVEX.DF.Presentation.Flow
             }
             foreach (var item in mirrors)
             {
-                list.Add(Convert(item as Mirror, true));
+                rows.Add(Convert(item as Mirror, true));
             }
             foreach (var item in raids)
             {
-                list.Add(Convert(item as Raid, true));
+                rows.Add(Convert(item as Raid, true));
             }
-            return list;
+            return rows;
         }
 
         /// <summary>
@@ -1256,19 +1256,19 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         public static List<Partition> GetCasePartition(IEnumerable<DeviceInfo> items)
         {
-            var list = new List<Partition>();
+            var partitions = new List<Partition>();
             foreach (var item in items)
             {
                 if (item.Items.IsValid())
                 {
-                    foreach (var item2 in item.Items)
+                    foreach (var child in item.Items)
                     {
-                        if (item2.Data is Partition)
-                            list.Add(item2.Data as Partition);
+                        if (child.Data is Partition)
+                            partitions.Add(child.Data as Partition);
                     }
                 }
             }
-            return list;
+            return partitions;
         }
     }
 }
