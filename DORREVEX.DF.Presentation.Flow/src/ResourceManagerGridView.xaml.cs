@@ -206,15 +206,15 @@ namespace DORREVEX.DF.Presentation.Flow
                     // Path, so the viewer is cleared rather than left showing the previous entry.
                     if (fx == null)
                     {
-                        FileViewerMessage message1 = new FileViewerMessage();
-                        message1.Path = string.Empty;
-                        message1.ModuleToken = OwnerModuleToken;
-                        message1.Type = FileViewerArgsType.DataBlockPreview;
+                        FileViewerMessage emptyMessage = new FileViewerMessage();
+                        emptyMessage.Path = string.Empty;
+                        emptyMessage.ModuleToken = OwnerModuleToken;
+                        emptyMessage.Type = FileViewerArgsType.DataBlockPreview;
                         // Messenger sends are marshalled back to the UI thread, because this
                         // callback runs off it.
                         ControlExtension.InvokeEx(() =>
                         {
-                            Messenger.Default.Send(message1);
+                            Messenger.Default.Send(emptyMessage);
                         });
                         return;
                     }
@@ -423,26 +423,26 @@ namespace DORREVEX.DF.Presentation.Flow
 
             // The tree and the grid are refreshed through messages, so other views showing the
             // same nodes pick up the new ticks.
-            ResourceManagerRefreshTreeMessage message = new ResourceManagerRefreshTreeMessage();
-            Messenger.Default.Send(message);
-            ResourceManagerRefreshGridViewMessage message1 = new ResourceManagerRefreshGridViewMessage();
-            Messenger.Default.Send(message1);
+            ResourceManagerRefreshTreeMessage treeMessage = new ResourceManagerRefreshTreeMessage();
+            Messenger.Default.Send(treeMessage);
+            ResourceManagerRefreshGridViewMessage gridMessage = new ResourceManagerRefreshGridViewMessage();
+            Messenger.Default.Send(gridMessage);
             this.gridBar.UpdateChecked();   
         }
 
         private void bookmark_click(object sender, RoutedEventArgs e)
         {
-            InvokeArgs e1 = new InvokeArgs();
-            e1["Data"] = this.gridView.GetSelectedValue();
-            e1["Type"] = BookmarkType.FileX;
-            e1["SourceType"] = AddBookMarkSourceType.FileSystemTree;
+            InvokeArgs args = new InvokeArgs();
+            args["Data"] = this.gridView.GetSelectedValue();
+            args["Type"] = BookmarkType.FileX;
+            args["SourceType"] = AddBookMarkSourceType.FileSystemTree;
             // The bookmark covers every ticked node in the whole file system tree, not just this
             // grid. Data carries the focused row separately.
             List<DORREVEX.DF.Domain.FileX> items = this.Case.FileSystemTree.GetNodes(f => f.Checked == true, true).Cast<DORREVEX.DF.Domain.FileX>().ToList();
 
-            e1["FileXItems"] = items;
-            e1["Count"] = items.Count;
-            AddBookMarkLogic.Single.Execute(Case, this, e1);
+            args["FileXItems"] = items;
+            args["Count"] = items.Count;
+            AddBookMarkLogic.Single.Execute(Case, this, args);
         }
 
         private void goback_Click(object sender, RoutedEventArgs e)
@@ -450,13 +450,13 @@ namespace DORREVEX.DF.Presentation.Flow
 
             // Moving up selects the tree parent of the node whose children fill this grid. Nothing
             // happens at the root or without an owner tree.
-            var n_item = this.ItemsSourceOwner as DFTreeNode;
+            var ownerNode = this.ItemsSourceOwner as DFTreeNode;
 
-            if (n_item == null)
+            if (ownerNode == null)
                 return;
-            if ((OwnerTreeView == null) || (n_item.Parent == null))
+            if ((OwnerTreeView == null) || (ownerNode.Parent == null))
                 return;
-            OwnerTreeView.SetSelectedValue(n_item.Parent);
+            OwnerTreeView.SetSelectedValue(ownerNode.Parent);
 
 
 
@@ -485,17 +485,17 @@ namespace DORREVEX.DF.Presentation.Flow
             // refresh, and the viewer is cleared so it does not keep showing content from the
             // removed device.
             Case.RemoveDevices(item);
-            ResourceManagerRefreshTreeMessage message = new ResourceManagerRefreshTreeMessage();
-            Messenger.Default.Send(message);
-            ResourceManagerRefreshGridViewMessage message1 = new ResourceManagerRefreshGridViewMessage();
-            Messenger.Default.Send(message1);
-            AutoForensicsManagerRefreshTreeMessage message2 = new AutoForensicsManagerRefreshTreeMessage();
-            Messenger.Default.Send(message2);
-            AutoForensicsManagerRefreshGridViewMessage message3 = new AutoForensicsManagerRefreshGridViewMessage();
-            Messenger.Default.Send(message3);
-            FileViewerMessage message4 = new FileViewerMessage();
-            message4.Behavior = FileViewerMessageBehavior.Clear;
-            Messenger.Default.Send(message4);
+            ResourceManagerRefreshTreeMessage treeMessage = new ResourceManagerRefreshTreeMessage();
+            Messenger.Default.Send(treeMessage);
+            ResourceManagerRefreshGridViewMessage gridMessage = new ResourceManagerRefreshGridViewMessage();
+            Messenger.Default.Send(gridMessage);
+            AutoForensicsManagerRefreshTreeMessage autoTreeMessage = new AutoForensicsManagerRefreshTreeMessage();
+            Messenger.Default.Send(autoTreeMessage);
+            AutoForensicsManagerRefreshGridViewMessage autoGridMessage = new AutoForensicsManagerRefreshGridViewMessage();
+            Messenger.Default.Send(autoGridMessage);
+            FileViewerMessage clearMessage = new FileViewerMessage();
+            clearMessage.Behavior = FileViewerMessageBehavior.Clear;
+            Messenger.Default.Send(clearMessage);
         }
 
         private void gridBar_OnAllCheckdChanged(object sender, EventArgs e)
