@@ -490,7 +490,7 @@ namespace DORREVEX.DF.Presentation.Flow
             else
             {
                 var nextone = messageElements.First();
-                Binding bindBackground1 = new Binding() { Path = new PropertyPath("Background"), Source = richCtrl, Mode = BindingMode.TwoWay };
+                Binding bindBackground = new Binding() { Path = new PropertyPath("Background"), Source = richCtrl, Mode = BindingMode.TwoWay };
                 
                 if (nextone is UIElement)
                 {
@@ -500,7 +500,7 @@ namespace DORREVEX.DF.Presentation.Flow
                         // A single element is capped at 800 so that one long element cannot
                         // stretch the bubble across the view.
                         tempUIElement.MaxWidth = 800;
-                        tempUIElement.SetBinding(Control.BackgroundProperty, bindBackground1);
+                        tempUIElement.SetBinding(Control.BackgroundProperty, bindBackground);
                     }
                     richCtrl.Content = nextone;
                 }
@@ -509,7 +509,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // A single text message becomes a read-only TextBox instead of a Run, so the
                     // text can be selected and copied and wraps at 800.
                     TextBox txtCtrta = new TextBox() { VerticalAlignment = VerticalAlignment.Center, IsReadOnly = true, Foreground = new SolidColorBrush(Color.FromArgb(255, 156, 220, 254)), FontSize = 14, BorderThickness = new Thickness(0), Text = (nextone as Run).Text, TextWrapping = TextWrapping.Wrap, MinHeight = 20, Padding = new Thickness(0),MaxWidth=800 };
-                    txtCtrta.SetBinding(TextBox.BackgroundProperty, bindBackground1);
+                    txtCtrta.SetBinding(TextBox.BackgroundProperty, bindBackground);
                     richCtrl.Content = txtCtrta;
                 }
                 else if (nextone is Hyperlink)
@@ -758,7 +758,6 @@ namespace DORREVEX.DF.Presentation.Flow
             // Images are sent under the forensics-results module token. Video and map messages
             // send no token.
             imgmP.ModuleToken = ModuleLinkedToken.ForensicsResults;
-            FileViewerMessage imgmP1 = imgmP;
             if (sender is Image)
             {
 
@@ -766,14 +765,14 @@ namespace DORREVEX.DF.Presentation.Flow
 
                 // The extension comes from the original image path so that the viewer can pick the
                 // matching renderer.
-                imgmP1.Extension = Path.GetExtension(tag);
+                imgmP.Extension = Path.GetExtension(tag);
             }
-            imgmP1.Behavior = FileViewerMessageBehavior.ShowSingle;
+            imgmP.Behavior = FileViewerMessageBehavior.ShowSingle;
             
 
-            imgmP1.FileX = new FileX() { FullPath = imgCtrl.Tag.ToString() };
+            imgmP.FileX = new FileX() { FullPath = imgCtrl.Tag.ToString() };
 
-            Messenger.Default.Send<FileViewerMessage>(imgmP1);
+            Messenger.Default.Send<FileViewerMessage>(imgmP);
         }
 
         #endregion
