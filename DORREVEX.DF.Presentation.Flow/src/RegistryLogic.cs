@@ -62,17 +62,17 @@ namespace DORREVEX.DF.Presentation.Flow
                 partition = args["Partition"] as DF.Domain.Partition;
 
                 RegistrySelectPage rsp = new RegistrySelectPage();
-                var p = GlobalView.GetWindow(rsp, Language.Get("LANGKEY_ZhuCeBiaoFenXi_03567"), "Registry", 640, 440);
-                ((Window)p).Style = GlobalView.CloseWindowStyle;
-                ((Window)p).ShowDialog();
+                var selectWindow = GlobalView.GetWindow(rsp, Language.Get("LANGKEY_ZhuCeBiaoFenXi_03567"), "Registry", 640, 440);
+                selectWindow.Style = GlobalView.CloseWindowStyle;
+                selectWindow.ShowDialog();
                 isFast = rsp.IsFast;
                 // Null means the mode dialog was closed without a choice, so nothing starts.
                 if (isFast == null)
                     return;
                var win = GlobalView.GetWindow(pc, Language.Get("LANGKEY_ZhuCeBiao_03568"), "Registry",600, 340);
-               ((Window)win).Style = GlobalView.CloseWindowStyle;
+               win.Style = GlobalView.CloseWindowStyle;
                 //主界面获取焦点前要停止注册表的分析，否则提示正在执行发展
-               ((Window)win).Closing += (s, e) =>
+               win.Closing += (s, e) =>
                {
                    if (isStar)
                    {
@@ -122,7 +122,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
                     // Marshalled through BeginInvokeEx because completion may be signalled off the
                     // UI thread, and closing windows and opening the browser must happen on it.
-                    Action aa = () => 
+                    Action openBrowser = () => 
                     { 
                         // Stopping before Close clears the running state, so the Closing handler
                         // does not ask the user to confirm stopping an analysis that already
@@ -133,10 +133,10 @@ namespace DORREVEX.DF.Presentation.Flow
 
                         RegistryManager rm = new RegistryManager() { Case = _case };
 
-                        var bv1 = GlobalView.GetWindow(rm, Language.Get("LANGKEY_ZhuCeBiao_03572"), "Registry", GlobalView.MainWindow.ActualWidth * 0.95, GlobalView.MainWindow.ActualHeight * 0.95);
+                        var browserWindow = GlobalView.GetWindow(rm, Language.Get("LANGKEY_ZhuCeBiao_03572"), "Registry", GlobalView.MainWindow.ActualWidth * 0.95, GlobalView.MainWindow.ActualHeight * 0.95);
                     
-                        ((Window)bv1).Style = GlobalView.CloseWindowStyle;
-                        ((Window)bv1).ShowInTaskbar = false;
+                        browserWindow.Style = GlobalView.CloseWindowStyle;
+                        browserWindow.ShowInTaskbar = false;
 
                         RegistryManagerViewModel rmv = new RegistryManagerViewModel(_case);
 
@@ -146,18 +146,18 @@ namespace DORREVEX.DF.Presentation.Flow
                         // the shared single instance from retaining it between runs.
                         this.partition = null;
 
-                        ((Window)bv1).DataContext = rmv;
-                        ((Window)bv1).ShowDialog();
+                        browserWindow.DataContext = rmv;
+                        browserWindow.ShowDialog();
                         // Runs only after the browser dialog closes; releasing the tree and
                         // clearing the registry module container frees the loaded data before the
                         // next analysis.
                         rmv.TreeViewItemsSource = null;
                         ModuleContainer.ClearModuleContainer(new string[] { ModuleContainerToken.Registry });
                     };
-                    aa.BeginInvokeEx();
+                    openBrowser.BeginInvokeEx();
                     };
                 pc.Star();
-                ((Window)win).ShowDialog();
+                win.ShowDialog();
             }
             catch (Exception exp)
             {
