@@ -106,18 +106,18 @@ namespace DORREVEX.DF.Presentation.Flow
             if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
             {
                 // 维护一定的选中状态的可连续性。
-                foreach (object obj in this.gridView.SelectedItems)
+                foreach (object selected in this.gridView.SelectedItems)
                 {
-                    DFTreeNode item = obj as DFTreeNode;
+                    DFTreeNode item = selected as DFTreeNode;
                     if (item == host) continue;
                     DFTreeNodeLogic.Single.SetChecked(item, (bool)cb.IsChecked);
                 }
             }
             else if ((Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl)) && true == cb.IsChecked)
             {
-                foreach (object obj in (System.Collections.IEnumerable)this.gridView.SelectedItems)
+                foreach (object selected in this.gridView.SelectedItems)
                 {
-                    DFTreeNode item = obj as DFTreeNode;
+                    DFTreeNode item = selected as DFTreeNode;
                     if (item == host) continue;
                     DFTreeNodeLogic.Single.SetChecked(item, (bool)cb.IsChecked);
                 }
