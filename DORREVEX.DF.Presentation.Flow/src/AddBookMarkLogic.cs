@@ -137,11 +137,11 @@ namespace DORREVEX.DF.Presentation.Flow
         {
            DORREVEX.XDD.Control.ControlExtension.BeginInvokeEx(new Action(() =>
            {
-               BookMarkManagerRefreshGridViewMessage msg;
-               var window1 = Window.GetWindow(e.View);
+               BookMarkManagerRefreshGridViewMessage gridMessage;
+               var window = Window.GetWindow(e.View);
                // The dialog closes for every behavior, but the bookmark manager refreshes only
                // after an Add.
-               window1.Close();
+               window.Close();
                var type = (AddBookMarkBehavior)e.BehaviorType;
                if (type != AddBookMarkBehavior.Enter)
                {
@@ -150,11 +150,11 @@ namespace DORREVEX.DF.Presentation.Flow
 
                // The grid and the tree are refreshed through separate messages, so both must be
                // sent.
-               msg = new BookMarkManagerRefreshGridViewMessage();
-               GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<BookMarkManagerRefreshGridViewMessage>(msg);
+               gridMessage = new BookMarkManagerRefreshGridViewMessage();
+               GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<BookMarkManagerRefreshGridViewMessage>(gridMessage);
 
-               var msg1 = new BookMarkManagerRefreshTreeMessage();
-               GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<BookMarkManagerRefreshTreeMessage>(msg1);
+               var treeMessage = new BookMarkManagerRefreshTreeMessage();
+               GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<BookMarkManagerRefreshTreeMessage>(treeMessage);
            }));
         }
     }
