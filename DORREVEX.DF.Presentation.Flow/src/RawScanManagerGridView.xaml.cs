@@ -291,9 +291,9 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void output_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            var obj = sender as MenuItem;
+            var menuItem = sender as MenuItem;
             // Menu items without a Tag are ignored; the Tag picks the export kind.
-            if (obj != null && obj.Tag != null)
+            if (menuItem != null && menuItem.Tag != null)
             {
                 var inParams = new InvokeArgs();
                 var selectedValue = gridView.GetSelectedValue() as FileRecoveryInfo;
@@ -309,7 +309,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 inParams["Items"] = checkedCollection.Where(p => (p is FileRecoveryInfo)).Select(p => (p as FileRecoveryInfo).Name).ToList();
                 inParams["CheckedCount"] = checkedCollection.Count;
                 inParams["Type"] = ResourceOutPutType.Path;
-                if (obj.Tag.ToString() == "Dataoutput")
+                if (menuItem.Tag.ToString() == "Dataoutput")
                 {
                     if (selectedValue != null)
                     {
