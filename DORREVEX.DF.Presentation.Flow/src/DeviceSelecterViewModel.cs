@@ -93,9 +93,9 @@ namespace DORREVEX.DF.Presentation.Flow
             // IsOk false.
             IsOk = false;
 
-            DorrevexPageEventArgs ce2 = new DorrevexPageEventArgs();
-            ce2.View = this.View;
-            base.Completed(ce2);
+            DorrevexPageEventArgs ce = new DorrevexPageEventArgs();
+            ce.View = this.View;
+            base.Completed(ce);
         }
 
         #endregion
