@@ -27,21 +27,21 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             _root = new PolicyNode() { Name = Root.Name, NodeLevel = Root.NodeLevel };
             _root.Nodes = new List<PolicyNode>();
-            foreach (var p in Root.Nodes)
+            foreach (var node in Root.Nodes)
             {
-                PolicyNode pn = new PolicyNode() { 
-                    Name = p.Name,
-                    NodeLevel = p.NodeLevel,
+                PolicyNode nodeCopy = new PolicyNode() { 
+                    Name = node.Name,
+                    NodeLevel = node.NodeLevel,
                     Nodes = new List<PolicyNode>()
                 };
-                _root.Nodes.Add(pn);
-                foreach (var p1 in p.Nodes)
+                _root.Nodes.Add(nodeCopy);
+                foreach (var child in node.Nodes)
                 {
-                    PolicyNode pn1 = new PolicyNode() { 
-                        Name = p1.Name,
-                        NodeLevel = p1.NodeLevel
+                    PolicyNode childCopy = new PolicyNode() { 
+                        Name = child.Name,
+                        NodeLevel = child.NodeLevel
                     };
-                    pn.Nodes.Add(pn1);
+                    nodeCopy.Nodes.Add(childCopy);
                 }
             }
         }
