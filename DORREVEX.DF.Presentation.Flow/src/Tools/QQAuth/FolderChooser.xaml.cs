@@ -149,10 +149,10 @@ namespace DORREVEX.DF.Presentation.Flow.Tools.QQAuth
         /// </summary>
         internal void Navigated(object sender, NavigationEventArgs e)
         {
-            var obj = e.ExtraData as NavigationData;
-            if (obj != null)
+            var data = e.ExtraData as NavigationData;
+            if (data != null)
             {
-                CurrentCase = obj.CaseInfo as Case;
+                CurrentCase = data.CaseInfo as Case;
             }
         }
 
