@@ -506,13 +506,13 @@ namespace DORREVEX.DF.Presentation.Flow
         private void gridBar_OnUpwardClick(object sender, EventArgs e)
         {
 
-            var n_item = this.ItemsSourceOwner as DFTreeNode;
+            var ownerNode = this.ItemsSourceOwner as DFTreeNode;
 
-            if (n_item == null)
+            if (ownerNode == null)
                 return;
-            if ((OwnerTreeView == null) || (n_item.Parent == null))
+            if ((OwnerTreeView == null) || (ownerNode.Parent == null))
                 return;
-            OwnerTreeView.SetSelectedValue(n_item.Parent);
+            OwnerTreeView.SetSelectedValue(ownerNode.Parent);
         }
         private void outPut_Click(object sender, RoutedEventArgs e)
         {
@@ -523,7 +523,7 @@ namespace DORREVEX.DF.Presentation.Flow
             if (item.Tag == null)
                 return;
 
-            InvokeArgs e1 = new InvokeArgs();
+            InvokeArgs args = new InvokeArgs();
             FileX itemfileX = this.gridView.GetSelectedValue() as FileX;
             // Export takes every ticked node in the tree. The focused row is passed only when it
             // is a FileX.
@@ -531,25 +531,25 @@ namespace DORREVEX.DF.Presentation.Flow
 
             if (itemfileX != null)
             {
-                e1["Data"] = itemfileX;
+                args["Data"] = itemfileX;
             }
-            e1["Items"] = items;
-            e1["CheckedCount"] = items.Count;
+            args["Items"] = items;
+            args["CheckedCount"] = items.Count;
 
             // The Tag values must match the Tag strings in the XAML menu items. An unknown tag
             // sets no export type.
             if (item.Tag.ToString() == "Dataoutput")
             {
-                e1["ExportType"] = ResourceExportType.Data;
-                e1["Type"] = ResourceOutPutType.Path;
+                args["ExportType"] = ResourceExportType.Data;
+                args["Type"] = ResourceOutPutType.Path;
             }
             else if (item.Tag.ToString() == "Fileoutput")
             {
-                e1["ExportType"] = ResourceExportType.File;
-                e1["Type"] = ResourceOutPutType.FileX;
+                args["ExportType"] = ResourceExportType.File;
+                args["Type"] = ResourceOutPutType.FileX;
             }
 
-            ResourceOutPutLogic.Single.Execute(Case, this, e1);
+            ResourceOutPutLogic.Single.Execute(Case, this, args);
         }
 
         private void ContextMenu_Opened(object sender, RoutedEventArgs e)
