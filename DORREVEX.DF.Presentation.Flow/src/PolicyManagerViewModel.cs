@@ -136,17 +136,17 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 foreach (var c in GroupsSource)
                 {
-                    foreach (var p1 in c.Items)
+                    foreach (var item in c.Items)
                     {
                         // An item is checked only when the selected policy lists a node with the
                         // same name. Name matching is exact and case-sensitive. SingleOrDefault
                         // throws if the policy lists the same name twice.
-                        if (node.Nodes.Where(i => i.Name.Equals(p1.Name)).SingleOrDefault() == null)
+                        if (node.Nodes.Where(i => i.Name.Equals(item.Name)).SingleOrDefault() == null)
                         {
-                            p1.Checked = false;
+                            item.Checked = false;
                             continue;
                         }
-                        p1.Checked = true;
+                        item.Checked = true;
 
                     }
 
