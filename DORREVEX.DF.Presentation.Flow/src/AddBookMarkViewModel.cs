@@ -379,13 +379,13 @@ namespace DORREVEX.DF.Presentation.Flow
                     // Data must be a BookmarkDataInfo here. Its DataBlock is overwritten with the
                     // text as currently shown, so a later re-decode starts from that text.
                     var data = this.Data as BookmarkDataInfo;
-                    var f2 = new Bookmark();
-                    f2.Comment = this.Comment;
-                    f2.Summary = this.DataBlock;
-                    f2.Category = BookmarkType.Hex;
+                    var bookmark = new Bookmark();
+                    bookmark.Comment = this.Comment;
+                    bookmark.Summary = this.DataBlock;
+                    bookmark.Category = BookmarkType.Hex;
                     data.DataBlock = this.DataBlock;
-                    f2.RelatedData = data;
-                    list.Add(f2);
+                    bookmark.RelatedData = data;
+                    list.Add(bookmark);
                     Thread thr = new Thread(() => { this.bookMark.AddBookmark(this.BookmarkContainer, this.Dsr, list.ToArray()); });
                     thr.IsBackground = true;
                     thr.Start();
