@@ -27,10 +27,10 @@ namespace DORREVEX.DF.Presentation.Flow
             // The delegates give the helper access to the state, children and parent, so it can
             // cascade the new value down and recompute ancestors.
             ViewControlLogic.Single.SetChecked<DeviceInfo>(d, checkbox.IsChecked.Value,
-                (d1, v) => d1.Checked = v,
-                d2 => d2.Checked,
-                d3 => d3.Items,
-                d4 => d4.Parent);
+                (n, v) => n.Checked = v,
+                n => n.Checked,
+                n => n.Items,
+                n => n.Parent);
             // Refresh makes rows whose state was changed by the cascade show the new values.
             this.treeView.Refresh();
             DeviceSelecterViewModel vm = this.GetViewModel<DeviceSelecterViewModel>();
