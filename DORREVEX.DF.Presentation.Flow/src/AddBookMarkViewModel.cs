@@ -405,8 +405,7 @@ namespace DORREVEX.DF.Presentation.Flow
         public RelayCommand CancelCommand { get; set; }
         private void _DoCancelCommand()
         {
-            DorrevexPageEventArgs args = null;
-            args = new DorrevexPageEventArgs();
+            DorrevexPageEventArgs args = new DorrevexPageEventArgs();
             args.BehaviorType = AddBookMarkBehavior.Cancel;
             args.View = this.View;
             this.Completed(args);

@@ -132,8 +132,7 @@ namespace DORREVEX.DF.Presentation.Flow
         public RelayCommand CancelCommand { get; set; }
         private void _DoCancelCommand()
         {
-            DorrevexPageEventArgs e = null;
-            e = new DorrevexPageEventArgs();
+            DorrevexPageEventArgs e = new DorrevexPageEventArgs();
             e.View = View;
             e.BehaviorType = EditBookMarkBehavior.Cancel;
             base.Completed(e);

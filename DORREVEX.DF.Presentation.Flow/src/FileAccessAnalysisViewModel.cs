@@ -166,8 +166,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         protected void _SecretDocumentAnalysisCompleted()
         {
-            DorrevexPageEventArgs args = null;
-            args = new DorrevexPageEventArgs();
+            DorrevexPageEventArgs args = new DorrevexPageEventArgs();
             args.View = View;
             args.BehaviorType = FileAccessAnalysisBehavior.Success;
             // IsOperating is cleared before Completed, so a close during completion handling is

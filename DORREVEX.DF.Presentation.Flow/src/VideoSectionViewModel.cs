@@ -222,8 +222,7 @@ namespace DORREVEX.DF.Presentation.Flow
 
         protected void _SecretDocumentAnalysisCompleted()
         {
-            DorrevexPageEventArgs args = null;
-            args = new DorrevexPageEventArgs(); args.View = this.View;
+            DorrevexPageEventArgs args = new DorrevexPageEventArgs(); args.View = this.View;
             args.BehaviorType = FileAccessAnalysisBehavior.Success;
 
             this.IsOperating = false;
@@ -260,8 +259,7 @@ namespace DORREVEX.DF.Presentation.Flow
         /// </summary>
         protected void _VideoSectionCompleted()
         {
-            DorrevexPageEventArgs args = null;
-                args = new DorrevexPageEventArgs();
+            DorrevexPageEventArgs args = new DorrevexPageEventArgs();
                 args.BehaviorType = FileAccessAnalysisBehavior.Success;
                 args.View = this.View;
             
