@@ -416,7 +416,7 @@ namespace DORREVEX.DF.Presentation.Flow
                     // A new notifier is created for each start, so Stop and the completion
                     // callback refer to the current operation.
                     AsynNotify = new DefaultAsynNotify();
-                    AsynNotify.OnCompleted = new Action(_AddDeviceCompleted);
+                    AsynNotify.OnCompleted = _AddDeviceCompleted;
                     string typename = Language.Get("LANGKEY_TianJiaSheBeiJieMian_03119");
 
                     #region 分支判断

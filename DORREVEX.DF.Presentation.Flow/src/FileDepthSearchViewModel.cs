@@ -424,7 +424,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // refer to this search only. It is created before the device checks, so an early
             // return still replaces the previous Dsr.
             Dsr = new DefaultAsynNotify();
-            Dsr.OnCompleted = new Action(_DepthSearchCompleted);
+            Dsr.OnCompleted = _DepthSearchCompleted;
 
             string sBehavior = string.Empty;
 

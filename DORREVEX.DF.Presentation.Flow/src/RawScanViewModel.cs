@@ -201,7 +201,7 @@ namespace DORREVEX.DF.Presentation.Flow
             // A fresh notifier is made for each scan, and its completion is wired to
             // _RawScanCompleted before the scan is handed it.
             Dsr = new System.DefaultAsynNotify();
-            Dsr.OnCompleted = (System.Action)this._RawScanCompleted;
+            Dsr.OnCompleted = this._RawScanCompleted;
 
             // 更新设备分区数据
             DeviceInfo.UpdateEx(this.DeviceItems);
