@@ -159,21 +159,17 @@ namespace DORREVEX.DF.Presentation.Flow
 
                 this.Completed(p);
             }
-            else
+            else if (this.IsOperating)
             {
                 // Stop already cleared IsOperating, so only a run that was still going has failed.
-                bool failed = this.IsOperating;
                 this.IsOperating = false;
-                if (failed)
+                p = new DorrevexPageEventArgs()
                 {
-                    p = new DorrevexPageEventArgs()
-                    {
-                        BehaviorType = ThumbFileBehavior.Error,
-                        View = this.View,
-                        ErrorMessage = this.Dsr.Message,
-                    };
-                    this.Error(p);
-                }
+                    BehaviorType = ThumbFileBehavior.Error,
+                    View = this.View,
+                    ErrorMessage = this.Dsr.Message,
+                };
+                this.Error(p);
             }
 
         }
