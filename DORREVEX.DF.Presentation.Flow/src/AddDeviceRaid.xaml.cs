@@ -62,10 +62,9 @@ namespace DORREVEX.DF.Presentation.Flow
 		}
 
 		/// <summary>
-		/// Raw offset edits on the main grid. The cap compares digit counts, not values: an entry
-		/// with as many digits as TotalSection is clamped to TotalSection, even when smaller. With
-		/// TotalSection 5000, typing "4000" sets RaidOffset to 5000, while "999" passes through as
-		/// 999.
+		/// Raw offset edits on the main grid. An entry at or above TotalSection is clamped to
+		/// TotalSection: with TotalSection 5000, typing "6000" sets RaidOffset to 5000, while
+		/// "4000" passes through as 4000.
 		/// </summary>
 		private void DorrevexNumberTextBox_TextChanged(object sender, TextChangedEventArgs e)
 		{
@@ -84,15 +83,13 @@ namespace DORREVEX.DF.Presentation.Flow
 					DeviceInfo deviceInfo = (dorrevexNumberTextBox.DataContext as EditGridCellData).RowData.Row as DeviceInfo;
 					if (deviceInfo != null)
 					{
-						string totalSectionText = deviceInfo.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= totalSectionText.Length)
+						if (!ulong.TryParse(dorrevexNumberTextBox.Text, out ulong offset) || offset >= deviceInfo.TotalSection)
 						{
 							dorrevexNumberTextBox.Text = deviceInfo.TotalSection.ToString();
 							deviceInfo.RaidOffset = deviceInfo.TotalSection;
 						}
 						else
 						{
-							ulong offset = ulong.Parse(dorrevexNumberTextBox.Text);
 							deviceInfo.RaidOffset = offset;
 						}
 					}
@@ -109,8 +106,7 @@ namespace DORREVEX.DF.Presentation.Flow
 					{
 						foreach (DeviceInfo raidRow in this.GetViewModel<AddDeviceViewModel>().RaidDeviceItemsSource)
 						{
-							string totalSectionText = raidRow.TotalSection.ToString();
-							if (typedText.Length >= totalSectionText.Length)
+							if (!ulong.TryParse(typedText, out ulong offset) || offset >= raidRow.TotalSection)
 							{
 								// Writing Text here raises TextChanged again on the same box; that
 								// nested call returns at once while applyingAllOffset is set.
@@ -119,7 +115,6 @@ namespace DORREVEX.DF.Presentation.Flow
 							}
 							else
 							{
-								ulong offset = ulong.Parse(typedText);
 								raidRow.RaidOffset = offset;
 							}
 						}
@@ -151,15 +146,13 @@ namespace DORREVEX.DF.Presentation.Flow
 					AddDeviceInfo addDeviceInfo = (dorrevexNumberTextBox.DataContext as EditGridCellData).RowData.Row as AddDeviceInfo;
 					if (addDeviceInfo != null)
 					{
-						string totalSectionText = addDeviceInfo.TotalSection.ToString();
-						if (dorrevexNumberTextBox.Text.Length >= totalSectionText.Length)
+						if (!ulong.TryParse(dorrevexNumberTextBox.Text, out ulong offset) || offset >= addDeviceInfo.TotalSection)
 						{
 							dorrevexNumberTextBox.Text = addDeviceInfo.TotalSection.ToString();
 							addDeviceInfo.RaidOffset = addDeviceInfo.TotalSection;
 						}
 						else
 						{
-							ulong offset = ulong.Parse(dorrevexNumberTextBox.Text);
 							addDeviceInfo.RaidOffset = offset;
 						}
 					}
@@ -176,15 +169,13 @@ namespace DORREVEX.DF.Presentation.Flow
 					{
 						foreach (AddDeviceInfo mirrorRow in this.GetViewModel<AddDeviceViewModel>().MirrorRaidDeviceItemsSource)
 						{
-							string totalSectionText = mirrorRow.TotalSection.ToString();
-							if (typedText.Length >= totalSectionText.Length)
+							if (!ulong.TryParse(typedText, out ulong offset) || offset >= mirrorRow.TotalSection)
 							{
 								dorrevexNumberTextBox.Text = mirrorRow.TotalSection.ToString();
 								mirrorRow.RaidOffset = mirrorRow.TotalSection;
 							}
 							else
 							{
-								ulong offset = ulong.Parse(typedText);
 								mirrorRow.RaidOffset = offset;
 							}
 						}
