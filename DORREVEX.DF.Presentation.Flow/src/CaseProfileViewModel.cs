@@ -65,12 +65,11 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             if (null != _case && _case.ForensicsResultTree != null && _case.ForensicsResultTree.Nodes.Count > 0)
             {
-                // The case keeps a CaseBaseInformation here from its first evidence and on open;
-                // without one, the null from Find would be dereferenced before Devices is read.
+                // A tree without a CaseBaseInformation node gives no devices, which is logged below.
                 List<Device> devices =
                     (_case.ForensicsResultTree.Nodes.ToList()
                         .Find(p => p is CaseBaseInformation) as CaseBaseInformation)
-                        .Devices;
+                        ?.Devices;
 
                 if (null == devices)
                 {

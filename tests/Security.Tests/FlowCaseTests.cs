@@ -66,6 +66,12 @@ namespace Security.Tests
             Assert.Equal(7, material.ImportantTypes.Last().Value);
             Assert.Equal(@"C:\b.doc", material.RecycleBinLastRecord.SourcePath);
             Assert.Equal(2, material.RecycleBinFileTypes.Single(p => p.Argument == "doc").Value);
+
+            var withoutInformation = new Case();
+            withoutInformation.ForensicsResultTree.Nodes.Add(new DFTreeNode { ID = "d1" });
+            var empty = new CaseProfileViewModel(withoutInformation);
+            empty.LoadCaseProfile();
+            Assert.Empty(empty.Materials);
         }
 
         [Fact]
