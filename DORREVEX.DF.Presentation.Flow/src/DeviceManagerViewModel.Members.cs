@@ -26,7 +26,6 @@ namespace DORREVEX.DF.Presentation.Flow
             E01CompressSelectedItem = E01CompressData[0];
             AFFCompressData = Compressions();
             AFFCompressSelectedItem = AFFCompressData[0];
-            E01Visibility = AFFVisibility = Visibility.Collapsed;
             IsDDMirror = true;
             IsMD5Verify = true;
         }

@@ -252,6 +252,10 @@ namespace DORREVEX.DF.Presentation.Flow
             {
                 IsSha1Verify = true;
             }
+            else if (type == "SHA2")
+            {
+                IsSha2Verify = true;
+            }
 
             return true;
         }
@@ -489,10 +493,12 @@ namespace DORREVEX.DF.Presentation.Flow
             set
             {
                 _IsDDMirror = value;
-                // Setting false changes nothing else. The other format's setter is responsible for
-                // the visibility changes.
+                // Setting true shows the path and hides the E01 and AFF options; setting false
+                // changes nothing else.
                 if (_IsDDMirror)
                 {
+                    ViewVisibility = Visibility.Visible;
+                    E01Visibility = AFFVisibility = Visibility.Collapsed;
                     this.UpdatePath(".DD");
                     //允许支持None选项
                     this.IsEnabledNoneVerify = true;
