@@ -105,11 +105,14 @@ namespace DORREVEX.DF.Presentation.Flow
                 {
                     verify.VerifyType = VerifyType.MD5;
                 }
-                else if (IsSha1Verify || IsSha2Verify)
+                else if (IsSha1Verify)
                 {
-                    // Both the SHA-1 and SHA-2 choices map to the SHA1 verify type here, and MD5
-                    // takes precedence when more than one flag is set.
+                    // MD5 takes precedence when more than one flag is set, then SHA-1.
                     verify.VerifyType = VerifyType.SHA1;
+                }
+                else if (IsSha2Verify)
+                {
+                    verify.VerifyType = VerifyType.SHA2;
                 }
                 else
                 {

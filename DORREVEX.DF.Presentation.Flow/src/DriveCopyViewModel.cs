@@ -234,7 +234,7 @@ namespace DORREVEX.DF.Presentation.Flow
                 }
                 else if (IsSha2Verify == true)
                 {
-                    diskcopy.VerifyType = VerifyType.SHA1;
+                    diskcopy.VerifyType = VerifyType.SHA2;
                 }
                 else
                 {

@@ -355,12 +355,12 @@ namespace DORREVEX.DF.Presentation.Flow
                     }
                 }
 
-                // Hash choice has a fixed precedence. "None" wins over everything, then MD5, and
-                // either SHA1 or SHA256 being ticked sends VerifyType.SHA1. If none of the flags
-                // is set, verifyType is not assigned here.
+                // Hash choice has a fixed precedence. "None" wins over everything, then MD5, SHA1
+                // and SHA256. If none of the flags is set, verifyType is not assigned here.
                 if (IsNoneVerify) para.verifyType = VerifyType.NONE;
                 else if (IsMD5Verify) para.verifyType = VerifyType.MD5;
-                else if (IsSha1Verify || IsSha2Verify) para.verifyType = VerifyType.SHA1;
+                else if (IsSha1Verify) para.verifyType = VerifyType.SHA1;
+                else if (IsSha2Verify) para.verifyType = VerifyType.SHA2;
 
                 para.mirrorPath = MirrorPath;
                 // Only a trailing ".e01" is removed, compared ordinally, so ".E01" stays in place.
