@@ -231,10 +231,11 @@ namespace DORREVEX.DF.Presentation.Flow
                 ProgressMessage = Dsr.Message;
             else
             {
-                // A message that starts with "#" goes to the log instead of the progress line; the
-                // marker character is dropped, so "#done" is logged as "done". The text shown is
-                // read from Dsr, not from the message argument, which only decides the target.
-                LogMessage = Dsr.Message.Remove(0, 1);
+                // A message that starts with "#" goes to the log instead of the progress line, marker
+                // and all: DriveProgressLogMessageConverter appends only marked text and drops the
+                // marker. The text is read from Dsr, not from the message argument, which only
+                // decides the target.
+                LogMessage = Dsr.Message;
             }
 
         }

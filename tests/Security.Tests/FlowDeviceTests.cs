@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using DORREVEX.DF.Domain;
@@ -36,6 +37,20 @@ namespace Security.Tests
             var mirror = new DriveMirrorSlotViewModel { Target = new DeviceInfo { Name = "E:" }, IsDDMirror = true, IsMD5Verify = true };
             var mirrorLog = new DeviceManagerInfo { Key = copyLog.Key, MirrorPath = "E:\\", MirrorType = "DD" };
             Assert.False(mirror._IsUiArgsEqulas(mirrorLog, source));
+        }
+
+        /// <summary>A duplicator message marked for the log reaches the log with its marker, which the log box's converter needs to append it.</summary>
+        [Fact]
+        public void MarkedProgressMessagesGoToTheLog()
+        {
+            var vm = new DriveCopySlotViewModel { Dsr = new DefaultAsynNotify() };
+            vm.Dsr.OnAdvance += vm._ProgressAdvance;
+
+            vm.Dsr.Advance(50, "#Sector 9 unreadable");
+            vm.Dsr.Advance(60, "Copying");
+
+            Assert.Equal("#Sector 9 unreadable", vm.LogMessage);
+            Assert.Equal("Copying", vm.ProgressMessage);
         }
 
         /// <summary>The device tree of deep recovery, carving and deep search holds a disk without partitions and an image's partition under the image alone.</summary>
