@@ -182,6 +182,10 @@ namespace DORREVEX.DF.Presentation.Flow
 
         private void _DoExportCommand()
         {
+            if (SelectedMFDeviceLog == null)
+            {
+                return;
+            }
             string fname = null;
             // fname comes back by ref from the dialog; it is only used when the dialog reports
             // success.
@@ -193,7 +197,6 @@ namespace DORREVEX.DF.Presentation.Flow
                     // overwrite it.
                     File.Delete(fname);
                 }
-                // Throws if no log is selected, since Content is read from a null reference.
                 File.WriteAllText(fname, SelectedMFDeviceLog.Content);
                 if (DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_DaoChuChengGong_03481"), Language.Get("LANGKEY_ChaKan_03482"), Language.Get("LANGKEY_GuanBi_03483"), true))
                 {
