@@ -434,12 +434,6 @@ namespace DORREVEX.DF.Presentation.Flow
                 dsp.Asyn = Dsr;
                 sBehavior = Language.Get("LANGKEY_CiPanSouSuoJieMianSheZhi_03354");
 
-                // IsOperating is set before the per-device checks below. A check that returns
-                // false leaves it true with no search started, so CloseingWindow will still ask
-                // about a running search.
-                IsAlreadyOperating = true;
-                IsOperating = true;
-
                 // The device branch passes false to GetNodes while the file branch passes true;
                 // only checked words that are not containers are sent.
                 dsp.SearchWords = Case.GetSearchWords().GetNodes(n => n.Checked == true, false).Select(n => (SearchWord)n).Where(p => !p.IsContainer);
@@ -519,6 +513,8 @@ namespace DORREVEX.DF.Presentation.Flow
                 else
                 {
                     dsp.DiskSearchParams = listdp;
+                    IsAlreadyOperating = true;
+                    IsOperating = true;
                     Case.DeepDeviceSearch(dsp);//深度搜索
                 }
 
