@@ -54,8 +54,8 @@ namespace DORREVEX.DF.Presentation.Flow
 
                         // Selection handling is switched off while the grid source is replaced.
                         // This keeps the selection events raised during the swap from starting
-                        // previews. It is switched back on only when the inner grid was found. If
-                        // it was not found, selection stays off until a preview finishes.
+                        // previews. It is switched back on afterwards, also when no inner grid
+                        // was found.
                         thisItem._canChangeSelectedItem = false;   
 
                         var grid = c.FindChildren<DORREVEX.XDD.Control.GridView>();
@@ -64,8 +64,8 @@ namespace DORREVEX.DF.Presentation.Flow
                             //清空网格预过滤的内容
                             grid.SearchText = string.Empty;
                             grid.ItemsSource = (e.NewValue as IEnumerable);
-                            thisItem._canChangeSelectedItem = true;   
                         }                         
+                        thisItem._canChangeSelectedItem = true;   
                     })
                     )
                 );
@@ -294,11 +294,17 @@ namespace DORREVEX.DF.Presentation.Flow
             if (item == null)
                 return;
 
-            // Plain files open with the shell's default program. Folders and other entries are
-            // opened by expanding the parent tree node and selecting the entry there.
+            // Plain files come from the examined device, so they are shown selected in Explorer
+            // instead of being run; a deleted file through its recovered copy, and one with no
+            // data on this machine not at all. Folders and other entries are opened by expanding
+            // the parent tree node and selecting the entry there.
             if (item.Type == FileItemType.File)
             {
-                Shell.Open(item.FullPath);
+                string path = FileRecovery.RecoveryFile(item);
+                if (path != null)
+                {
+                    System.Diagnostics.Process.Start("Explorer.exe", "/select,\"" + path + "\"");
+                }
                 return;
             }
 
