@@ -387,8 +387,9 @@ namespace DORREVEX.DF.Presentation.Flow
             WindowShotHelper.RecordShotLog(window, temp_condition_log, "");
 
             // Exit reads this to report Run instead of Cancel once any extraction has been
-            // started.
+            // started; isStop is cleared so this run is not reported as stopped by an earlier one.
             isAlreadyRun = true;
+            isStop = false;
 
             // Clears checks on an existing result tree so it carries no selection into the new
             // run.
@@ -457,11 +458,11 @@ namespace DORREVEX.DF.Presentation.Flow
         /// <returns></returns>
         public bool Stop()
         {
-            IsSysSelectedEnable = true;
             if (!DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingTingZhi_02860"), Language.Get("LANGKEY_Shi_02861"), Language.Get("LANGKEY_Fou_02862"), true))
             {
                 return false;
             }
+            IsSysSelectedEnable = true;
             // Notifies other listeners of the stop before this page begins its own stop.
             Messenger.Default.Send<NotificationMessage>(new NotificationMessage(this, "StopAutoForensics"));
             _DoStop();
@@ -493,13 +494,14 @@ namespace DORREVEX.DF.Presentation.Flow
         {
             DorrevexPageEventArgs args;
             // Asks for confirmation only while a notifier exists, meaning a run has started and
-            // not yet completed.
+            // not yet completed; a confirmed exit stops that run.
             if (AsynNotify != null)
             {
                 if (!DorrevexMessageBox.ShowQuestion(Language.Get("LANGKEY_QueDingTingZhiBingTuiChu_02864"), Language.Get("LANGKEY_Shi_02865"), Language.Get("LANGKEY_Fou_02866"), true))
                 {
                     return false;
                 }
+                _DoStop();
             }
             args = new DorrevexPageEventArgs();
             args.View = View;
