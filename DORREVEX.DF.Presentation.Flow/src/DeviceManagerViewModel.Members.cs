@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Threading;
-using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using DORREVEX.DF.Domain;
 using Code = DORREVEX.DF.Domain.CommonEnum.Code;
